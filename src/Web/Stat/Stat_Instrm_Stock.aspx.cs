@@ -1,0 +1,212 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using BLL.Stat;
+using System.Collections;
+using System.Data;
+
+using AjaxPro;
+
+namespace Web.Stat
+{
+public partial class Stat_Instrm_Stock : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        HisControl.HisLogin.ChkSession("");
+        AjaxPro.Utility.RegisterTypeForAjax(typeof(Stat_Instrm_Stock));
+        string hospitalID = "";
+        hospitalID = Session["HospitalID"].ToString();
+        if (!IsPostBack)
+        {
+            TitleTool1.Add("设备库存统计", "");
+            DateTime dtMonthFirst;
+            dtMonthFirst = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+            TB_StartDate.Text = dtMonthFirst.ToString("yyyy-MM-dd HH:mm:ss");
+            TB_StopDate.Text = System.DateTime.Now.AddYears(15).ToString("yyyy-MM-dd HH:mm:ss"); 
+            Hidden_HospitalID.Value = hospitalID;
+            Hidden_SubSysId.Value = "INSTRM";
+            Hidden_SStatID.Value = "设备库存";
+            BindStockDept(hospitalID);
+            BindSItemID(Hidden_SubSysId.Value, Hidden_SStatID.Value, hospitalID);
+            BindManufacturer(hospitalID);
+            BindDrugClass();
+            BindStoreHouse(hospitalID);
+        }
+    }
+
+    #region  添加接收科室方法
+    /// <summary>
+    /// 加载接收科室函数
+    /// </summary>
+    private void BindStockDept(string strHospitalID)
+    {
+        string strFlag = "";                                    
+        if (Request.QueryString["Flag"] != null)
+        {
+            strFlag = Request.QueryString["Flag"].ToString();
+
+            BLL.Admin.UserPower BllUser = new BLL.Admin.UserPower();
+
+            string strAccountID = "";
+            if (Session["AccountID"] != null)
+            {
+                strAccountID = Session["AccountID"].ToString().Trim();
+            }
+
+            string strRightvalue = BllUser.getSysRights(strAccountID, strFlag, strHospitalID);
+
+
+            if (strRightvalue.IndexOf(",科室统计,") >= 0 || Stat_Materl.QueryFlag(strAccountID, strHospitalID))
+            {
+                DataTable dt = Stat_Instrm.Get_StockDept(Hidden_HospitalID.Value);
+                if (dt != null && dt.Rows.Count > 0)
+                {
+                    for (int i = 0; i < dt.Rows.Count; i++)
+                    {
+                        DDL_StockDept.Items.Insert(DDL_StockDept.Items.Count, new ListItem(dt.Rows[i]["deptname"].ToString(),
+                                                                                      dt.Rows[i]["deptid"].ToString()));
+                    }
+                }
+            }
+            else
+            {
+                DDL_StockDept.Items.Insert(DDL_StockDept.Items.Count, new ListItem(Session["DeptName"].ToString(),
+                                                                                     Session["DeptID"].ToString()));
+
+            }
+        }
+        else
+        {
+            DataTable dt = Stat_Instrm.Get_StockDept(Hidden_HospitalID.Value);
+            if (dt != null && dt.Rows.Count > 0)
+            {
+                for (int i = 0; i < dt.Rows.Count; i++)
+                {
+                    DDL_StockDept.Items.Insert(DDL_StockDept.Items.Count, new ListItem(dt.Rows[i]["deptname"].ToString(),
+                                                                                  dt.Rows[i]["deptid"].ToString()));
+                }
+            }
+        }
+        
+    }
+    #endregion === 
+
+    /// <summary>
+    /// 加载库房的函数
+    /// </summary>
+    private void BindStoreHouse(string strHospitalID)
+    {
+        DataTable dt = Stat_Instrm.Get_StoreHouse(strHospitalID);
+        if (dt != null && dt.Rows.Count > 0)
+        {
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                DDL_Conditions_StoreHouse.Items.Insert(DDL_Conditions_StoreHouse.Items.Count, new ListItem(dt.Rows[i]["StoreHouse"].ToString(),
+                                                                                      dt.Rows[i]["StoreHouse"].ToString()));
+            }
+        }
+    }
+
+    /// <summary>
+    /// 加载类型的函数
+    /// </summary>
+    private void BindDrugClass()
+    {
+        DataTable dt = Stat_Instrm.Get_InstrmClass();
+        if (dt != null && dt.Rows.Count > 0)
+        {
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                DDL_Conditions_DrugFlag.Items.Insert(DDL_Conditions_DrugFlag.Items.Count, new ListItem(dt.Rows[i]["ClassName"].ToString(),
+                                                                                      dt.Rows[i]["ClassCode"].ToString()));
+            }
+        }
+    }
+
+    private void BindManufacturer(string strHospitalID)
+    {
+        DataTable dt = Stat_Instrm.Get_Manufacturer(strHospitalID);
+        if (dt != null && dt.Rows.Count > 0)
+        {
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                DDL_Conditions_Manufacturer.Items.Insert(DDL_Conditions_Manufacturer.Items.Count, new ListItem(dt.Rows[i]["ManufacturerName"].ToString(),
+                                                                                      dt.Rows[i]["ManufacturerID"].ToString()));
+            }
+        }
+    }
+    /// <summary>
+    /// 在DropDownList里绑定相关统计项
+    /// </summary>
+    private void BindSItemID(string strSubSysId, string strSStatID, string strHospitalID)
+    {
+        DataTable dt = Stat_OBill.Get_SItemIDFrom_G_S_Stat_User(strSubSysId, strSStatID, strHospitalID);
+        if (dt != null && dt.Rows.Count > 0)
+        {
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                DDL_SItemID.Items.Insert(DDL_SItemID.Items.Count, new ListItem(dt.Rows[i]["SItemID"].ToString(),
+                                                                                     dt.Rows[i]["SItemID"].ToString()));
+            }
+        }
+
+    }
+
+    [AjaxMethod]
+    public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID,
+        string strHospitalID)
+    {
+        return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
+    }
+
+    [AjaxMethod]
+    public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID,
+        string strSTitle, string strSelect, string strWhere, string strGroup,
+        string strStatItem, string strHospitalID)
+    {
+        Hashtable ht = new Hashtable();
+        ht.Add("subSysId", strSubSysID);
+        ht.Add("sStatID", strSStatID);
+        ht.Add("sItemID", strSItemID);
+        ht.Add("sTitle", strSTitle);
+        ht.Add("swhere", strWhere);
+        ht.Add("sGroup", strGroup);
+        ht.Add("SOrder", strStatItem);
+        ht.Add("hospitalID", strHospitalID);
+        return Stat_OBill.Insert_G_S_Stat_User(ht);
+    }
+
+    [AjaxMethod]
+    public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID,
+        string strSTitle, string strSelect, string strWhere, string strStatItem,
+        string strGroup, string strHospitalID)
+    {
+        Hashtable ht = new Hashtable();
+        ht.Add("sTitle", strSTitle);
+        ht.Add("sSelect", strSelect);
+        ht.Add("sWhere", strWhere);
+        ht.Add("sgroup", strGroup);
+        ht.Add("Sorder", strStatItem);
+
+        string[] strSqlKey = { "subSysId='" + EscapeSql(strSubSysID) + "'", "sStatID='" + EscapeSql(strSStatID) + "'"
+                                , "sItemID='" + EscapeSql(strSItemID) + "'" , "hospitalID='" + EscapeSql(strHospitalID) +"'" };
+        return Stat_OBill.Update_G_S_Stat_User(ht, strSqlKey);
+    }
+
+    private static string EscapeSql(string value)
+    {
+        return value == null ? null : value.Replace("'", "''");
+    }
+
+    [AjaxMethod]
+    public DataTable Get_G_S_Stat_User(string strSubSysId,
+        string strStatID, string strItemID, string strHospitalID)
+    {
+        return Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
+    }
+}
+}

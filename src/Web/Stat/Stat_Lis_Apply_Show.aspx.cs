@@ -1,0 +1,184 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using BLL.Stat;
+using System.Net.Mail;
+using YYControls;
+
+namespace Web.Stat
+{
+    public class Stat_Lis_Apply_Show : System.Web.UI.Page
+    {
+        protected HtmlHead Head1;
+        protected HtmlForm form1;
+        protected TextBox Txt_Form_HospitalID;
+        protected HiddenField hid_Sql;
+        protected TextBox Txt_Form_Con;
+        protected TextBox Txt_Form_TxtCon;
+        protected TextBox Txt_Form_SItem;
+        protected TextBox Txt_Form_Group;
+        protected TextBox Txt_Form_Method;
+        protected Web.UserCtrl.TitleTool TitleTool1;
+        protected Label Lb_Title;
+        protected Table Table_TxtCon;
+        protected SmartGridView sgv1;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            HisControl.HisLogin.ChkSession("");
+            TitleTool1.Add("检验统计结果", "");
+
+            sgv1.Attributes.Add("style", "white-space:wrap;word-break:keep-all;word-wrap:normal");
+
+            if (!IsPostBack)
+            {
+                BindData();
+            }
+        }
+
+        /// <summary>
+        /// 绑定数据
+        /// </summary>
+        public void BindData()
+        {
+            if (Request.Form["Txt_Form_Stitle"] != null && Request.Form["Txt_Form_HospitalID"] != null && Request.Form["Txt_Form_Con"] != null
+                 && Request.Form["Txt_Form_SItem"] != null && Request.Form["Txt_Form_ConApply"] != null && Request.Form["Txt_Form_SItem"] != null
+                 && Request.Form["Txt_Form_Group"] != null && Request.Form["Txt_Form_TxtCon"] != null)
+            {
+                InitTxtCon(Request.Form["Txt_Form_TxtCon"].ToString());
+                string stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
+                if (stitle != "") { Lb_Title.Text = stitle; }
+                else { Lb_Title.Text = "检验统计"; }
+                string strHospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                string strCon = Request.Form["Txt_Form_Con"].ToString();
+                string strSItem = Request.Form["Txt_Form_SItem"].ToString();
+                string strGroup = Request.Form["Txt_Form_Group"].ToString();
+                string strConItem = Request.Form["Txt_Form_ConItem"].ToString();
+                string strConApply = Request.Form["Txt_Form_ConApply"].ToString();
+                Txt_Form_HospitalID.Text = (string)strHospitalID;
+                Txt_Form_Con.Text = strCon;
+                Txt_Form_SItem.Text = strSItem;
+                Txt_Form_Group.Text = strGroup;
+                Txt_Form_TxtCon.Text = Request.Form["Txt_Form_TxtCon"].ToString();
+
+                string _Sql = "";
+                DataTable dt = Stat_Exam.Get_Lis_Apply(strHospitalID, strCon, strConItem, strConApply, strSItem, strGroup, ref _Sql);
+                hid_Sql.Value = _Sql;
+                sgv1.DataSource = dt;
+                sgv1.DataBind();
+                GroupRows(sgv1, 0);
+                if (sgv1.Rows.Count > 0)
+                {
+                    for (int i = 0; i < sgv1.Rows.Count - 1; i++)
+                    {
+                        if (sgv1.Rows[i].Cells[1].Text.Trim() == "&nbsp;" && sgv1.Rows[i].Cells[0].Text != sgv1.Rows[i + 1].Cells[0].Text)
+                        { sgv1.Rows[i].Cells[1].Text = "<font style='font-weight:bold'>小计</font>"; }
+                    }
+                    if (sgv1.Rows[sgv1.Rows.Count - 1].Cells[1].Text.Trim() == "&nbsp;")
+                    { sgv1.Rows[sgv1.Rows.Count - 1].Cells[1].Text = "<font style='font-weight:bold'>合计</font>"; }
+                    else
+                    { sgv1.Rows[sgv1.Rows.Count - 1].Cells[0].Text = "<font style='font-weight:bold'>合计</font>"; }
+                }
+            }
+        }
+
+        /// <summary>
+        /// 初始化查询条件
+        /// </summary>
+        /// <param name="txt_Con"></param>
+        public void InitTxtCon(string txt_Con)
+        {
+            TableRow row = null;
+            TableCell cell = null;
+            if (txt_Con.Contains(','))
+            {
+                string[] _sqlArray = txt_Con.Split(',');
+
+                for (int i = 0; i < _sqlArray.Length; i++)
+                {
+                    if (i % 6 == 0) { row = new TableRow(); }
+                    if (i != _sqlArray.Length - 1)
+                    {
+                        if (i % 2 == 0)
+                        {
+                            cell = new TableCell();
+                            cell.Width = Unit.Percentage(13);
+                            cell.Text = _sqlArray[i] + "：";
+                            cell.HorizontalAlign = HorizontalAlign.Right;
+                            cell.Font.Bold = true;
+                            row.Cells.Add(cell);
+                            Table_TxtCon.Rows.Add(row);
+                        }
+                        else
+                        {
+                            cell = new TableCell();
+                            cell.Width = Unit.Percentage(20);
+                            cell.Text = _sqlArray[i];
+                            cell.HorizontalAlign = HorizontalAlign.Left;
+                            row.Cells.Add(cell);
+                            Table_TxtCon.Rows.Add(row);
+                        }
+                    }
+                    else
+                    {
+                        cell = new TableCell();
+                        cell.Width = Unit.Percentage(20);
+                        cell.Text = _sqlArray[i];
+                        cell.HorizontalAlign = HorizontalAlign.Left;
+                        row.Cells.Add(cell);
+                        if (_sqlArray.Length % 6 != 0 && _sqlArray.Length > 6)
+                        {
+                            cell = new TableCell();
+                            cell.ColumnSpan = 6 - _sqlArray.Length % 6;
+                            row.Cells.Add(cell);
+                            Table_TxtCon.Rows.Add(row);
+                        }
+                        else
+                        {
+                            Table_TxtCon.Rows.Add(row);
+                        }
+                    }
+                }
+            }
+        }
+
+        public static void GroupRows(GridView GridView1, int cellNum)
+        {
+            int i = 0;
+            int intRowSpan;
+            while (i < GridView1.Rows.Count - 1)
+            {
+                GridViewRow currentRow = GridView1.Rows[i];
+                i++;
+                intRowSpan = 1;
+                for (; i < GridView1.Rows.Count; i++)
+                {
+                    GridViewRow newRow = GridView1.Rows[i];
+                    if (currentRow.Cells[cellNum].Text == newRow.Cells[cellNum].Text)
+                    {
+                        newRow.Cells[cellNum].Visible = false;
+                        intRowSpan += 1;
+                    }
+                    else
+                    {
+                        currentRow.Cells[cellNum].RowSpan = intRowSpan;
+                        intRowSpan = 1;
+                        break;
+                    }
+                    if (i == GridView1.Rows.Count - 1)
+                    {
+                        currentRow.Cells[cellNum].RowSpan = intRowSpan;
+                    }
+
+                }
+
+            }
+        }
+    }
+}
