@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using BLL.Stat;
 using System.Security.Cryptography;
-using BLL.Pub;
 using DAL;
 using Microsoft.Reporting.WebForms;
 using Microsoft.Office.Interop.Owc11;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
-using Common;
 using HisControl;
 using BLL.Stat;
 using System.Collections;

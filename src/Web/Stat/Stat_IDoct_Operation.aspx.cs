@@ -9,8 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using AjaxPro;
-using DrugBLL.DrugStore;
-using DrugBLL.DrugSchedule;
 using BLL.Stat;
 using BLL.Admin;
 

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using BLL.Stat;
 using HisControl;
 using Microsoft.Office.Interop.Owc11;
-using Common;
 
 namespace Web.Stat
 {

@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using HisControl;
-using Common;
 using BLL.Stat;
 using System.Data.SqlClient;
 using Microsoft.Office.Interop.Owc11;

@@ -6,10 +6,8 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using DrugBLL.Stat;
 using BLL.Stat;
 using HisControl;
-using DAL.Stat;
 using YYControls;
 
 namespace Web.Stat

@@ -8,11 +8,9 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Xml.Linq;
-using DrugBLL.Stat;
 using BLL.Stat;
 using YYControls;
 using HisControl;
-using DAL.Stat;
 using System.Collections.Generic;
 
 namespace Web.Stat

@@ -7,12 +7,8 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using BLL.Stat;
-using Ajax;
 using AjaxPro;
-using BLL.Pub;
 using Web.UserCtrl;
-using BLL.Ord;
-using BLL.Insure;
 
 
 namespace Web.Stat

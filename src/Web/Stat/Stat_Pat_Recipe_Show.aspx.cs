@@ -1,8 +1,5 @@
 using DAL;
-using DAL.ZYModel;
 using HisControl;
-using Model;
-using Model.Stat;
 using System;
 using System.Linq;
 using System.Web;

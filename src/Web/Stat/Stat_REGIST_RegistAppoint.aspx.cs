@@ -1,4 +1,3 @@
-using Ajax;
 using AjaxPro;
 using BLL.Admin;
 using BLL.Stat;

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using HisControl;
 using BLL.Stat;
-using Common;
 
 namespace Web.Stat
 {
