@@ -20,9 +20,7 @@ namespace Web.Tests
 
         public Site()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "webtests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            DbFile = Path.Combine(dir, "his.db");
+            DbFile = TestDb.File;
             int port = FreePort();
             Url = "http://127.0.0.1:" + port + "/";
             var psi = new ProcessStartInfo("bash", Path.Combine(Root, "serve.sh") + " " + port)
@@ -68,7 +66,6 @@ namespace Web.Tests
                 Process.Start("kill", "-TERM " + server.Id).WaitForExit();
                 server.WaitForExit(20000);
             }
-            try { Directory.Delete(Path.GetDirectoryName(DbFile), true); } catch (IOException) { }
         }
 
         private static int FreePort()
