@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -57,6 +58,59 @@ namespace Web.Tests
         public HttpResponseMessage Get(string path)
         {
             using (var c = Client()) return c.GetAsync(path).Result;
+        }
+
+        /// <summary>A user's browser: one session (cookies) across requests.</summary>
+        public class Browser : IDisposable
+        {
+            private readonly HttpClient client;
+            public Browser(Site site) { client = site.Client(); }
+
+            public string Get(string path)
+            {
+                var r = client.GetAsync(path).Result;
+                var html = r.Content.ReadAsStringAsync().Result;
+                Assert.True(r.IsSuccessStatusCode, path + ": " + html);
+                return html;
+            }
+
+            public string Post(string path, params string[] fields)
+            {
+                var pairs = new List<KeyValuePair<string, string>>();
+                for (int i = 0; i + 1 < fields.Length; i += 2) pairs.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+                var r = client.PostAsync(path, new FormUrlEncodedContent(pairs)).Result;
+                var html = r.Content.ReadAsStringAsync().Result;
+                Assert.True(r.IsSuccessStatusCode, path + ": " + html);
+                return html;
+            }
+
+            /// <summary>Calls a page's AjaxPro method as the page's proxy does; returns the JSON answer.</summary>
+            public string Ajax(string type, string method, string json)
+            {
+                var req = new HttpRequestMessage(HttpMethod.Post, "ajaxpro/" + type + ",Web.ashx") { Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json") };
+                req.Headers.Add("X-AjaxPro-Method", method);
+                return client.SendAsync(req).Result.Content.ReadAsStringAsync().Result;
+            }
+
+            public void Dispose() { client.Dispose(); }
+        }
+
+        public Browser Open() { return new Browser(this); }
+
+        /// <summary>The rows of the HTML table with the given id, each a list of its cells' text.</summary>
+        public static List<string[]> Grid(string html, string id)
+        {
+            var table = Regex.Match(html, "<table[^>]*id=\"" + id + "\"[^>]*>(.*?)</table>", RegexOptions.Singleline);
+            Assert.True(table.Success, "no table " + id);
+            var rows = new List<string[]>();
+            foreach (Match tr in Regex.Matches(table.Groups[1].Value, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline))
+            {
+                var cells = new List<string>();
+                foreach (Match td in Regex.Matches(tr.Groups[1].Value, "<t[dh][^>]*>(.*?)</t[dh]>", RegexOptions.Singleline))
+                    cells.Add(WebUtility.HtmlDecode(Regex.Replace(td.Groups[1].Value, "<[^>]+>", "")).Trim());
+                rows.Add(cells.ToArray());
+            }
+            return rows;
         }
 
         public void Dispose()

@@ -89,3 +89,73 @@ create table G_B_Print_Model (
     HospitalID varchar(20) not null,
     ReportPath varchar(200)
 );
+
+-- 药品字典：drug_Dict 按药品代码（名称、类别、药理、毒麻、剂型），drug_Info 按医院、代码与规格
+create table drug_Class (
+    ClassCode varchar(20) not null,
+    ClassName varchar(50)
+);
+
+create table drug_Pharmacology (
+    HospitalID varchar(20) not null,
+    ClassCode varchar(20) not null,
+    ClassName varchar(50)
+);
+
+create table drug_Toxin (
+    HospitalID varchar(20) not null,
+    ToxinCode varchar(20) not null,
+    ToxinName varchar(50)
+);
+
+create table drug_Form (
+    HospitalID varchar(20) not null,
+    FormCode varchar(20) not null,
+    FormName varchar(50)
+);
+
+create table drug_Manufacturer (
+    HospitalID varchar(20) not null,
+    ManufacturerID varchar(20) not null,
+    ManufacturerName varchar(100),
+    PhoneticCode varchar(20),
+    WangCode varchar(20)
+);
+
+create table drug_Dict (
+    DrugCode varchar(20) not null,
+    DrugName varchar(100),
+    DrugFlag varchar(20),
+    Pharmacology varchar(20),
+    Toxin varchar(20),
+    DrugForm varchar(20),
+    PhoneticCode varchar(20),
+    WangCode varchar(20)
+);
+
+create table drug_Info (
+    HospitalID varchar(20) not null,
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    Unit varchar(10),
+    ManufacturerID varchar(20),
+    Essentialflag varchar(1),
+    SkinTestFlag varchar(1),
+    NewDrugFlag varchar(1),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4)
+);
+
+-- 药品库存：科室、库房、批次
+create table drug_Stock (
+    HospitalID varchar(20) not null,
+    StockDept varchar(20) not null,
+    StoreHouse varchar(20),
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    BatchNo varchar(30),
+    ValidDate datetime,
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4)
+);
