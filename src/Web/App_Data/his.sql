@@ -159,3 +159,150 @@ create table drug_Stock (
     WholesalePrice decimal(18,4),
     RetailPrice decimal(18,4)
 );
+
+-- 收费：价表
+create table price_list (
+    class varchar(20) not null,
+    code varchar(20) not null,
+    Specification varchar(50),
+    Unit varchar(10),
+    Name varchar(100),
+    Price decimal(18,4),
+    StartDate datetime,
+    StopDate datetime
+);
+
+-- 门诊收费
+create table obill_master (
+    hospitalID varchar(20) not null,
+    oBillID varchar(20) not null,
+    PatientID varchar(20),
+    FeeType varchar(50),
+    OperatorNo varchar(20),
+    BillDate datetime,
+    CheckoutDate datetime
+);
+
+create table obill_recipe_master (
+    hospitalID varchar(20) not null,
+    VisitNo varchar(20) not null,
+    RecipeNo varchar(20) not null,
+    oBillID varchar(20) not null,
+    visitDate datetime,
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PerformDept varchar(20)
+);
+
+create table obill_recipe_detail (
+    hospitalID varchar(20) not null,
+    VisitNo varchar(20) not null,
+    RecipeNo varchar(20) not null,
+    oBillID varchar(20) not null,
+    PriceClass varchar(20),
+    PriceCode varchar(20),
+    PriceSpec varchar(50),
+    Unit varchar(10),
+    Amount decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2)
+);
+
+create table obill_payment (
+    hospitalID varchar(20) not null,
+    oBillID varchar(20) not null,
+    PaymentType varchar(50),
+    Fee decimal(18,2)
+);
+
+create table obill_invoice (
+    hospitalID varchar(20) not null,
+    oBillID varchar(20) not null,
+    InvoiceNo varchar(20),
+    Fee decimal(18,2)
+);
+
+-- 门诊结账
+create table obill_checkout_master (
+    hospitalID varchar(20) not null,
+    CheckoutID varchar(20) not null,
+    OperatorNo varchar(20),
+    CheckoutDate datetime,
+    InvoiceNum int,
+    RefundNum int,
+    RefundFee decimal(18,2),
+    NoInvoiceNum int,
+    NoInvoiceCost decimal(18,2),
+    NoInvoiceFee decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2),
+    PrnInvoiceNum int,
+    PrnInvoiceFee decimal(18,2)
+);
+
+create table obill_checkout_payment (
+    hospitalID varchar(20) not null,
+    CheckoutID varchar(20) not null,
+    PaymentType varchar(50),
+    Cost decimal(18,2),
+    Fee decimal(18,2)
+);
+
+-- 病人与住院费用
+create table Pat_Master_Info (
+    hospitalID varchar(20) not null,
+    PatientID varchar(20) not null,
+    Name varchar(50),
+    Sex varchar(10),
+    BirthDate datetime,
+    FeeType varchar(50),
+    OuterCode1 varchar(50)
+);
+
+create table pat_cost_detail (
+    hospitalID varchar(20) not null,
+    PatientID varchar(20) not null,
+    InvoiceNo varchar(20),
+    PriceClass varchar(20),
+    PriceCode varchar(20),
+    Pricespec varchar(50),
+    unit varchar(10),
+    BillDate datetime,
+    amount decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2)
+);
+
+create table Pat_Cost_Settle_Master (
+    hospitalID varchar(20) not null,
+    InvoiceNo varchar(20) not null,
+    PatientID varchar(20),
+    CheckoutDate datetime
+);
+
+create table PatCost_Vs_SettleMaster (
+    hospitalID varchar(20) not null,
+    InvoiceNo varchar(20),
+    PatientID varchar(20),
+    PriceClass varchar(20),
+    PriceCode varchar(20),
+    amount decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2),
+    CheckoutDate datetime
+);
+
+create table Pat_Cost_Settle_Payment (
+    hospitalID varchar(20) not null,
+    InvoiceNo varchar(20) not null,
+    PaymentType varchar(50),
+    Fee decimal(18,2)
+);
+
+create table Pat_Checkout_Payment (
+    hospitalID varchar(20) not null,
+    CheckoutID varchar(20) not null,
+    PaymentType varchar(50),
+    Cost decimal(18,2),
+    Fee decimal(18,2)
+);
