@@ -8,6 +8,9 @@ ROOT="$(cd "$(dirname "$0")" && pwd)"
 WEB="$ROOT/src/Web"
 PORT="${1:-8080}"
 export HIS_DB="${HIS_DB:-$WEB/App_Data/his.db}"
+# The audience pages' database files (Web.config: AudienceDB, OnlinestatisticDB), beside HIS_DB by default.
+export AUDIENCE_DB="${AUDIENCE_DB:-$(dirname "$HIS_DB")/audience.db}"
+export ONLINE_DB="${ONLINE_DB:-$(dirname "$HIS_DB")/onlinestatistic.db}"
 export MONO_IOMAP=all
 
 dotnet build "$WEB/Web.csproj" -nologo -v q

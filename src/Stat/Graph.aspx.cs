@@ -110,7 +110,7 @@ namespace Stat
             GetAxisValues(table, out xValues, out yValues);
 
             DateTime dtBase = new DateTime(2000, 1, 1);
-            double LeakInterval = new XDate(dtBase.AddDays(xAsixUnit)).XLDate - new XDate(dtBase).XLDate;
+            double LeakInterval = new XDate(dtBase.AddSeconds(xAsixUnit)).XLDate - new XDate(dtBase).XLDate;
 
             //无效数据点进行填零
             ArrayList arrX = new ArrayList();

@@ -15,6 +15,7 @@ using System.Collections;
 using System.IO;
 
 using GM.Orm.Db;
+using DB = GM.Orm.Db.DB;
 
 namespace Stat
 {
