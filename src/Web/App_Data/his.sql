@@ -306,3 +306,75 @@ create table Pat_Checkout_Payment (
     Cost decimal(18,2),
     Fee decimal(18,2)
 );
+
+-- 门诊挂号：时段、出诊类别、挂号（费用单据 oBillID 见 obill_*）、预约；门诊会诊
+create table Regist_TimeSlice (
+    HospitalID varchar(20) not null,
+    TimeName varchar(20) not null,
+    StartTime varchar(8),
+    StopTime varchar(8)
+);
+
+create table Regist_Type (
+    HospitalID varchar(20) not null,
+    RegistType varchar(50) not null
+);
+
+create table Regist_Master (
+    HospitalID varchar(20) not null,
+    RegistNo varchar(20) not null,
+    VisitNo varchar(20),
+    PatientID varchar(20),
+    Name varchar(50),
+    Sex varchar(10),
+    Age int,
+    FeeType varchar(50),
+    RegistID varchar(50),
+    RegistType varchar(50),
+    TimeSlice varchar(20),
+    DeptID varchar(20),
+    DoctorID varchar(20),
+    RegistOperator varchar(20),
+    RegistDate datetime,
+    VisitDate datetime,
+    RegistFee decimal(18,2),
+    ClinicFee decimal(18,2),
+    ExtensionFee decimal(18,2),
+    oBillID varchar(20)
+);
+
+create table Regist_Appoint (
+    HospitalID varchar(20) not null,
+    AppointNo varchar(20) not null,
+    PatientID varchar(20),
+    Name varchar(50),
+    Sex varchar(10),
+    Age int,
+    FeeType varchar(50),
+    RegistID varchar(50),
+    TimeSlice varchar(20),
+    DeptID varchar(20),
+    DoctorID varchar(20),
+    AppointRegistPerson varchar(20),
+    AppointDate datetime,
+    VisitDate datetime,
+    RegistFlag varchar(1)
+);
+
+create table oDoct_Consultation (
+    HospitalID varchar(20) not null,
+    ConsultationNo varchar(20) not null,
+    VisitNo varchar(20),
+    PatientID varchar(20),
+    Name varchar(50),
+    Sex varchar(10),
+    Age int,
+    FeeType varchar(50),
+    ApplyDept varchar(20),
+    ApplyDoctor varchar(20),
+    ConsultationDept varchar(20),
+    ConsultationDoctor varchar(20),
+    VisitDate datetime,
+    C_FeeDate datetime,
+    Fee decimal(18,2)
+);

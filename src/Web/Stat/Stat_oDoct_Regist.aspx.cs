@@ -21,7 +21,7 @@ namespace Web.Stat
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            AjaxPro.Utility.RegisterTypeForAjax(typeof(Stat_REGIST_Regist));
+            AjaxPro.Utility.RegisterTypeForAjax(typeof(Stat_oDoct_Regist));
             string hospitalID = "";
 
             HisControl.HisLogin.ChkSession("");
