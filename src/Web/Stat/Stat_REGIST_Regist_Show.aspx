@@ -1,0 +1,38 @@
+<%@ Page Language="C#" Inherits="Web.Stat.Stat_REGIST_Regist_Show" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server">
+    <meta charset="utf-8" />
+    <title>门诊挂号统计</title>
+    <link href="css/Stat.css" rel="stylesheet" />
+</head>
+<body>
+    <form id="form1" runat="server">
+    <uc:TitleTool ID="TitleTool1" runat="server" />
+    <uc:UCProgress ID="UCProgress1" runat="server" />
+    <h3><asp:Label ID="Lb_Title" runat="server" /></h3>
+    <asp:Table ID="Table_TxtCon" runat="server" CssClass="Stat_TxtCon" />
+    <asp:RadioButtonList ID="ck_Data" runat="server" RepeatDirection="Horizontal" AutoPostBack="true" OnSelectedIndexChanged="ck_Data_SelectedIndexChanged">
+        <asp:ListItem Value="count" Selected="True">人次</asp:ListItem>
+        <asp:ListItem Value="fee">实收金额</asp:ListItem>
+        <asp:ListItem Value="registfee">挂号费</asp:ListItem>
+        <asp:ListItem Value="clinicfee">诊疗费</asp:ListItem>
+        <asp:ListItem Value="extensionfee">附加费</asp:ListItem>
+    </asp:RadioButtonList>
+    <asp:LinkButton ID="lb_Chart" runat="server" Text="统计图表" OnClick="lb_Chart_Click" />
+    <yyc:SmartGridView ID="sgv1" runat="server" CssClass="Stat_Grid" />
+    <div style="display:none">
+        <asp:TextBox ID="tb_Form_HospitalID" runat="server" />
+        <asp:TextBox ID="tb_Form_Con" runat="server" />
+        <asp:TextBox ID="tb_Form_SItem" runat="server" />
+        <asp:TextBox ID="tb_Form_Group" runat="server" />
+        <asp:TextBox ID="tb_Form_StrCondition" runat="server" />
+    </div>
+    <asp:HiddenField ID="h_groupName" runat="server" />
+    <asp:HiddenField ID="h_ItemName" runat="server" />
+    <asp:HiddenField ID="h_groupVlaue" runat="server" />
+    <asp:HiddenField ID="h_ItemValue" runat="server" />
+    <asp:HiddenField ID="hid_Sql" runat="server" />
+    </form>
+</body>
+</html>
