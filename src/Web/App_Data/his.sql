@@ -306,3 +306,241 @@ create table Pat_Checkout_Payment (
     Cost decimal(18,2),
     Fee decimal(18,2)
 );
+
+-- 物资：类别、厂家（生产厂家与供货单位）、物资字典；库存、入库（含科室返库）、出库（含库房返厂）、月结（结转）
+create table materl_Class (
+    ClassCode varchar(20) not null,
+    ClassName varchar(50)
+);
+
+create table materl_Manufacturer (
+    HospitalID varchar(20) not null,
+    ManufacturerID varchar(20) not null,
+    ManufacturerName varchar(100),
+    PhoneticCode varchar(20)
+);
+
+create table materl_Dict (
+    MaterlCode varchar(20) not null,
+    MaterlName varchar(100),
+    MaterlSpec varchar(50),
+    Unit varchar(10),
+    MaterlClass varchar(20),
+    ManufacturerID varchar(20),
+    PhoneticCode varchar(20)
+);
+
+create table materl_Stock (
+    HospitalID varchar(20) not null,
+    StockDept varchar(20) not null,
+    StoreHouse varchar(20),
+    MaterlCode varchar(20) not null,
+    BatchNo varchar(30),
+    ValidDate datetime,
+    Amount decimal(18,2),
+    Price decimal(18,4)
+);
+
+create table materl_Import (
+    HospitalID varchar(20) not null,
+    ImportNo varchar(20) not null,
+    ImportClass varchar(20),
+    StockDept varchar(20),
+    StoreHouse varchar(20),
+    SupplyID varchar(20),
+    SupplyStaff varchar(20),
+    ApplyOper varchar(20),
+    CheckOper varchar(20),
+    ImportOper varchar(20),
+    Purchaser varchar(20),
+    PurchaseDate datetime,
+    ApplyDate datetime,
+    CheckDate datetime,
+    ImportDate datetime,
+    CancelDate datetime,
+    ConfirmationFlag varchar(1),
+    MaterlCode varchar(20) not null,
+    ImportAmount decimal(18,2),
+    Price decimal(18,4)
+);
+
+create table materl_Export (
+    HospitalID varchar(20) not null,
+    ExportNo varchar(20) not null,
+    ExportClass varchar(20),
+    StockDept varchar(20),
+    StoreHouse varchar(20),
+    ReceiverDept varchar(20),
+    ReceiverStaff varchar(20),
+    ApplyOper varchar(20),
+    CheckOper varchar(20),
+    ExportOper varchar(20),
+    Purchaser varchar(20),
+    ApplyDate datetime,
+    CheckDate datetime,
+    ExportDate datetime,
+    CancelDate datetime,
+    ConfirmationFlag varchar(1),
+    MaterlCode varchar(20) not null,
+    ExportAmount decimal(18,2),
+    Price decimal(18,4)
+);
+
+create table materl_Balance (
+    HospitalID varchar(20) not null,
+    BalanceDate datetime not null,
+    StockDept varchar(20) not null,
+    MaterlCode varchar(20) not null,
+    InitAmount decimal(18,2),
+    InitMoney decimal(18,2),
+    ImportAmount decimal(18,2),
+    ImportMoney decimal(18,2),
+    ExportAmount decimal(18,2),
+    ExportMoney decimal(18,2),
+    EndAmount decimal(18,2),
+    EndMoney decimal(18,2)
+);
+
+-- 设备：类别、厂家（ManufacturerType 1 生产厂家、2 供应商、3 维修商）、设备字典；库存、入库、出库、结转；
+-- 设备档案（ArchivesFlag 1 设备、2 附件）与其折旧、维修、停用记录
+create table instrm_Class (
+    ClassCode varchar(20) not null,
+    ClassName varchar(50)
+);
+
+create table instrm_Manufacturer (
+    HospitalID varchar(20) not null,
+    ManufacturerID varchar(20) not null,
+    ManufacturerName varchar(100),
+    ManufacturerType varchar(1),
+    PhoneticCode varchar(20)
+);
+
+create table instrm_Dict (
+    InstrmCode varchar(20) not null,
+    InstrmName varchar(100),
+    InstrmSpec varchar(50),
+    Unit varchar(10),
+    InstrmClass varchar(20),
+    StatClass varchar(50),
+    ManufacturerID varchar(20),
+    PhoneticCode varchar(20)
+);
+
+create table instrm_Stock (
+    HospitalID varchar(20) not null,
+    StockDept varchar(20) not null,
+    StoreHouse varchar(20),
+    InstrmCode varchar(20) not null,
+    ValidDate datetime,
+    Amount decimal(18,2),
+    Price decimal(18,4)
+);
+
+create table instrm_Import (
+    HospitalID varchar(20) not null,
+    ImportNo varchar(20) not null,
+    ImportClass varchar(20),
+    StockDept varchar(20),
+    StoreHouse varchar(20),
+    SupplyID varchar(20),
+    SupplyStaff varchar(20),
+    ApplyOper varchar(20),
+    CheckOper varchar(20),
+    ImportOper varchar(20),
+    Purchaser varchar(20),
+    PurchaseDate datetime,
+    ApplyDate datetime,
+    CheckDate datetime,
+    ImportDate datetime,
+    CancelDate datetime,
+    ConfirmationFlag varchar(1),
+    InstrmCode varchar(20) not null,
+    ImportAmount decimal(18,2),
+    Price decimal(18,4)
+);
+
+create table instrm_Export (
+    HospitalID varchar(20) not null,
+    ExportNo varchar(20) not null,
+    ExportClass varchar(20),
+    StockDept varchar(20),
+    StoreHouse varchar(20),
+    ReceiverDept varchar(20),
+    ReceiverStaff varchar(20),
+    ApplyOper varchar(20),
+    CheckOper varchar(20),
+    ExportOper varchar(20),
+    Purchaser varchar(20),
+    ApplyDate datetime,
+    CheckDate datetime,
+    ExportDate datetime,
+    CancelDate datetime,
+    ConfirmationFlag varchar(1),
+    InstrmCode varchar(20) not null,
+    ExportAmount decimal(18,2),
+    Price decimal(18,4)
+);
+
+create table instrm_Balance (
+    HospitalID varchar(20) not null,
+    BalanceDate datetime not null,
+    StockDept varchar(20) not null,
+    InstrmCode varchar(20) not null,
+    InitAmount decimal(18,2),
+    InitMoney decimal(18,2),
+    ImportAmount decimal(18,2),
+    ImportMoney decimal(18,2),
+    ExportAmount decimal(18,2),
+    ExportMoney decimal(18,2),
+    EndAmount decimal(18,2),
+    EndMoney decimal(18,2)
+);
+
+create table instrm_Archives (
+    HospitalID varchar(20) not null,
+    ArchivesNo varchar(20) not null,
+    InstrmCode varchar(20) not null,
+    ArchivesFlag varchar(1),
+    SupplierID varchar(20),
+    DeptID varchar(20),
+    Operator varchar(20),
+    StockFlag varchar(1),
+    CostingFlag varchar(1),
+    QualityGrade varchar(1),
+    InstrmStatus varchar(1),
+    ABCClass varchar(1),
+    ValuedFlag varchar(1),
+    MaintainFlag varchar(1),
+    Price decimal(18,2),
+    StartDate datetime,
+    ManDate datetime,
+    PurchaseDate datetime
+);
+
+create table instrm_Depreciation_Log (
+    HospitalID varchar(20) not null,
+    ArchivesNo varchar(20) not null,
+    DepreciationDate datetime,
+    DepreciationMethod varchar(1),
+    DepreciationFee decimal(18,2),
+    Operator varchar(20)
+);
+
+create table instrm_Maintain_Log (
+    HospitalID varchar(20) not null,
+    ArchivesNo varchar(20) not null,
+    MaintainDate datetime,
+    MaintainDept varchar(20),
+    MaintainID varchar(20),
+    Cost decimal(18,2),
+    Operator varchar(20)
+);
+
+create table instrm_Retirement (
+    HospitalID varchar(20) not null,
+    ArchivesNo varchar(20) not null,
+    RetireDate datetime,
+    RetireResult varchar(1),
+    Operator varchar(20)
+);

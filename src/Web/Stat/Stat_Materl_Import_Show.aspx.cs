@@ -13,7 +13,7 @@ namespace Web.Stat
 {
     public partial class Stat_Materl_Import_Show : System.Web.UI.Page
     {
-        private string Flag111 = "";
+        private string Flag111 { get { return (string)ViewState["Flag111"] ?? ""; } set { ViewState["Flag111"] = value; } }
         protected void Page_Load(object sender, EventArgs e)
         {
             HisControl.HisLogin.ChkSession("");//检测门户是否掉线
