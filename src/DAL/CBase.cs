@@ -103,7 +103,8 @@ namespace DAL
             return strSql;
         }
 
-        // 读入全部行；列的类型取其各行值的共同类型（数值一律为 decimal），以免同列各行类型不一。
+        // 读入全部行；列的类型取其各行值的共同类型（数值一律为 decimal），以免同列各行类型不一；
+        // 全为空值而类型不明的列作字符串列（GridView 不为 object 列生成列）。
         private static DataTable ToTable(DbDataReader reader)
         {
             DataTable dt = new DataTable();
@@ -129,7 +130,8 @@ namespace DAL
                 }
                 string name = reader.GetName(i);
                 if (name == "" || dt.Columns.Contains(name)) name = name + "Column" + (i + 1);
-                dt.Columns.Add(name, type ?? reader.GetFieldType(i));
+                type = type ?? reader.GetFieldType(i);
+                dt.Columns.Add(name, type == typeof(object) ? typeof(string) : type);
             }
             dt.BeginLoadData();
             foreach (object[] r in rows)

@@ -76,6 +76,16 @@ namespace Web.Tests
         }
 
         [Fact]
+        public void NoMatchingStockShowsTheEmptyTotal()
+        {
+            using (var b = site.Open())
+            {
+                var rows = Show(b, "DS-none", "", "STOREHOUSE", "DRUGCLASS");
+                Assert.Equal(new[] { "药品类别|药库/药房|数量|进价金额|零售金额", "|合计|||" }, rows);
+            }
+        }
+
+        [Fact]
         public void PresetSavedThroughThePageIsListedAfterReload()
         {
             using (var b = site.Open())

@@ -377,6 +377,8 @@ create table oDoct_Consultation (
     VisitDate datetime,
     C_FeeDate datetime,
     Fee decimal(18,2)
+);
+
 -- 物资：类别、厂家（生产厂家与供货单位）、物资字典；库存、入库（含科室返库）、出库（含库房返厂）、月结（结转）
 create table materl_Class (
     ClassCode varchar(20) not null,
