@@ -129,7 +129,9 @@ namespace DAL
                 }
                 string name = reader.GetName(i);
                 if (name == "" || dt.Columns.Contains(name)) name = name + "Column" + (i + 1);
-                dt.Columns.Add(name, type ?? reader.GetFieldType(i));
+                // 全为 NULL 的表达式列，SQLite 报 object 类型，GridView 不生成这样的列：按字符串列
+                Type field = reader.GetFieldType(i);
+                dt.Columns.Add(name, type ?? (field == typeof(object) ? typeof(string) : field));
             }
             dt.BeginLoadData();
             foreach (object[] r in rows)

@@ -306,3 +306,64 @@ create table Pat_Checkout_Payment (
     Cost decimal(18,2),
     Fee decimal(18,2)
 );
+
+-- 手术：申请、登记、收费。人员列为 G_B_Worker.WorkerID，科室列为 G_B_Dept.DeptID；InOutFlag 0 门诊 1 住院；各 Flag 1 为是
+create table Surgry_OperationApply (
+    HospitalID varchar(20) not null,
+    ApplyNo varchar(20) not null,
+    PatientID varchar(20),
+    OrderDept varchar(20),
+    Doctor varchar(20),
+    Operator varchar(20),
+    OperationDept varchar(20),
+    OperationName varchar(100),
+    AnesthesiaMethod varchar(50),
+    AnesthesiaDoctor varchar(20),
+    BloodDoctor varchar(20),
+    Nurse varchar(20),
+    OperationGrade varchar(20),
+    EmergencyFlag varchar(1),
+    IsolationFlag varchar(1),
+    CancelFlag varchar(1),
+    ApplyDate datetime,
+    OperationDate datetime
+);
+
+create table Surgry_Operation (
+    HospitalID varchar(20) not null,
+    OperationNo varchar(20) not null,
+    ApplyNo varchar(20),
+    PatientID varchar(20),
+    InOutFlag varchar(1),
+    OrderDept varchar(20),
+    Doctor varchar(20),
+    Assistant varchar(20),
+    Operator varchar(20),
+    OperationDept varchar(20),
+    OperationCode varchar(20),
+    OperationName varchar(100),
+    OperationType varchar(20),
+    AnesthesiaMethod varchar(50),
+    AnesthesiaDoctor varchar(20),
+    BloodDoctor varchar(20),
+    Nurse varchar(20),
+    OperationGrade varchar(20),
+    Duration int,
+    EmergencyFlag varchar(1),
+    IsolationFlag varchar(1),
+    DutyFlag varchar(1),
+    SmoothFlag varchar(1),
+    OperationDate datetime,
+    RecordDate datetime
+);
+
+create table Surgry_OperationFee (
+    HospitalID varchar(20) not null,
+    OperationNo varchar(20) not null,
+    PriceClass varchar(20),
+    PriceCode varchar(20),
+    Amount decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2),
+    BillDate datetime
+);

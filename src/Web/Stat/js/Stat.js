@@ -9,6 +9,8 @@
  *     data-con="Con 以外的表单字段名"（如 ConItem、OBillCon）。值为空或 -1 的条件不用。
  *   data-stat="Stitle|SItemID|SItem|Group|Presets"：标题、统计名称、统计项目、分组（下拉框或单选列表）、已保存的统计列表。
  *   data-form="表单字段名"：按原名一并提交的字段（如 tb_Form_Stat_Content、h_flag222）。
+ *   根上 data-cons="ConItem|ConApply"：这些条件字段无条件时也提交（空串）。
+ *   data-setcol="id1|id2"（单选钮、下拉框）：选中时把 id1、id2 的 data-col 改为本控件的值（如按哪种日期统计）。
  *   隐藏域 Hidden_HospitalID、Hidden_SubSysId、Hidden_SStatID（可用 data-hospital、data-subsys、data-statid 改名）。
  */
 var Stat = (function () {
@@ -52,6 +54,7 @@ var Stat = (function () {
     // 各条件的 where 片段（按 data-con 分字段）与显示文字 "标题,值,标题,值"
     function conditions() {
         var cons = { Con: '' }, texts = [];
+        cfg('cons', '').split('|').forEach(function (k) { if (k) cons[k] = ''; });
         all('data-col').forEach(function (el) {
             var holder = el.getAttribute('data-value') ? byId(el.getAttribute('data-value')) : el;
             var v = value(holder);
@@ -171,6 +174,14 @@ var Stat = (function () {
     }
 
     window.addEventListener('load', function () {
+        all('data-setcol').forEach(function (el) {
+            function set() {
+                if (el.type == 'radio' && !el.checked) return;
+                el.getAttribute('data-setcol').split('|').forEach(function (id) { byId(id).setAttribute('data-col', el.value); });
+            }
+            el.addEventListener('change', set);
+            set();
+        });
         var list = stat('Presets'), pre = root() && cfg('sitem', '');
         if (list) list.addEventListener('change', load);
         if (list && pre) { list.value = pre; load(); }
