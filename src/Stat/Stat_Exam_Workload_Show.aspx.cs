@@ -76,6 +76,7 @@ namespace Stat
             InitTxtCon(Txt_Form_TxtCon.Text);
 
             dt = BLL.Stat.Stat_Exam.Get_ExamWorkerloadInfo(hospitalID, con, sitem, group, out strDateColumn);
+            Cache.Insert("dt", dt);
 
             sgv1.DataSource = dt;
             sgv1.DataBind();
@@ -383,7 +384,7 @@ namespace Stat
                                         selection = selection + ",项目," + ((DataRowView)e.Row.DataItem)[2].ToString();
                                 }
                                 else
-                                    selection = selection + "项目," + e.Row.Cells[2].Text;
+                                    selection = selection + "项目," + ((DataRowView)e.Row.DataItem)[2].ToString();
 
                                 e.Row.Cells[2].Attributes.Add("onclick", "OpenDetail('" + JsEncode(((DataRowView)e.Row.DataItem)[0].ToString()) + "','" + JsEncode(((DataRowView)e.Row.DataItem)[1].ToString()) + "','" + JsEncode(HttpUtility.HtmlDecode(Lb_Title.Text)) + "','" + JsEncode(selection) + "')");
                             }

@@ -256,7 +256,11 @@ create table Pat_Master_Info (
     Sex varchar(10),
     BirthDate datetime,
     FeeType varchar(50),
-    OuterCode1 varchar(50)
+    OuterCode1 varchar(50),
+    CountryCode varchar(10),
+    Nation varchar(20),
+    NativePlace varchar(50),
+    Marriage varchar(10)
 );
 
 create table pat_cost_detail (
@@ -366,4 +370,39 @@ create table Surgry_OperationFee (
     Cost decimal(18,2),
     Fee decimal(18,2),
     BillDate datetime
+);
+
+-- 检查与检验：申请（ExamFlag 0 检查 1 检验；Status 1 已申请 2 初步报告 3 确认报告 9 其他；ResultFlag 1 阳性 0 阴性；
+-- PatientSource 门诊/住院/体检；Age 为申请时年龄）与申请项目（价表类别、代码）
+create table Exam_Apply (
+    HospitalID varchar(20) not null,
+    ApplyNo varchar(20) not null,
+    ExamFlag varchar(1) not null,
+    PatientID varchar(20),
+    PatientSource varchar(10),
+    Age int,
+    ExamClass varchar(50),
+    ReqDept varchar(20),
+    ReqDoctor varchar(20),
+    PerformDept varchar(20),
+    Status varchar(1),
+    ResultFlag varchar(1),
+    ReqDate datetime,
+    ExamDate datetime,
+    ReportDate datetime
+);
+
+create table Exam_Apply_Item (
+    HospitalID varchar(20) not null,
+    ApplyNo varchar(20) not null,
+    PriceClass varchar(20),
+    PriceCode varchar(20),
+    Amount decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2)
+);
+
+create table G_S_Country (
+    CountryCode varchar(10) not null,
+    CountryName varchar(50)
 );
