@@ -99,6 +99,19 @@ namespace BLL.Stat
             return Report("0", hospitalID, con, sitem, true, out textItem, out sql);
         }
 
+        /// <summary>检验统计：同检查统计，取检验申请</summary>
+        public static DataTable Get_Lis_Apply(string strHospitalID, string strCon, string strConItem, string strConApply, string strSItem, string strGroup, ref string _Sql)
+        {
+            return Apply("1", strHospitalID, strCon, strConItem, strConApply, strSItem, strGroup, ref _Sql);
+        }
+
+        /// <summary>检验报告统计：初步报告、确认报告、合计（人次、费用、应收费用）</summary>
+        public static DataTable Get_Lis_Report(string strHospitalID, string strCon, string strSItem, ref string textItem)
+        {
+            string sql;
+            return Report("1", strHospitalID, strCon, strSItem, false, out textItem, out sql);
+        }
+
         #endregion
 
         #region 医技科室工作量
