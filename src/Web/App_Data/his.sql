@@ -406,3 +406,34 @@ create table G_S_Country (
     CountryCode varchar(10) not null,
     CountryName varchar(50)
 );
+
+-- 病历质控：质控记录（QcType 1 环节 2 科室 3 终末；Grade 甲/乙/丙；Checker 为检查人 G_B_Worker.WorkerID）、缺陷条目、各病历类型的缺陷分类
+create table EmrQC_Record (
+    HospitalID varchar(20) not null,
+    RecordNo varchar(20) not null,
+    PatientID varchar(20),
+    MrClass varchar(20),
+    DeptID varchar(20),
+    DoctorID varchar(20),
+    QcType varchar(1),
+    Grade varchar(10),
+    Score decimal(18,2),
+    Checker varchar(20),
+    CheckDate datetime
+);
+
+create table EmrQC_Defect (
+    HospitalID varchar(20) not null,
+    DefectNo varchar(20) not null,
+    RecordNo varchar(20) not null,
+    ThemeClass varchar(20),
+    DefectName varchar(100),
+    Score decimal(18,2)
+);
+
+create table EmrQC_ThemeClass (
+    HospitalID varchar(20) not null,
+    MrClass varchar(20) not null,
+    ThemeClass varchar(20) not null,
+    ThemeClassName varchar(50)
+);
