@@ -256,7 +256,11 @@ create table Pat_Master_Info (
     Sex varchar(10),
     BirthDate datetime,
     FeeType varchar(50),
-    OuterCode1 varchar(50)
+    OuterCode1 varchar(50),
+    CountryCode varchar(10),
+    Nation varchar(20),
+    NativePlace varchar(50),
+    Marriage varchar(10)
 );
 
 create table pat_cost_detail (
@@ -615,4 +619,131 @@ create table instrm_Retirement (
     RetireDate datetime,
     RetireResult varchar(1),
     Operator varchar(20)
+);
+
+-- 手术：申请、登记、收费。人员列为 G_B_Worker.WorkerID，科室列为 G_B_Dept.DeptID；InOutFlag 0 门诊 1 住院；各 Flag 1 为是
+create table Surgry_OperationApply (
+    HospitalID varchar(20) not null,
+    ApplyNo varchar(20) not null,
+    PatientID varchar(20),
+    OrderDept varchar(20),
+    Doctor varchar(20),
+    Operator varchar(20),
+    OperationDept varchar(20),
+    OperationName varchar(100),
+    AnesthesiaMethod varchar(50),
+    AnesthesiaDoctor varchar(20),
+    BloodDoctor varchar(20),
+    Nurse varchar(20),
+    OperationGrade varchar(20),
+    EmergencyFlag varchar(1),
+    IsolationFlag varchar(1),
+    CancelFlag varchar(1),
+    ApplyDate datetime,
+    OperationDate datetime
+);
+
+create table Surgry_Operation (
+    HospitalID varchar(20) not null,
+    OperationNo varchar(20) not null,
+    ApplyNo varchar(20),
+    PatientID varchar(20),
+    InOutFlag varchar(1),
+    OrderDept varchar(20),
+    Doctor varchar(20),
+    Assistant varchar(20),
+    Operator varchar(20),
+    OperationDept varchar(20),
+    OperationCode varchar(20),
+    OperationName varchar(100),
+    OperationType varchar(20),
+    AnesthesiaMethod varchar(50),
+    AnesthesiaDoctor varchar(20),
+    BloodDoctor varchar(20),
+    Nurse varchar(20),
+    OperationGrade varchar(20),
+    Duration int,
+    EmergencyFlag varchar(1),
+    IsolationFlag varchar(1),
+    DutyFlag varchar(1),
+    SmoothFlag varchar(1),
+    OperationDate datetime,
+    RecordDate datetime
+);
+
+create table Surgry_OperationFee (
+    HospitalID varchar(20) not null,
+    OperationNo varchar(20) not null,
+    PriceClass varchar(20),
+    PriceCode varchar(20),
+    Amount decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2),
+    BillDate datetime
+);
+
+-- 检查与检验：申请（ExamFlag 0 检查 1 检验；Status 1 已申请 2 初步报告 3 确认报告 9 其他；ResultFlag 1 阳性 0 阴性；
+-- PatientSource 门诊/住院/体检；Age 为申请时年龄）与申请项目（价表类别、代码）
+create table Exam_Apply (
+    HospitalID varchar(20) not null,
+    ApplyNo varchar(20) not null,
+    ExamFlag varchar(1) not null,
+    PatientID varchar(20),
+    PatientSource varchar(10),
+    Age int,
+    ExamClass varchar(50),
+    ReqDept varchar(20),
+    ReqDoctor varchar(20),
+    PerformDept varchar(20),
+    Status varchar(1),
+    ResultFlag varchar(1),
+    ReqDate datetime,
+    ExamDate datetime,
+    ReportDate datetime
+);
+
+create table Exam_Apply_Item (
+    HospitalID varchar(20) not null,
+    ApplyNo varchar(20) not null,
+    PriceClass varchar(20),
+    PriceCode varchar(20),
+    Amount decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2)
+);
+
+create table G_S_Country (
+    CountryCode varchar(10) not null,
+    CountryName varchar(50)
+);
+
+-- 病历质控：质控记录（QcType 1 环节 2 科室 3 终末；Grade 甲/乙/丙；Checker 为检查人 G_B_Worker.WorkerID）、缺陷条目、各病历类型的缺陷分类
+create table EmrQC_Record (
+    HospitalID varchar(20) not null,
+    RecordNo varchar(20) not null,
+    PatientID varchar(20),
+    MrClass varchar(20),
+    DeptID varchar(20),
+    DoctorID varchar(20),
+    QcType varchar(1),
+    Grade varchar(10),
+    Score decimal(18,2),
+    Checker varchar(20),
+    CheckDate datetime
+);
+
+create table EmrQC_Defect (
+    HospitalID varchar(20) not null,
+    DefectNo varchar(20) not null,
+    RecordNo varchar(20) not null,
+    ThemeClass varchar(20),
+    DefectName varchar(100),
+    Score decimal(18,2)
+);
+
+create table EmrQC_ThemeClass (
+    HospitalID varchar(20) not null,
+    MrClass varchar(20) not null,
+    ThemeClass varchar(20) not null,
+    ThemeClassName varchar(50)
 );
