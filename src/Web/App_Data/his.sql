@@ -270,7 +270,11 @@ create table pat_cost_detail (
     BillDate datetime,
     amount decimal(18,2),
     Cost decimal(18,2),
-    Fee decimal(18,2)
+    Fee decimal(18,2),
+    VisitID varchar(20),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PerformDept varchar(20)
 );
 
 create table Pat_Cost_Settle_Master (
@@ -305,4 +309,157 @@ create table Pat_Checkout_Payment (
     PaymentType varchar(50),
     Cost decimal(18,2),
     Fee decimal(18,2)
+);
+
+-- 住院：入出院（病案首页，含归档），诊断、手术、输血、医嘱、院内会诊；VisitID 为医院内的住院流水号
+create table Pat_Admission_Info (
+    hospitalID varchar(20) not null,
+    VisitID varchar(20) not null,
+    PatientID varchar(20) not null,
+    Age int,
+    Marriage varchar(10),
+    Occupation varchar(20),
+    Nation varchar(20),
+    Native varchar(50),
+    BloodType varchar(10),
+    FeeType varchar(50),
+    VisitDoctor varchar(20),
+    AdmissionDate datetime,
+    AdmissionDept varchar(20),
+    AdmissionWard varchar(20),
+    AdmissionType varchar(20),
+    ADMIllnessState varchar(20),
+    AdmissionAim varchar(20),
+    AttendDoctor varchar(20),
+    OnDutyDoctor varchar(20),
+    DischargeDate datetime,
+    DischargeDept varchar(20),
+    DischargeWard varchar(20),
+    DischargeType varchar(20),
+    InDays int,
+    AutopsyFlag varchar(1),
+    MRValue varchar(20),
+    MRQuality varchar(20),
+    PrepayFee decimal(18,2),
+    Cataloger varchar(20),
+    CatalogDate datetime
+);
+
+create table Pat_Diagnosis (
+    hospitalID varchar(20) not null,
+    VisitID varchar(20) not null,
+    DiagnosisType varchar(20),
+    DiagnosisNo int,
+    DiagnosisCode varchar(20),
+    DiagnosisName varchar(100)
+);
+
+create table Pat_Operation (
+    hospitalID varchar(20) not null,
+    VisitID varchar(20) not null,
+    OperationNo int,
+    OperationCode varchar(20),
+    OperationName varchar(100),
+    OperationDate datetime,
+    Operator varchar(20),
+    IncisionGrade varchar(20),
+    HealingGrade varchar(20),
+    AnaesthesiaMethod varchar(50)
+);
+
+create table Pat_Transfusion (
+    hospitalID varchar(20) not null,
+    VisitID varchar(20) not null,
+    TransfusionDate datetime,
+    TransfusionType varchar(20),
+    Amount decimal(18,2)
+);
+
+create table Pat_Order (
+    hospitalID varchar(20) not null,
+    VisitID varchar(20) not null,
+    OrderNo int,
+    RepeatFlag varchar(10),
+    OrderClass varchar(20),
+    OrderCode varchar(20),
+    OrderText varchar(100),
+    Administration varchar(50),
+    OrderStatus varchar(10),
+    OrderDoctor varchar(20),
+    OrderDept varchar(20),
+    OrderDate datetime,
+    StartDate datetime,
+    StopDate datetime,
+    Nurse varchar(20),
+    NurseDate datetime
+);
+
+create table iDoct_Consultation (
+    hospitalID varchar(20) not null,
+    VisitID varchar(20) not null,
+    ApplyDate datetime,
+    ApplyDept varchar(20),
+    ApplyDoctor varchar(20),
+    ConsultationDate datetime,
+    ConsultationDept varchar(20),
+    ConsultationDoctor varchar(20),
+    FeeDate datetime,
+    Fee decimal(18,2)
+);
+
+-- 住院字典
+create table G_S_AdmissionType (
+    AdmissionType varchar(20) not null
+);
+
+create table G_S_ADMIllnessState (
+    IllnessStateName varchar(20) not null
+);
+
+create table G_S_AdmissionAim (
+    AdmissionAimName varchar(20) not null
+);
+
+create table G_S_DischargeType (
+    DischargeTypeName varchar(20) not null
+);
+
+create table G_S_Occupation (
+    OccupationCode varchar(20) not null,
+    OccupationName varchar(50),
+    PhoneticCode varchar(20)
+);
+
+create table G_S_MRValue (
+    MRValueName varchar(20) not null
+);
+
+create table G_S_MRQuality (
+    MRQualityName varchar(20) not null
+);
+
+create table G_S_TransfusionType (
+    BloodType varchar(20) not null
+);
+
+create table G_S_IncisionGrade (
+    IncisionGrade varchar(20) not null
+);
+
+create table G_S_HealingGrade (
+    HealingGrade varchar(20) not null
+);
+
+create table G_S_AnaesthesiaMethod (
+    AnaesthesiaMethod varchar(50) not null
+);
+
+create table G_S_Administration (
+    Administration varchar(50) not null
+);
+
+create table G_B_OrderClass (
+    HospitalID varchar(20) not null,
+    ClassCode varchar(20) not null,
+    ClassName varchar(50)
 );
