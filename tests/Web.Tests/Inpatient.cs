@@ -1,11 +1,25 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 
 namespace Web.Tests
 {
     /// <summary>Rows for the inpatient reports' tests, and their show pages' grids.</summary>
     public static class Inpatient
     {
+        /// <summary>Two departments, two doctors, a man on 自费 (V1, age 40) and a woman on 医保 (V2, age 60).</summary>
+        public static void Admissions(string h)
+        {
+            Insert("G_B_Dept", "HospitalID,DeptID,DeptName", R(h, "D1", "内科"), R(h, "D2", "外科"));
+            Insert("G_B_Worker", "HospitalID,WorkerID,Name,TitleCode,job", R(h, "W1", "张医生", h + "T1", "ys"), R(h, "W2", "李医生", h + "T2", "ys"));
+            Insert("G_S_Title", "TitleCode,TitleName", R(h + "T1", "主任医师"), R(h + "T2", "主治医师"));
+            Insert("Pat_Master_Info", "hospitalID,PatientID,Name,Sex", R(h, "P1", "王一", "男"), R(h, "P2", "赵二", "女"));
+            Insert("Pat_Admission_Info", "hospitalID,VisitID,PatientID,Age,FeeType,AdmissionDept,DischargeDept,AdmissionDate,DischargeDate",
+                R(h, "V1", "P1", 40, "自费", "D1", "D2", "2024-02-20 08:00:00", "2024-03-20 10:00:00"),
+                R(h, "V2", "P2", 60, "医保", "D2", "D2", "2024-03-02 09:00:00", null));
+        }
+
         /// <summary>Inserts rows into table: cols is "a,b,c", each row gives the values of those columns.</summary>
         public static void Insert(string table, string cols, params object[][] rows)
         {
@@ -41,6 +55,27 @@ namespace Web.Tests
         {
             return new[] { string.Join("|", t.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName)) }
                 .Concat(t.Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray))).ToArray();
+        }
+
+        /// <summary>Posts a page's form back to itself as its control named target would (a LinkButton's __doPostBack).</summary>
+        public static string PostBack(Site.Browser b, string page, string html, string target)
+        {
+            var fields = new List<string>();
+            foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
+            {
+                string name = Attr(input.Value, "name"), type = Attr(input.Value, "type");
+                if (name == null || name == "__EVENTTARGET" || name == "__EVENTARGUMENT" || type == "button" || type == "submit") continue;
+                fields.Add(name);
+                fields.Add(WebUtility.HtmlDecode(Attr(input.Value, "value") ?? ""));
+            }
+            fields.AddRange(new[] { "__EVENTTARGET", target, "__EVENTARGUMENT", "" });
+            return b.Post("Stat/" + page, fields.ToArray());
+        }
+
+        private static string Attr(string tag, string name)
+        {
+            Match m = Regex.Match(tag, "\\b" + name + "=\"([^\"]*)\"");
+            return m.Success ? m.Groups[1].Value : null;
         }
 
         public static string[] Rows(string html, string id)

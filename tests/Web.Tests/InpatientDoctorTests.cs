@@ -13,18 +13,6 @@ namespace Web.Tests
 
         private const string March = " and {0} >= '2024-03-01 00:00:00' and {0} <= '2024-03-31 23:59:59'";
 
-        /// <summary>Two departments, two doctors, a man on 自费 (V1, age 40) and a woman on 医保 (V2, age 60).</summary>
-        private static void Admissions(string h)
-        {
-            Insert("G_B_Dept", "HospitalID,DeptID,DeptName", R(h, "D1", "内科"), R(h, "D2", "外科"));
-            Insert("G_B_Worker", "HospitalID,WorkerID,Name,TitleCode,job", R(h, "W1", "张医生", h + "T1", "ys"), R(h, "W2", "李医生", h + "T2", "ys"));
-            Insert("G_S_Title", "TitleCode,TitleName", R(h + "T1", "主任医师"), R(h + "T2", "主治医师"));
-            Insert("Pat_Master_Info", "hospitalID,PatientID,Name,Sex", R(h, "P1", "王一", "男"), R(h, "P2", "赵二", "女"));
-            Insert("Pat_Admission_Info", "hospitalID,VisitID,PatientID,Age,FeeType,AdmissionDept,DischargeDept,AdmissionDate,DischargeDate",
-                R(h, "V1", "P1", 40, "自费", "D1", "D2", "2024-02-20 08:00:00", "2024-03-20 10:00:00"),
-                R(h, "V2", "P2", 60, "医保", "D2", "D2", "2024-03-02 09:00:00", null));
-        }
-
         private static void Consultations(string h)
         {
             Admissions(h);

@@ -46,6 +46,25 @@ namespace BLL.Stat
             return " from " + table + " " + alias + " inner join Pat_Admission_Info a on a.hospitalID=" + alias + ".hospitalID and a.VisitID=" + alias + ".VisitID" + Joins;
         }
 
+        /// <summary>住院费用 pat_cost_detail（c）的统计项目：开单科室 od、开单医生 ow、执行科室 pd、价表类别</summary>
+        internal static readonly Hashtable CostItems = new Hashtable
+        {
+            { "ORDERDEPT", "od.DeptName |开单科室|" },
+            { "ORDERDOCTOR", "ow.Name |开单医生|" },
+            { "PERFORMDEPT", "pd.DeptName |执行科室|" },
+            { "PRICECLASS", "c.PriceClass |价表类别|" },
+        };
+
+        /// <summary>住院费用连住院记录、开单科室与医生、执行科室，joins 为另加的连接；至 where c.hospitalID=@HospitalID 止</summary>
+        internal static string Cost(string joins)
+        {
+            return Visit("pat_cost_detail", "c")
+                + " left join G_B_Dept od on od.HospitalID=c.hospitalID and od.DeptID=c.OrderDept"
+                + " left join G_B_Worker ow on ow.HospitalID=c.hospitalID and ow.WorkerID=c.OrderDoctor"
+                + " left join G_B_Dept pd on pd.HospitalID=c.hospitalID and pd.DeptID=c.PerformDept"
+                + joins + " where c.hospitalID=@HospitalID ";
+        }
+
         /// <summary>统计项目或分组的列表：先查本报表的项目，再查住院记录的；未知或 no 时为 null</summary>
         internal static string Column(Hashtable own, string code)
         {
