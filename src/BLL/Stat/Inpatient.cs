@@ -32,6 +32,8 @@ namespace BLL.Stat
             { "SEX", "p.Sex |性别|" },
             { "MARRIAGE", "a.Marriage |婚姻|" },
             { "OCCUPATION", "oc.OccupationName |职业|" },
+            { "NATION", "a.Nation |民族|" },
+            { "NATIVE", "a.Native |籍贯|" },
             { "BLOODTYPE", "a.BloodType |血型|" },
             { "ADMISSIONTYPE", "a.AdmissionType |入院途径|" },
             { "ILLNESSSTATE", "a.ADMIllnessState |入院病情|" },
@@ -80,7 +82,21 @@ namespace BLL.Stat
         {
             string text = StatSql.SubTotal(Column(own, group) ?? "", Column(own, item) ?? Column(own, dflt), measures, from + con);
             sql = CBase.Inline(text, "@HospitalID", h);
-            return CBase.myDataTable(text, "@HospitalID", h);
+            return Typed(CBase.myDataTable(text, "@HospitalID", h));
+        }
+
+        /// <summary>
+        /// 只有空值的列（如无数据时合计行的项目列）数据层定不出类型（object），表格不显示这种列，页面按列号取格时出错：改为字符串列
+        /// </summary>
+        internal static DataTable Typed(DataTable dt)
+        {
+            DataTable t = dt.Clone();
+            foreach (DataColumn c in t.Columns)
+            {
+                if (c.DataType == typeof(object)) c.DataType = typeof(string);
+            }
+            foreach (DataRow dr in dt.Rows) t.ImportRow(dr);
+            return t;
         }
     }
 }

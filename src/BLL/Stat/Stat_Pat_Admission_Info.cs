@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Data;
 
 namespace BLL.Stat
@@ -6,16 +5,10 @@ namespace BLL.Stat
     /// <summary>住院人次：住院记录（见 Inpatient）按统计项目与分组计人次与住院天数</summary>
     public static class Stat_Pat_Admission_Info
     {
-        private static readonly Hashtable Columns = new Hashtable
-        {
-            { "NATION", "a.Nation |民族|" },
-            { "NATIVE", "a.Native |籍贯|" },
-        };
-
         /// <summary>住院人次：按统计项目与分组汇总人次、住院天数，带小计与合计</summary>
         public static DataTable Get_Pat_Admission_Info(string strHospitalID, string strCon, string strSItem, string strGroup, ref string strSqlText)
         {
-            return Inpatient.SubTotal(strHospitalID, strCon, strSItem, strGroup, Columns, "ADMISSIONDEPT",
+            return Inpatient.SubTotal(strHospitalID, strCon, strSItem, strGroup, null, "ADMISSIONDEPT",
                 "count(*) |人次|, sum(a.InDays) |住院天数|", " from Pat_Admission_Info a" + Inpatient.Joins + " where a.hospitalID=@HospitalID ", out strSqlText);
         }
     }

@@ -11,7 +11,7 @@ namespace Web.Stat
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            AjaxPro.Utility.RegisterTypeForAjax(typeof(Stat_IDoct_Operation));
+            AjaxPro.Utility.RegisterTypeForAjax(typeof(Stat_Case_OutHosPersion));
             string hospitalID = "";
             HisControl.HisLogin.ChkSession("");
             hospitalID = Session["HospitalID"].ToString();
