@@ -8,7 +8,7 @@ namespace BLL.Stat
     /// 住院病人统计（按科室 / 按申请医生）：住院记录 Pat_Admission_Info（a）在入院或出院日期段内按科室或申请住院的医生计人次，
     /// 所选分类（费别、入院途径、入院目的、出院方式）的各值各为一列；及其明细。
     /// </summary>
-    public static class Stat_IBill
+    public static partial class Stat_IBill
     {
         private static string DateColumn(string Date)
         {
