@@ -82,21 +82,7 @@ namespace BLL.Stat
         {
             string text = StatSql.SubTotal(Column(own, group) ?? "", Column(own, item) ?? Column(own, dflt), measures, from + con);
             sql = CBase.Inline(text, "@HospitalID", h);
-            return Typed(CBase.myDataTable(text, "@HospitalID", h));
-        }
-
-        /// <summary>
-        /// 只有空值的列（如无数据时合计行的项目列）数据层定不出类型（object），表格不显示这种列，页面按列号取格时出错：改为字符串列
-        /// </summary>
-        internal static DataTable Typed(DataTable dt)
-        {
-            DataTable t = dt.Clone();
-            foreach (DataColumn c in t.Columns)
-            {
-                if (c.DataType == typeof(object)) c.DataType = typeof(string);
-            }
-            foreach (DataRow dr in dt.Rows) t.ImportRow(dr);
-            return t;
+            return CBase.myDataTable(text, "@HospitalID", h);
         }
     }
 }

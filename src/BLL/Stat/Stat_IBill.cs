@@ -60,7 +60,7 @@ namespace BLL.Stat
                 parms.Add(dr[0]);
             }
             measures.Add("count(*) |合计|");
-            return Inpatient.Typed(CBase.myDataTable(StatSql.SubTotal("", item, string.Join(", ", measures.ToArray()), from), parms.ToArray()));
+            return CBase.myDataTable(StatSql.SubTotal("", item, string.Join(", ", measures.ToArray()), from), parms.ToArray());
         }
 
         /// <summary>明细：日期段内的住院记录，按申请医生、入院科室、出院科室中给出的各项筛选，带所选分类</summary>

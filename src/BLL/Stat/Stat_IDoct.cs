@@ -170,7 +170,7 @@ namespace BLL.Stat
             string text = StatSql.SubTotal("", Inpatient.Column(Inpatient.CostItems, sItem) ?? Inpatient.Column(Inpatient.CostItems, "ORDERDEPT"),
                 string.Join(", ", measures.ToArray()), from);
             sql = CBase.Inline(text, parms.ToArray());
-            DataTable dt = Inpatient.Typed(CBase.myDataTable(text, parms.ToArray()));
+            DataTable dt = CBase.myDataTable(text, parms.ToArray());
             if (dt.Rows.Count > 0 && dt.Columns[0].DataType == typeof(string))
             {
                 dt.Rows[dt.Rows.Count - 1][0] = "合计";
