@@ -129,7 +129,8 @@ namespace DAL
                 }
                 string name = reader.GetName(i);
                 if (name == "" || dt.Columns.Contains(name)) name = name + "Column" + (i + 1);
-                dt.Columns.Add(name, type ?? reader.GetFieldType(i));
+                // 全为空值的列（如无数据时的合计）取 string，以免网格不生成该列
+                dt.Columns.Add(name, type ?? (reader.GetFieldType(i) == typeof(object) ? typeof(string) : reader.GetFieldType(i)));
             }
             dt.BeginLoadData();
             foreach (object[] r in rows)

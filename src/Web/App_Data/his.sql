@@ -306,3 +306,43 @@ create table Pat_Checkout_Payment (
     Cost decimal(18,2),
     Fee decimal(18,2)
 );
+
+-- 药品结转与医嘱摆药
+-- drug_Balance：每次结转一行一药（科室、规格），期初、本期入出库与期末的数量和零售金额
+create table drug_Balance (
+    HospitalID varchar(20) not null,
+    StockDept varchar(20) not null,
+    BalanceDate datetime not null,
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    BeginAmount decimal(18,2),
+    BeginMoney decimal(18,2),
+    ImportAmount decimal(18,2),
+    ImportMoney decimal(18,2),
+    ExportAmount decimal(18,2),
+    ExportMoney decimal(18,2),
+    EndAmount decimal(18,2),
+    EndMoney decimal(18,2)
+);
+
+-- drug_Dispense：住院医嘱摆药明细；ReturnFlag '0' 摆药、'1' 退药（数量与金额均记正数）
+create table drug_Dispense (
+    HospitalID varchar(20) not null,
+    DispenseNo varchar(20) not null,
+    StockDept varchar(20),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PatientID varchar(20),
+    FeeType varchar(50),
+    DispenseOper varchar(20),
+    DispenseDate datetime,
+    OperDate datetime,
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4),
+    Fee decimal(18,2),
+    Cost decimal(18,2),
+    ReturnFlag varchar(1)
+);
