@@ -346,3 +346,58 @@ create table drug_Dispense (
     Cost decimal(18,2),
     ReturnFlag varchar(1)
 );
+
+-- 药品入库与出库明细（一单一药一行）
+-- drug_Import：SupplyID 为供货单位（drug_Manufacturer）；入库类别中“科室返库”为科室退回药库
+create table drug_Import (
+    HospitalID varchar(20) not null,
+    ImportNo varchar(20) not null,
+    StockDept varchar(20),
+    StoreHouse varchar(20),
+    ImportClass varchar(20),
+    SupplyID varchar(20),
+    Purchaser varchar(20),
+    ApplyOper varchar(20),
+    CheckOper varchar(20),
+    ImportOper varchar(20),
+    PurchaseDate datetime,
+    ApplyDate datetime,
+    CheckDate datetime,
+    ImportDate datetime,
+    CancelDate datetime,
+    ExpireDate datetime,
+    ConfirmationFlag varchar(1),
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    BatchNo varchar(30),
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4)
+);
+
+-- drug_Export：ReceiverDept 为领药科室（出库类别“药库返厂”时为供货单位）
+create table drug_Export (
+    HospitalID varchar(20) not null,
+    ExportNo varchar(20) not null,
+    StockDept varchar(20),
+    StoreHouse varchar(20),
+    ExportClass varchar(20),
+    ReceiverDept varchar(20),
+    ReceiverStaff varchar(20),
+    Purchaser varchar(20),
+    ApplyOper varchar(20),
+    CheckOper varchar(20),
+    ExportOper varchar(20),
+    ApplyDate datetime,
+    CheckDate datetime,
+    ExportDate datetime,
+    CancelDate datetime,
+    ExpireDate datetime,
+    ConfirmationFlag varchar(1),
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    BatchNo varchar(30),
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4)
+);
