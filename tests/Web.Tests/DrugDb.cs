@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 
 namespace Web.Tests
 {
@@ -19,6 +22,25 @@ namespace Web.Tests
             TestDb.Exec(@"insert into G_B_Dept(HospitalID, DeptID, DeptName) values(@h, 'W1', '内科药房'), (@h, 'W2', '外科药房'), (@h, 'O1', '内科'), (@h, 'O2', '外科')", "@h", h);
             TestDb.Exec(@"insert into G_B_Worker(HospitalID, WorkerID, Name, DeptIDBelongTo, DeptIDServe, job) values
                 (@h, 'Y1', '张医生', 'O1', 'O1', 'ys'), (@h, 'Y2', '李医生', 'O2', 'O2', 'ys')", "@h", h);
+        }
+
+        /// <summary>The name/value pairs of a page's hidden inputs (view state, previous page...), as a browser posts them back.</summary>
+        public static List<string> Hidden(string html)
+        {
+            var fields = new List<string>();
+            foreach (Match m in Regex.Matches(html, "<input type=\"hidden\"[^>]*>"))
+            {
+                fields.Add(Regex.Match(m.Value, "name=\"([^\"]*)\"").Groups[1].Value);
+                fields.Add(WebUtility.HtmlDecode(Regex.Match(m.Value, "value=\"([^\"]*)\"").Groups[1].Value));
+            }
+            return fields;
+        }
+
+        /// <summary>An attribute of the element with the given id.</summary>
+        public static string Attr(string html, string id, string name)
+        {
+            var element = Regex.Match(html, "<[^>]*id=\"" + id + "\"[^>]*>", RegexOptions.Singleline).Value;
+            return WebUtility.HtmlDecode(Regex.Match(element, name + "=\"([^\"]*)\"").Groups[1].Value);
         }
 
         /// <summary>The rows of a grid, cells joined by "|".</summary>

@@ -401,3 +401,68 @@ create table drug_Export (
     WholesalePrice decimal(18,4),
     RetailPrice decimal(18,4)
 );
+
+-- 门诊处方发药与退药明细（药品处方发药、药品销售、药品用量统计）；InsureFlag '1' 社保、'2' 市合疗
+create table drug_Recipe (
+    HospitalID varchar(20) not null,
+    RecipeNo varchar(20) not null,
+    StockDept varchar(20),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PatientID varchar(20),
+    FeeType varchar(50),
+    InsureFlag varchar(1),
+    RecipeDate datetime,
+    DispenseDate datetime,
+    DispenseOper varchar(20),
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4),
+    Fee decimal(18,2)
+);
+
+create table drug_ReRecipe (
+    HospitalID varchar(20) not null,
+    RecipeNo varchar(20) not null,
+    StockDept varchar(20),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PatientID varchar(20),
+    FeeType varchar(50),
+    InsureFlag varchar(1),
+    RecipeDate datetime,
+    ReturnDate datetime,
+    ReturnOper varchar(20),
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4),
+    Fee decimal(18,2)
+);
+
+-- 药品采购发票与付款（供货单位为 drug_Manufacturer）
+create table drug_StockInvoice (
+    HospitalID varchar(20) not null,
+    InvoiceNo varchar(30) not null,
+    StockDept varchar(20),
+    SupplyID varchar(20),
+    InvoiceDate datetime,
+    InvoiceFee decimal(18,2),
+    PayFee decimal(18,2)
+);
+
+create table drug_Pay (
+    HospitalID varchar(20) not null,
+    PayNo varchar(20) not null,
+    StockDept varchar(20),
+    SupplyID varchar(20),
+    InvoiceNo varchar(30),
+    PayDate datetime,
+    PayOperator varchar(20),
+    PaymentType varchar(50),
+    InvoiceFee decimal(18,2),
+    PayFee decimal(18,2)
+);

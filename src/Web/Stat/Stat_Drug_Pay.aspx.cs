@@ -99,7 +99,7 @@ namespace Web.Stat
             DataTable dt = null;
             try
             {
-                dt = BLL.Stat.Stat_OBill.Get_SItemIDFrom_G_S_Stat_User("Drug", "采购发票", Session["HospitalID"].ToString().Trim());
+                dt = BLL.Stat.Stat_OBill.Get_SItemIDFrom_G_S_Stat_User("Drug", "药品付款", Session["HospitalID"].ToString().Trim());
             }
             catch (Exception ex)
             {

@@ -96,7 +96,7 @@ namespace Web.Stat
             }
             else
             {
-                DataTable dt = BLL.Stat.Stat_Drug.Get_StockDept(Hidden_HospitalID.Value);
+                DataTable dt = BLL.Stat.Stat_Drug.Get_StockDept(hospitalID);
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)

@@ -148,7 +148,7 @@ namespace Web.Stat
             DateTime dtStart = new DateTime(dt.Year, dt.Month, 1);
             Txt_StartDate.Text = dtStart.ToString("yyyy-MM-dd 00:00:00");
             Txt_EndDate.Text = dt.ToString("yyyy-MM-dd 23:59:59");
-            System.Data.SqlClient.SqlDataReader dr = Stat_Drug.Get_G_B_OuterCode(HospitalID, "pat_Master_Info", "OuterCode1");
+            System.Data.Common.DbDataReader dr = Stat_Drug.Get_G_B_OuterCode(HospitalID, "pat_Master_Info", "OuterCode1");
             string ocFieldDisplay = "";
             if (dr.HasRows)
             {
