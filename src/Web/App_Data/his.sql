@@ -270,7 +270,9 @@ create table pat_cost_detail (
     BillDate datetime,
     amount decimal(18,2),
     Cost decimal(18,2),
-    Fee decimal(18,2)
+    Fee decimal(18,2),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20)
 );
 
 create table Pat_Cost_Settle_Master (
