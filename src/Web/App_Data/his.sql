@@ -904,3 +904,163 @@ create table G_B_OrderClass (
     ClassCode varchar(20) not null,
     ClassName varchar(50)
 );
+
+-- 药品结转与医嘱摆药
+-- drug_Balance：每次结转一行一药（科室、规格），期初、本期入出库与期末的数量和零售金额
+create table drug_Balance (
+    HospitalID varchar(20) not null,
+    StockDept varchar(20) not null,
+    BalanceDate datetime not null,
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    BeginAmount decimal(18,2),
+    BeginMoney decimal(18,2),
+    ImportAmount decimal(18,2),
+    ImportMoney decimal(18,2),
+    ExportAmount decimal(18,2),
+    ExportMoney decimal(18,2),
+    EndAmount decimal(18,2),
+    EndMoney decimal(18,2)
+);
+
+-- drug_Dispense：住院医嘱摆药明细；ReturnFlag '0' 摆药、'1' 退药（数量与金额均记正数）
+create table drug_Dispense (
+    HospitalID varchar(20) not null,
+    DispenseNo varchar(20) not null,
+    StockDept varchar(20),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PatientID varchar(20),
+    FeeType varchar(50),
+    DispenseOper varchar(20),
+    DispenseDate datetime,
+    OperDate datetime,
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4),
+    Fee decimal(18,2),
+    Cost decimal(18,2),
+    ReturnFlag varchar(1)
+);
+
+-- 药品入库与出库明细（一单一药一行）
+-- drug_Import：SupplyID 为供货单位（drug_Manufacturer）；入库类别中“科室返库”为科室退回药库
+create table drug_Import (
+    HospitalID varchar(20) not null,
+    ImportNo varchar(20) not null,
+    StockDept varchar(20),
+    StoreHouse varchar(20),
+    ImportClass varchar(20),
+    SupplyID varchar(20),
+    Purchaser varchar(20),
+    ApplyOper varchar(20),
+    CheckOper varchar(20),
+    ImportOper varchar(20),
+    PurchaseDate datetime,
+    ApplyDate datetime,
+    CheckDate datetime,
+    ImportDate datetime,
+    CancelDate datetime,
+    ExpireDate datetime,
+    ConfirmationFlag varchar(1),
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    BatchNo varchar(30),
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4)
+);
+
+-- drug_Export：ReceiverDept 为领药科室（出库类别“药库返厂”时为供货单位）
+create table drug_Export (
+    HospitalID varchar(20) not null,
+    ExportNo varchar(20) not null,
+    StockDept varchar(20),
+    StoreHouse varchar(20),
+    ExportClass varchar(20),
+    ReceiverDept varchar(20),
+    ReceiverStaff varchar(20),
+    Purchaser varchar(20),
+    ApplyOper varchar(20),
+    CheckOper varchar(20),
+    ExportOper varchar(20),
+    ApplyDate datetime,
+    CheckDate datetime,
+    ExportDate datetime,
+    CancelDate datetime,
+    ExpireDate datetime,
+    ConfirmationFlag varchar(1),
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    BatchNo varchar(30),
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4)
+);
+
+-- 门诊处方发药与退药明细（药品处方发药、药品销售、药品用量统计）；InsureFlag '1' 社保、'2' 市合疗
+create table drug_Recipe (
+    HospitalID varchar(20) not null,
+    RecipeNo varchar(20) not null,
+    StockDept varchar(20),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PatientID varchar(20),
+    FeeType varchar(50),
+    InsureFlag varchar(1),
+    RecipeDate datetime,
+    DispenseDate datetime,
+    DispenseOper varchar(20),
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4),
+    Fee decimal(18,2)
+);
+
+create table drug_ReRecipe (
+    HospitalID varchar(20) not null,
+    RecipeNo varchar(20) not null,
+    StockDept varchar(20),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PatientID varchar(20),
+    FeeType varchar(50),
+    InsureFlag varchar(1),
+    RecipeDate datetime,
+    ReturnDate datetime,
+    ReturnOper varchar(20),
+    DrugCode varchar(20) not null,
+    DrugSpec varchar(50) not null,
+    Amount decimal(18,2),
+    WholesalePrice decimal(18,4),
+    RetailPrice decimal(18,4),
+    Fee decimal(18,2)
+);
+
+-- 药品采购发票与付款（供货单位为 drug_Manufacturer）
+create table drug_StockInvoice (
+    HospitalID varchar(20) not null,
+    InvoiceNo varchar(30) not null,
+    StockDept varchar(20),
+    SupplyID varchar(20),
+    InvoiceDate datetime,
+    InvoiceFee decimal(18,2),
+    PayFee decimal(18,2)
+);
+
+create table drug_Pay (
+    HospitalID varchar(20) not null,
+    PayNo varchar(20) not null,
+    StockDept varchar(20),
+    SupplyID varchar(20),
+    InvoiceNo varchar(30),
+    PayDate datetime,
+    PayOperator varchar(20),
+    PaymentType varchar(50),
+    InvoiceFee decimal(18,2),
+    PayFee decimal(18,2)
+);
