@@ -169,7 +169,11 @@ create table price_list (
     Name varchar(100),
     Price decimal(18,4),
     StartDate datetime,
-    StopDate datetime
+    StopDate datetime,
+    InvoiceClass varchar(20),
+    ReckonClass varchar(50),
+    MRFeeClass varchar(50),
+    AccountantClass varchar(50)
 );
 
 -- 门诊收费
@@ -180,7 +184,8 @@ create table obill_master (
     FeeType varchar(50),
     OperatorNo varchar(20),
     BillDate datetime,
-    CheckoutDate datetime
+    CheckoutDate datetime,
+    BillType int
 );
 
 create table obill_recipe_master (
@@ -237,7 +242,10 @@ create table obill_checkout_master (
     Cost decimal(18,2),
     Fee decimal(18,2),
     PrnInvoiceNum int,
-    PrnInvoiceFee decimal(18,2)
+    PrnInvoiceFee decimal(18,2),
+    CheckoutType int,
+    TallyOperator varchar(20),
+    TallyDate datetime
 );
 
 create table obill_checkout_payment (
@@ -305,4 +313,21 @@ create table Pat_Checkout_Payment (
     PaymentType varchar(50),
     Cost decimal(18,2),
     Fee decimal(18,2)
+);
+
+-- 收费统计：收费类别、门诊发票项目（price_list.class、price_list.InvoiceClass 的名称）
+create table G_B_Price_Class (
+    HospitalID varchar(20) not null,
+    classCode varchar(20) not null,
+    className varchar(50),
+    wangCode varchar(20),
+    phoneticCode varchar(20)
+);
+
+create table G_B_obill_invoice_class (
+    HospitalID varchar(20) not null,
+    classCode varchar(20) not null,
+    classname varchar(50),
+    wangCode varchar(20),
+    phoneticCode varchar(20)
 );

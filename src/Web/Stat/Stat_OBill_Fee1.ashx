@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="Web.Stat.Stat_OBill_Fee1" %>
