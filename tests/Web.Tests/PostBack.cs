@@ -8,13 +8,14 @@ namespace Web.Tests
     /// <summary>Clicks a server control of a page already shown, as the browser's __doPostBack does.</summary>
     public static class PostBack
     {
+        /// <summary>Posts the page's form back with target as __EVENTTARGET; extra name/value pairs replace the form's fields of those names.</summary>
         public static string Click(Site.Browser b, string html, string target, params string[] extra)
         {
             var fields = new List<string>();
             foreach (Match m in Regex.Matches(html, "<input([^>]*)>"))
             {
                 string a = m.Groups[1].Value, name = Attr(a, "name"), type = Attr(a, "type") ?? "text";
-                if (name == null || name == "__EVENTTARGET" || name == "__EVENTARGUMENT" || type == "submit" || type == "button") continue;
+                if (name == null || Enumerable.Range(0, extra.Length / 2).Any(i => extra[2 * i] == name) || name == "__EVENTTARGET" || name == "__EVENTARGUMENT" || type == "submit" || type == "button") continue;
                 if ((type == "radio" || type == "checkbox") && !a.Contains("checked")) continue;
                 fields.Add(name);
                 fields.Add(Attr(a, "value") ?? "");

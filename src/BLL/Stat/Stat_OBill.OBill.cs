@@ -82,7 +82,7 @@ namespace BLL.Stat
                 "pay.PaymentType", "obill_recipe_detail.Amount", "obill_recipe_detail.Cost", "obill_recipe_detail.Fee", value);
         }
 
-        /// <summary>f 与其字典：开单科室 od、开单医生 dr、执行科室 pd、收款员 op、收费类别 pc、发票项目 ic</summary>
+        /// <summary>f 与其字典：开单科室 od、开单医生 dr、执行科室 pd、收款员 op、收费类别 pc、发票项目 ic、病区 wd</summary>
         private static string FactFrom(string fact)
         {
             return " from (" + fact + ") f"
@@ -91,7 +91,8 @@ namespace BLL.Stat
                 + " left join G_B_Dept pd on pd.HospitalID=f.HospitalID and pd.DeptID=f.PerformDept"
                 + " left join G_B_Worker op on op.HospitalID=f.HospitalID and op.WorkerID=f.OperatorNo"
                 + " left join G_B_Price_Class pc on pc.HospitalID=f.HospitalID and pc.classCode=f.PriceClass"
-                + " left join G_B_obill_invoice_class ic on ic.HospitalID=f.HospitalID and ic.classCode=f.InvoiceClass";
+                + " left join G_B_obill_invoice_class ic on ic.HospitalID=f.HospitalID and ic.classCode=f.InvoiceClass"
+                + " left join G_B_Dept wd on wd.HospitalID=f.HospitalID and wd.DeptID=f.Ward";
         }
 
         /// <summary>收费统计的统计项目与分组（标题即结果列名，也是查询页选项的文字）</summary>
@@ -106,6 +107,7 @@ namespace BLL.Stat
             { "INVOICECLASS", "ic.classname |发票项目|" },
             { "RECKONCLASS", "f.ReckonClass |核算类别|" },
             { "PAYMENTTYPE", "f.PaymentType |结算方式|" },
+            { "WARD", "wd.DeptName |病区|" },
         };
 
         private static string FeeColumn(string code)
@@ -119,8 +121,9 @@ namespace BLL.Stat
             string f = (dataField ?? "").ToLower();
             if (f.Contains("len(")) return "已结账费用";
             if (f.Contains("isnull(")) return "未结账费用";
-            if (f.Contains("amount")) return "数量";
-            if (f.Contains("cost")) return "应收费用";
+            string column = f.Substring(f.LastIndexOf('.') + 1).Trim();
+            if (column == "amount") return "数量";
+            if (column == "cost") return "应收费用";
             return "实收费用";
         }
 
@@ -155,7 +158,7 @@ namespace BLL.Stat
             }
             else
             {
-                measures = "sum(f.v) |" + MeasureLabel(dataField) + "|";
+                measures = "coalesce(sum(f.v),0) |" + MeasureLabel(dataField) + "|";
             }
             string text = StatSql.SubTotal(groupCol ?? "", itemCol, measures, from);
             sql = CBase.Inline(text, p.ToArray());

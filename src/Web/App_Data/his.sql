@@ -278,14 +278,21 @@ create table pat_cost_detail (
     BillDate datetime,
     amount decimal(18,2),
     Cost decimal(18,2),
-    Fee decimal(18,2)
+    Fee decimal(18,2),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PerformDept varchar(20),
+    OperatorNo varchar(20),
+    Ward varchar(20)
 );
 
 create table Pat_Cost_Settle_Master (
     hospitalID varchar(20) not null,
     InvoiceNo varchar(20) not null,
     PatientID varchar(20),
-    CheckoutDate datetime
+    CheckoutDate datetime,
+    SettleDate datetime,
+    OperatorNo varchar(20)
 );
 
 create table PatCost_Vs_SettleMaster (
@@ -297,7 +304,13 @@ create table PatCost_Vs_SettleMaster (
     amount decimal(18,2),
     Cost decimal(18,2),
     Fee decimal(18,2),
-    CheckoutDate datetime
+    CheckoutDate datetime,
+    Pricespec varchar(50),
+    unit varchar(10),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PerformDept varchar(20),
+    Ward varchar(20)
 );
 
 create table Pat_Cost_Settle_Payment (
@@ -330,4 +343,24 @@ create table G_B_obill_invoice_class (
     classname varchar(50),
     wangCode varchar(20),
     phoneticCode varchar(20)
+);
+
+-- 住院收费结账：结账单（其结算方式在 Pat_Checkout_Payment）
+create table Pat_Checkout_Master (
+    hospitalID varchar(20) not null,
+    CheckoutID varchar(20) not null,
+    OperatorNo varchar(20),
+    CheckoutDate datetime,
+    TallyOperator varchar(20),
+    TallyDate datetime,
+    InvoiceNum int,
+    RefundNum int,
+    RefundFee decimal(18,2),
+    NoInvoiceNum int,
+    NoInvoiceCost decimal(18,2),
+    NoInvoiceFee decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2),
+    PrnInvoiceNum int,
+    PrnInvoiceFee decimal(18,2)
 );

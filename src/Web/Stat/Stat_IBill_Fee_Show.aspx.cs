@@ -51,6 +51,7 @@ namespace Web.Stat
         protected void Page_Load(object sender, EventArgs e)
         {
             HisLogin.ChkSession("");
+            AjaxPro.Utility.RegisterTypeForAjax(typeof(Stat_IBill_Fee_Show));
             TitleTool1.Add("住院收费统计", "");
             sgv1.Attributes.Add("style", "white-space:wrap;word-break:keep-all;word-wrap:normal");
             if (!IsPostBack)
