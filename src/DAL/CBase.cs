@@ -129,7 +129,7 @@ namespace DAL
                 }
                 string name = reader.GetName(i);
                 if (name == "" || dt.Columns.Contains(name)) name = name + "Column" + (i + 1);
-                dt.Columns.Add(name, type ?? reader.GetFieldType(i));
+                dt.Columns.Add(name, type ?? (reader.GetFieldType(i) == typeof(object) ? typeof(string) : reader.GetFieldType(i)));
             }
             dt.BeginLoadData();
             foreach (object[] r in rows)

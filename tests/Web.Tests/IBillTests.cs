@@ -26,14 +26,18 @@ namespace Web.Tests
                 (@h, 'V4', 'R5', 'B4', @h || '02', 'B', 's', 'u', 1, 5, 4), (@h, 'V5', 'R6', 'B5', @h || '02', 'B', 's', 'u', 2, 10, 10)", "@h", h);
         }
 
-        /// <summary>P1 (医保) charged 药费 18 and 检查费 50 by 内科's 张医生, settled on 05-05 and paid 现金 30 + 医保 38; P2 (自费) charged 120 by 外科, not settled.</summary>
-        private static void SeedInpatients(string h)
+        /// <summary>P1 (医保) charged 药费 18 and 检查费 50 by 内科's 张医生, settled on 05-05 and paid 现金 30 + 医保 38; P2 (自费) charged 120 by 外科, not settled.
+        /// The depts, doctors and price list are left out where the outpatient bills (OBillTests.SeedBills) already put them.</summary>
+        internal static void SeedInpatients(string h, bool dictionaries = true)
         {
-            TestDb.Exec("insert into G_B_Dept(HospitalID, DeptID, DeptName, ClinicFlag) values(@h, 'D1', '内科', '1'), (@h, 'D2', '外科', '1'), (@h, 'WA', '一病区', '3')", "@h", h);
-            TestDb.Exec("insert into G_B_Worker(HospitalID, WorkerID, Name, DeptIDBelongTo, job) values(@h, 'W1', '张医生', 'D1', 'ys'), (@h, 'W3', '王医生', 'D2', 'ys')", "@h", h);
+            if (dictionaries)
+            {
+                TestDb.Exec("insert into G_B_Dept(HospitalID, DeptID, DeptName, ClinicFlag) values(@h, 'D1', '内科', '1'), (@h, 'D2', '外科', '1'), (@h, 'WA', '一病区', '3')", "@h", h);
+                TestDb.Exec("insert into G_B_Worker(HospitalID, WorkerID, Name, DeptIDBelongTo, job) values(@h, 'W1', '张医生', 'D1', 'ys'), (@h, 'W3', '王医生', 'D2', 'ys')", "@h", h);
+                TestDb.Exec(@"insert into price_list(class, code, Specification, Unit, Name, StartDate, ReckonClass) values
+                    (@h || '01', 'A', 's', 'u', '西药A', '2020-01-01 00:00:00', '药费'), (@h || '02', 'B', 's', 'u', '检查B', '2020-01-01 00:00:00', '检查费')", "@h", h);
+            }
             TestDb.Exec("insert into Pat_Master_Info(hospitalID, PatientID, Name, FeeType) values(@h, 'P1', '病人一', '医保'), (@h, 'P2', '病人二', '自费')", "@h", h);
-            TestDb.Exec(@"insert into price_list(class, code, Specification, Unit, Name, StartDate, ReckonClass) values
-                (@h || '01', 'A', 's', 'u', '西药A', '2020-01-01 00:00:00', '药费'), (@h || '02', 'B', 's', 'u', '检查B', '2020-01-01 00:00:00', '检查费')", "@h", h);
             TestDb.Exec(@"insert into pat_cost_detail(hospitalID, PatientID, InvoiceNo, PriceClass, PriceCode, Pricespec, unit, BillDate, amount, Cost, Fee, OrderDept, OrderDoctor, PerformDept, Ward) values
                 (@h, 'P1', 'S1', @h || '01', 'A', 's', 'u', '2024-05-02 10:00:00', 2, 20, 18, 'D1', 'W1', 'D1', 'WA'),
                 (@h, 'P1', 'S1', @h || '02', 'B', 's', 'u', '2024-05-03 10:00:00', 1, 50, 50, 'D1', 'W1', 'D1', 'WA'),

@@ -364,3 +364,28 @@ create table Pat_Checkout_Master (
     PrnInvoiceNum int,
     PrnInvoiceFee decimal(18,2)
 );
+
+-- 预交金：住院病人交款、退款（退款的 Fee 为负），及门诊费用从预交金中扣款
+create table Pat_Prepayment (
+    hospitalID varchar(20) not null,
+    PrepayID varchar(20) not null,
+    PatientID varchar(20),
+    HandleType varchar(20),
+    PaymentType varchar(50),
+    Bank varchar(100),
+    Fee decimal(18,2),
+    OperatorNo varchar(20),
+    FeeDate datetime,
+    CheckoutDate datetime
+);
+
+create table Pat_OPrepayment (
+    hospitalID varchar(20) not null,
+    OPrepayID varchar(20) not null,
+    PatientID varchar(20),
+    oBillID varchar(20),
+    Fee decimal(18,2),
+    OperatorNo varchar(20),
+    FeeDate datetime,
+    CheckoutDate datetime
+);
