@@ -14,17 +14,21 @@ namespace BLL.Stat
     {
         #region 字典
 
-        /// <summary>科室的医生（WorkerID, Name）</summary>
+        /// <summary>科室的医生（WorkerID, Name）；表名为查询处理程序按 XML 输出时的元素名</summary>
         public static DataTable Get_DoctorByOrderDept(string hospId, string strOrderDept)
         {
-            return CBase.myDataTable("select WorkerID, Name from G_B_Worker where HospitalID=@HospitalID and DeptIDBelongTo=@Dept and job='ys' order by WorkerID",
+            DataTable dt = CBase.myDataTable("select WorkerID, Name from G_B_Worker where HospitalID=@HospitalID and DeptIDBelongTo=@Dept and job='ys' order by WorkerID",
                 "@HospitalID", hospId, "@Dept", strOrderDept);
+            dt.TableName = "Doctor";
+            return dt;
         }
 
         /// <summary>收费类别下在用的收费项目（code, Name）</summary>
         public static DataTable Get_PriceCodeBy_PriceClass(string hospId, string strPriceClass)
         {
-            return CBase.myDataTable("select distinct code, Name from price_list where class=@Class and StopDate is null order by code", "@Class", strPriceClass);
+            DataTable dt = CBase.myDataTable("select distinct code, Name from price_list where class=@Class and StopDate is null order by code", "@Class", strPriceClass);
+            dt.TableName = "PriceCode";
+            return dt;
         }
 
         /// <summary>医院的结算方式（PaymentType）</summary>
