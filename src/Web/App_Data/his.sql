@@ -169,7 +169,11 @@ create table price_list (
     Name varchar(100),
     Price decimal(18,4),
     StartDate datetime,
-    StopDate datetime
+    StopDate datetime,
+    InvoiceClass varchar(20),
+    ReckonClass varchar(50),
+    MRFeeClass varchar(50),
+    AccountantClass varchar(50)
 );
 
 -- 门诊收费
@@ -180,7 +184,8 @@ create table obill_master (
     FeeType varchar(50),
     OperatorNo varchar(20),
     BillDate datetime,
-    CheckoutDate datetime
+    CheckoutDate datetime,
+    BillType int
 );
 
 create table obill_recipe_master (
@@ -237,7 +242,10 @@ create table obill_checkout_master (
     Cost decimal(18,2),
     Fee decimal(18,2),
     PrnInvoiceNum int,
-    PrnInvoiceFee decimal(18,2)
+    PrnInvoiceFee decimal(18,2),
+    CheckoutType int,
+    TallyOperator varchar(20),
+    TallyDate datetime
 );
 
 create table obill_checkout_payment (
@@ -278,14 +286,18 @@ create table pat_cost_detail (
     VisitID varchar(20),
     OrderDept varchar(20),
     OrderDoctor varchar(20),
-    PerformDept varchar(20)
+    PerformDept varchar(20),
+    OperatorNo varchar(20),
+    Ward varchar(20)
 );
 
 create table Pat_Cost_Settle_Master (
     hospitalID varchar(20) not null,
     InvoiceNo varchar(20) not null,
     PatientID varchar(20),
-    CheckoutDate datetime
+    CheckoutDate datetime,
+    SettleDate datetime,
+    OperatorNo varchar(20)
 );
 
 create table PatCost_Vs_SettleMaster (
@@ -297,7 +309,13 @@ create table PatCost_Vs_SettleMaster (
     amount decimal(18,2),
     Cost decimal(18,2),
     Fee decimal(18,2),
-    CheckoutDate datetime
+    CheckoutDate datetime,
+    Pricespec varchar(50),
+    unit varchar(10),
+    OrderDept varchar(20),
+    OrderDoctor varchar(20),
+    PerformDept varchar(20),
+    Ward varchar(20)
 );
 
 create table Pat_Cost_Settle_Payment (
@@ -1063,4 +1081,66 @@ create table drug_Pay (
     PaymentType varchar(50),
     InvoiceFee decimal(18,2),
     PayFee decimal(18,2)
+);
+
+-- 收费统计：收费类别、门诊发票项目（price_list.class、price_list.InvoiceClass 的名称）
+create table G_B_Price_Class (
+    HospitalID varchar(20) not null,
+    classCode varchar(20) not null,
+    className varchar(50),
+    wangCode varchar(20),
+    phoneticCode varchar(20)
+);
+
+create table G_B_obill_invoice_class (
+    HospitalID varchar(20) not null,
+    classCode varchar(20) not null,
+    classname varchar(50),
+    wangCode varchar(20),
+    phoneticCode varchar(20)
+);
+
+-- 住院收费结账：结账单（其结算方式在 Pat_Checkout_Payment）
+create table Pat_Checkout_Master (
+    hospitalID varchar(20) not null,
+    CheckoutID varchar(20) not null,
+    OperatorNo varchar(20),
+    CheckoutDate datetime,
+    TallyOperator varchar(20),
+    TallyDate datetime,
+    InvoiceNum int,
+    RefundNum int,
+    RefundFee decimal(18,2),
+    NoInvoiceNum int,
+    NoInvoiceCost decimal(18,2),
+    NoInvoiceFee decimal(18,2),
+    Cost decimal(18,2),
+    Fee decimal(18,2),
+    PrnInvoiceNum int,
+    PrnInvoiceFee decimal(18,2)
+);
+
+-- 预交金：住院病人交款、退款（退款的 Fee 为负），及门诊费用从预交金中扣款
+create table Pat_Prepayment (
+    hospitalID varchar(20) not null,
+    PrepayID varchar(20) not null,
+    PatientID varchar(20),
+    HandleType varchar(20),
+    PaymentType varchar(50),
+    Bank varchar(100),
+    Fee decimal(18,2),
+    OperatorNo varchar(20),
+    FeeDate datetime,
+    CheckoutDate datetime
+);
+
+create table Pat_OPrepayment (
+    hospitalID varchar(20) not null,
+    OPrepayID varchar(20) not null,
+    PatientID varchar(20),
+    oBillID varchar(20),
+    Fee decimal(18,2),
+    OperatorNo varchar(20),
+    FeeDate datetime,
+    CheckoutDate datetime
 );
