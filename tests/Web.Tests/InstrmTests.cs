@@ -62,13 +62,13 @@ namespace Web.Tests
         [Fact]
         public void ExportByReceiverDeptGroupedByClass()
         {
-            Seed("IE1");
+            Seed("INE1");
             TestDb.Exec(@"insert into instrm_Export(HospitalID, ExportNo, ExportClass, StockDept, ReceiverDept, ExportDate, InstrmCode, ExportAmount, Price) values
-                ('IE1', 'E1', '科室领用', 'K1', 'K2', '2024-03-03 10:00:00', 'IE1A', 1, 5000), ('IE1', 'E2', '科室领用', 'K1', 'K3', '2024-03-04 10:00:00', 'IE1A', 2, 5000),
-                ('IE1', 'E3', '科室领用', 'K1', 'K2', '2024-03-05 10:00:00', 'IE1B', 1, 4000), ('IE1', 'E4', '科室领用', 'K1', 'K2', '2024-04-05 10:00:00', 'IE1B', 1, 4000)");
+                ('INE1', 'E1', '科室领用', 'K1', 'K2', '2024-03-03 10:00:00', 'INE1A', 1, 5000), ('INE1', 'E2', '科室领用', 'K1', 'K3', '2024-03-04 10:00:00', 'INE1A', 2, 5000),
+                ('INE1', 'E3', '科室领用', 'K1', 'K2', '2024-03-05 10:00:00', 'INE1B', 1, 4000), ('INE1', 'E4', '科室领用', 'K1', 'K2', '2024-04-05 10:00:00', 'INE1B', 1, 4000)");
             using (var b = site.Open())
             {
-                var rows = Show(b, "Export", "IE1", " and b.ExportDate <= '2024-03-31 23:59:59'", "RECEIVERDEPT", "DRUGCLASS");
+                var rows = Show(b, "Export", "INE1", " and b.ExportDate <= '2024-03-31 23:59:59'", "RECEIVERDEPT", "DRUGCLASS");
                 Assert.Equal(new[]
                 {
                     "设备类别|领用科室|数量|金额",

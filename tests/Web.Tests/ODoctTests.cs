@@ -138,18 +138,18 @@ namespace Web.Tests
         [Fact]
         public void PrescriptionFeesByDeptGroupedByClassAndPrinted()
         {
-            SeedPeople("OF1");
-            TestDb.Exec("insert into Regist_Master(HospitalID, RegistNo, VisitNo, Sex) values(@h, 'R1', 'V1', '男'), (@h, 'R2', 'V2', '女')", "@h", "OF1");
-            TestDb.Exec("insert into obill_master(hospitalID, oBillID, FeeType) values(@h, 'F1', '自费'), (@h, 'F2', '医保')", "@h", "OF1");
+            SeedPeople("ODF1");
+            TestDb.Exec("insert into Regist_Master(HospitalID, RegistNo, VisitNo, Sex) values(@h, 'R1', 'V1', '男'), (@h, 'R2', 'V2', '女')", "@h", "ODF1");
+            TestDb.Exec("insert into obill_master(hospitalID, oBillID, FeeType) values(@h, 'F1', '自费'), (@h, 'F2', '医保')", "@h", "ODF1");
             TestDb.Exec(@"insert into obill_recipe_master(hospitalID, VisitNo, RecipeNo, oBillID, visitDate, OrderDept, OrderDoctor, PerformDept) values
-                (@h, 'V1', 'P1', 'F1', '2024-05-01 09:00:00', 'K1', 'W1', 'K2'), (@h, 'V2', 'P2', 'F2', '2024-05-02 09:00:00', 'K2', 'W2', 'K2')", "@h", "OF1");
+                (@h, 'V1', 'P1', 'F1', '2024-05-01 09:00:00', 'K1', 'W1', 'K2'), (@h, 'V2', 'P2', 'F2', '2024-05-02 09:00:00', 'K2', 'W2', 'K2')", "@h", "ODF1");
             TestDb.Exec(@"insert into obill_recipe_detail(hospitalID, VisitNo, RecipeNo, oBillID, PriceClass, PriceCode, PriceSpec, Unit, Amount, Cost, Fee) values
                 (@h, 'V1', 'P1', 'F1', '西药', 'A1', '0.25g', '盒', 2, 20, 20), (@h, 'V1', 'P1', 'F1', '检查', 'B1', '', '次', 1, 50, 45),
-                (@h, 'V2', 'P2', 'F2', '西药', 'A1', '0.25g', '盒', 1, 10, 8), (@h, 'V2', 'P2', 'F2', '西药', 'A1', '0.25g', '盒', -1, -10, -8)", "@h", "OF1");
+                (@h, 'V2', 'P2', 'F2', '西药', 'A1', '0.25g', '盒', 1, 10, 8), (@h, 'V2', 'P2', 'F2', '西药', 'A1', '0.25g', '盒', -1, -10, -8)", "@h", "ODF1");
             using (var b = site.Open())
             {
                 Assert.Contains("Stat_oDoct_Fee_Show.aspx", b.Get("Stat/Stat_oDoct_Fee.aspx"));
-                var html = Show(b, "Stat_oDoct_Fee_Show.aspx", "OF1", " and case when obill_recipe_detail.Amount<0 then '退费' else '收费' end = '收费'", "ORDERDEPT", "RECKONCLASS");
+                var html = Show(b, "Stat_oDoct_Fee_Show.aspx", "ODF1", " and case when obill_recipe_detail.Amount<0 then '退费' else '收费' end = '收费'", "ORDERDEPT", "RECKONCLASS");
                 Assert.Equal(new[] { "核算类别|开单科室|数量|应收费用|实收费用", "检查|内科|1|50|45", "小计|1|50|45", "西药|内科|2|20|20", "外科|1|10|8", "小计|3|30|28", "|合计|4|80|73" }, Rows(html));
 
                 var print = PostBack(b, html, "LbtnPrint");
