@@ -14,7 +14,7 @@
 <body>
     <form id="form1" runat="server">
     <uc:TitleTool ID="TitleTool1" runat="server" />
-    <div id="Stat" data-class="Web.Stat.Stat_Drug_Import2" data-show="Stat_Drug_Export_2_Show.aspx" data-prefix="tb_Form_"
+    <div id="Stat" data-class="Web.Stat.Stat_Drug_Export2" data-show="Stat_Drug_Export_2_Show.aspx" data-prefix="tb_Form_"
         data-text="StrCondition" data-update="U2" data-sitem="<%= SItemID %>">
         <fieldset>
             <legend>统计条件</legend>

@@ -28,7 +28,7 @@ namespace Web.Stat
 
 
             //通过Ajax控件向前台注册类型
-            AjaxPro.Utility.RegisterTypeForAjax(typeof(Stat_Drug_Import2));
+            AjaxPro.Utility.RegisterTypeForAjax(typeof(Stat_Drug_Export2));
             HisControl.HisLogin.ChkSession("");
 
             HidConfigFlag.Value = "1";
