@@ -74,9 +74,11 @@ namespace BLL.Stat
         /// <summary>某模块某统计下保存的统计名称（SItemID）</summary>
         public static DataTable Get_SItemIDFrom_G_S_Stat_User(string strSubSysId, string strSStatID, string strHospitalID)
         {
-            return CBase.myDataTable(
+            DataTable dt = CBase.myDataTable(
                 "select sItemID as SItemID from G_S_Stat_User where subSysId=@subSysId and sStatID=@sStatID and hospitalID=@hospitalID order by sItemID",
                 "@subSysId", strSubSysId, "@sStatID", strSStatID, "@hospitalID", strHospitalID);
+            dt.TableName = "SItemID";
+            return dt;
         }
 
         #endregion
