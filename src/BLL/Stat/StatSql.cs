@@ -1,6 +1,9 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Text;
 using System.Text.RegularExpressions;
+using DAL;
 
 namespace BLL.Stat
 {
@@ -75,6 +78,31 @@ namespace BLL.Stat
                 if (part == "") continue;
                 Match label = Regex.Match(part, @"^(.*?)\s*\|([^|]*)\|$", RegexOptions.Singleline);
                 cols.Add(label.Success ? new[] { label.Groups[1].Value, label.Groups[2].Value } : new[] { part, part });
+            }
+            return cols;
+        }
+
+        /// <summary>统计项目（或分组）代码对应的列；未知代码（如 no）取 dflt 的列，dflt 为 null 时为空</summary>
+        public static string Pick(Hashtable items, string code, string dflt)
+        {
+            string s = (string)items[(code ?? "").ToUpper()];
+            return s ?? (dflt == null ? "" : (string)items[dflt]);
+        }
+
+        /// <summary>
+        /// 交叉表（分组成列）的列：分组表达式 group 在 from（含 where）中的各个非空取值，按值排序，每个取值一列
+        /// “sum(case when group=取值 then value else 0 end) |取值|”；取值作为参数加入 parms（查取值时也用 parms）。
+        /// </summary>
+        public static List<string> PivotColumns(string group, string value, string from, List<object> parms)
+        {
+            List<string> cols = new List<string>();
+            DataTable values = CBase.myDataTable("select distinct " + group + " as v " + from + " and " + group + " is not null order by v", parms.ToArray());
+            foreach (DataRow r in values.Rows)
+            {
+                string name = "@pv" + cols.Count;
+                parms.Add(name);
+                parms.Add(r[0].ToString());
+                cols.Add("sum(case when " + group + "=" + name + " then " + value + " else 0 end) |" + r[0] + "|");
             }
             return cols;
         }

@@ -19,8 +19,8 @@ namespace BLL.Stat
         /// </summary>
         public static DataTable Get_Drug_Balance_Master(string strHospitalID, string strCon, string strItem, string strGroup, ref string strSql)
         {
-            string item = Pick(BalanceItems, strItem, "DRUGCLASS");
-            string group = Pick(BalanceItems, strGroup, null);
+            string item = StatSql.Pick(BalanceItems, strItem, "DRUGCLASS");
+            string group = StatSql.Pick(BalanceItems, strGroup, null);
             if (group == item) group = "";
             string sql = StatSql.SubTotal(group, item,
                 "sum(b.BeginAmount) |期初数量|, sum(b.BeginMoney) |期初金额|, sum(b.ImportAmount) |入库数量|, sum(b.ImportMoney) |入库金额|, "
@@ -57,9 +57,9 @@ namespace BLL.Stat
         /// </summary>
         public static DataTable Get_DrugDispense_Master(string hospitalId, string con, string item, string group, ref string strHeader, ref string sql)
         {
-            string it = Pick(DispenseItems, item, "DRUGNAME");
+            string it = StatSql.Pick(DispenseItems, item, "DRUGNAME");
             bool byPrice = Is(group, "WholesalePrice");
-            string g = byPrice ? "" : Pick(DispenseItems, group, null);
+            string g = byPrice ? "" : StatSql.Pick(DispenseItems, group, null);
             if (g == it) g = "";
             strHeader = byPrice ? Labels(it) + ",进货价" : g == "" ? Labels(it) : Labels(g) + "," + Labels(it);
             bool name = ("," + strHeader + ",").Contains(",药品名称,");

@@ -94,8 +94,8 @@ namespace BLL.Stat
         /// <summary>数量、进价金额、零售金额、进销差价；按药品名称时为明细列表，否则为小计/合计汇总</summary>
         private static DataTable Flow(Hashtable items, string a, string from, string h, string item, string group, string sortExp, string sortDir, out string header, out string sql)
         {
-            string it = Pick(items, item, "DRUGCLASS");
-            string g = Pick(items, group, null);
+            string it = StatSql.Pick(items, item, "DRUGCLASS");
+            string g = StatSql.Pick(items, group, null);
             if (g == it) g = "";
             string measures = "sum(a.Amount) |数量|, sum(a.Amount*a.WholesalePrice) |进价金额|, sum(a.Amount*a.RetailPrice) |零售金额|, "
                 + "sum(a.Amount*(a.RetailPrice-a.WholesalePrice)) |进销差价|";

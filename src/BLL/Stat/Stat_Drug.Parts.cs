@@ -45,13 +45,6 @@ namespace BLL.Stat
             return h;
         }
 
-        /// <summary>统计项目代码对应的列；未知代码（如 no）取 dflt 的列，dflt 为 null 时为空</summary>
-        internal static string Pick(Hashtable items, string code, string dflt)
-        {
-            string s = (string)items[(code ?? "").ToUpper()];
-            return s ?? (dflt == null ? "" : (string)items[dflt]);
-        }
-
         /// <summary>"表达式 |标题|" 列表的标题</summary>
         internal static string Labels(string list)
         {

@@ -62,9 +62,9 @@ namespace BLL.Stat
         /// </summary>
         public static DataTable Get_Recipe(string hospitalId, string con_where, string sItem, string sGroup, string sRecipeWhere, string sReRecipeWhere, ref string strItem, ref string sql)
         {
-            string item = Pick(RecipeItems, sItem, "DRUGCODE");
+            string item = StatSql.Pick(RecipeItems, sItem, "DRUGCODE");
             bool byPrice = Is(sGroup, "WHOLESALEPRICE");
-            string group = Pick(RecipeItems, sGroup, null);
+            string group = StatSql.Pick(RecipeItems, sGroup, null);
             if (group == item) group = "";
             bool drug = Is(sItem, "DRUGCODE") || Is(sGroup, "DRUGCODE");
             bool whole = drug && byPrice;
@@ -158,7 +158,7 @@ namespace BLL.Stat
         private static string[] SaleDim(string code, string dflt, string outerName)
         {
             if (code == "1") return new[] { "isnull(pm.OuterCode1,'')", outerName };
-            string[] c = StatSql.Columns(Pick(SaleItems, code, dflt))[0];
+            string[] c = StatSql.Columns(StatSql.Pick(SaleItems, code, dflt))[0];
             return new[] { "isnull(" + c[0] + ",'')", c[1] };
         }
 

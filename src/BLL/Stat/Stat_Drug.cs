@@ -102,8 +102,8 @@ namespace BLL.Stat
         /// </summary>
         public static DataTable Get_Drug_Stock_Master(string strFormHospitalID, string strFormCon, string strFormSItem, string strFormGroup, out string SQL)
         {
-            string item = (string)StockColumns[strFormSItem.ToUpper()] ?? (string)StockColumns["DRUGCLASS"];
-            string group = strFormSItem.ToUpper() == "DRUGCLASS" ? "" : (string)StockColumns[strFormGroup.ToUpper()] ?? "";
+            string item = StatSql.Pick(StockColumns, strFormSItem, "DRUGCLASS");
+            string group = strFormSItem.ToUpper() == "DRUGCLASS" ? "" : StatSql.Pick(StockColumns, strFormGroup, null);
             string sql = StatSql.SubTotal(group, item,
                 "sum(s.Amount) |数量|, sum(s.Amount*s.WholesalePrice) |进价金额|, sum(s.Amount*s.RetailPrice) |零售金额|",
                 StockFrom + strFormCon);

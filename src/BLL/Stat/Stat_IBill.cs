@@ -51,14 +51,7 @@ namespace BLL.Stat
             string from = " from Pat_Admission_Info a" + join
                 + " where a.hospitalID=@HospitalID and " + date + ">=@StartDate and " + date + "<=@StopDate";
             List<object> parms = new List<object> { "@HospitalID", HospitalID, "@StartDate", StartDate, "@StopDate", StopDate };
-            List<string> measures = new List<string>();
-            foreach (DataRow dr in CBase.myDataTable("select distinct " + type[0] + from + " and " + type[0] + " is not null order by " + type[0], parms.ToArray()).Rows)
-            {
-                string name = "@t" + measures.Count;
-                measures.Add("sum(case when " + type[0] + "=" + name + " then 1 else 0 end) |" + dr[0] + "|");
-                parms.Add(name);
-                parms.Add(dr[0]);
-            }
+            List<string> measures = StatSql.PivotColumns(type[0], "1", from, parms);
             measures.Add("count(*) |合计|");
             return CBase.myDataTable(StatSql.SubTotal("", item, string.Join(", ", measures.ToArray()), from), parms.ToArray());
         }

@@ -158,14 +158,7 @@ namespace BLL.Stat
             }
             string from = Inpatient.Cost("") + sCon;
             List<object> parms = new List<object> { "@HospitalID", HospitalID };
-            List<string> measures = new List<string>();
-            foreach (DataRow dr in CBase.myDataTable("select distinct c.PriceClass" + from + " and c.PriceClass is not null order by c.PriceClass", parms.ToArray()).Rows)
-            {
-                string name = "@r" + measures.Count;
-                measures.Add("sum(case when c.PriceClass=" + name + " then c.Fee else 0 end) |" + dr[0] + "|");
-                parms.Add(name);
-                parms.Add(dr[0]);
-            }
+            List<string> measures = StatSql.PivotColumns("c.PriceClass", "c.Fee", from, parms);
             measures.Add("sum(c.Fee) |合计|");
             string text = StatSql.SubTotal("", Inpatient.Column(Inpatient.CostItems, sItem) ?? Inpatient.Column(Inpatient.CostItems, "ORDERDEPT"),
                 string.Join(", ", measures.ToArray()), from);

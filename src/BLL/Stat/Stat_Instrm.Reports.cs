@@ -106,7 +106,7 @@ namespace BLL.Stat
 
         private static DataTable Master(string h, string con, string item, string group, string measures, string from, out string sql)
         {
-            return StockStat.SubTotal(StockStat.Group(Columns, group), StockStat.Item(Columns, item, "DRUGCLASS"), measures, from + con, h, out sql);
+            return StockStat.SubTotal(StatSql.Pick(Columns, group, null), StatSql.Pick(Columns, item, "DRUGCLASS"), measures, from + con, h, out sql);
         }
 
         /// <summary>设备库存：数量、金额，带小计与合计</summary>
@@ -178,7 +178,7 @@ namespace BLL.Stat
                 : " from " + log + " l inner join instrm_Archives a on a.HospitalID=l.HospitalID and a.ArchivesNo=l.ArchivesNo" + ArchivesJoins
                 + joins + " where l.HospitalID=@HospitalID";
             if (instrmFlag == "1" || instrmFlag == "2") from += " and a.ArchivesFlag='" + instrmFlag + "'";
-            return StockStat.SubTotal(StockStat.Group(cols, group), StockStat.Item(cols, item, "INSTRMCLASS"), measures, from + " " + con, h, out sql);
+            return StockStat.SubTotal(StatSql.Pick(cols, group, null), StatSql.Pick(cols, item, "INSTRMCLASS"), measures, from + " " + con, h, out sql);
         }
 
         /// <summary>设备档案：台数、原值；sDateFlag 为日期项目的粒度，sArchivesFlag 为设备/附件</summary>

@@ -114,14 +114,14 @@ namespace BLL.Stat
         /// <summary>物资库存：数量、金额，带小计与合计</summary>
         public static DataTable Get_Drug_Stock_Master(string hospitalID, string strCon, string sItem, string sGroup, out string strSMSql)
         {
-            return StockStat.SubTotal(StockStat.Group(Columns, sGroup), StockStat.Item(Columns, sItem, "DRUGCLASS"),
+            return StockStat.SubTotal(StatSql.Pick(Columns, sGroup, null), StatSql.Pick(Columns, sItem, "DRUGCLASS"),
                 "sum(b.Amount) |数量|, sum(b.Amount*b.Price) |金额|", From("materl_Stock", "") + strCon, hospitalID, out strSMSql);
         }
 
         /// <summary>物资结转：期初、入库、出库、期末的数量与金额，带小计与合计</summary>
         public static DataTable Get_Drug_Balance_Master(string hospitalID, string con, string sItem, string sGroup, out string strSql)
         {
-            return StockStat.SubTotal(StockStat.Group(Columns, sGroup), StockStat.Item(Columns, sItem, "DRUGCLASS"),
+            return StockStat.SubTotal(StatSql.Pick(Columns, sGroup, null), StatSql.Pick(Columns, sItem, "DRUGCLASS"),
                 "sum(b.InitAmount) |期初数量|, sum(b.InitMoney) |期初金额|, sum(b.ImportAmount) |入库数量|, sum(b.ImportMoney) |入库金额|,"
                 + " sum(b.ExportAmount) |出库数量|, sum(b.ExportMoney) |出库金额|, sum(b.EndAmount) |期末数量|, sum(b.EndMoney) |期末金额|",
                 From("materl_Balance", "") + con, hospitalID, out strSql);
@@ -130,28 +130,28 @@ namespace BLL.Stat
         /// <summary>物资出库：数量、金额，带小计与合计</summary>
         public static DataTable Get_Drug_Export_Master(string strHospitalID, string strSelect, string strSItem, string strGroup, ref string strSql)
         {
-            return StockStat.SubTotal(StockStat.Group(Columns, strGroup), StockStat.Item(Columns, strSItem, "DRUGCLASS"),
+            return StockStat.SubTotal(StatSql.Pick(Columns, strGroup, null), StatSql.Pick(Columns, strSItem, "DRUGCLASS"),
                 ExportMeasures, From("materl_Export", ReceiverJoin) + strSelect, strHospitalID, out strSql);
         }
 
         /// <summary>物资出库【返库】：出库减去科室返库</summary>
         public static DataTable Get_Drug_Export_Master2(string strHospitalID, string strSelect, string strSItem, string strGroup, ref string strSql)
         {
-            return StockStat.SubTotal(StockStat.Group(Columns, strGroup), StockStat.Item(Columns, strSItem, "DRUGCLASS"),
+            return StockStat.SubTotal(StatSql.Pick(Columns, strGroup, null), StatSql.Pick(Columns, strSItem, "DRUGCLASS"),
                 ExportMeasures, From(Export2, ReceiverJoin) + strSelect, strHospitalID, out strSql);
         }
 
         /// <summary>物资入库：各统计项目一行、分组各取值一列的 sum(dataField)（金额 b.Price*b.ImportAmount 或笔数 1），strType 为 "col"</summary>
         public static DataTable Get_Drug_Import_Master(string strHosptialID, string strCon, string strSItem, string strGroup, string dataField, string strType, ref string StrSql)
         {
-            return StockStat.Pivot(StockStat.Group(Columns, strGroup), StockStat.Item(Columns, strSItem, "DRUGCLASS"),
+            return StockStat.Pivot(StatSql.Pick(Columns, strGroup, null), StatSql.Pick(Columns, strSItem, "DRUGCLASS"),
                 dataField, From("materl_Import", SupplyJoin) + strCon, strHosptialID, out StrSql);
         }
 
         /// <summary>物资入库【返厂】：入库减去库房返厂，形状同 Get_Drug_Import_Master</summary>
         public static DataTable Get_Drug_Import_Master2(string strHosptialID, string strCon, string strSItem, string strGroup, string dataField, string strType, ref string StrSql)
         {
-            return StockStat.Pivot(StockStat.Group(Columns, strGroup), StockStat.Item(Columns, strSItem, "DRUGCLASS"),
+            return StockStat.Pivot(StatSql.Pick(Columns, strGroup, null), StatSql.Pick(Columns, strSItem, "DRUGCLASS"),
                 dataField, From(Import2, SupplyJoin) + strCon, strHosptialID, out StrSql);
         }
 

@@ -143,19 +143,7 @@ namespace BLL.Stat
             string measures;
             if (listMethod == "col")
             {
-                List<string> cols = new List<string>();
-                if (groupCol != null)
-                {
-                    string g = StatSql.Columns(groupCol)[0][0];
-                    DataTable values = CBase.myDataTable("select distinct " + g + from + " and " + g + " is not null order by " + g, parms);
-                    foreach (DataRow r in values.Rows)
-                    {
-                        string name = "@g" + cols.Count;
-                        cols.Add("coalesce(sum(case when " + g + "=" + name + " then f.v end),0) |" + r[0] + "|");
-                        p.Add(name);
-                        p.Add(r[0].ToString());
-                    }
-                }
+                List<string> cols = groupCol == null ? new List<string>() : StatSql.PivotColumns(StatSql.Columns(groupCol)[0][0], "f.v", from, p);
                 cols.Add("coalesce(sum(f.v),0) |" + (groupCol == null ? MeasureLabel(dataField) : "合计") + "|");
                 measures = string.Join(", ", cols.ToArray());
                 groupCol = (item ?? "").ToUpper() == "ORDERDOCTOR" ? FeeColumns["ORDERDEPT"].ToString() : "";

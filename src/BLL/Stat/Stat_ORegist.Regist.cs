@@ -76,7 +76,7 @@ namespace BLL.Stat
         /// </summary>
         public static DataTable Get_Drug_Regist_Master(string hospitalID, string timeType, string sItemValue, string sGroupValue, string strType, string ListMethod, ref string Sqlstr)
         {
-            string item = (string)RegistItems[sItemValue.ToUpper()] ?? (string)RegistItems["DEPT"];
+            string item = StatSql.Pick(RegistItems, sItemValue, "DEPT");
             string group = (string)RegistGroups[sGroupValue.ToUpper()];
             string from = RegistFrom + timeType;
             List<object> parms = new List<object> { "@HospitalID", hospitalID };
