@@ -16,7 +16,7 @@
             <legend>统计条件</legend>
             <table class="Stat_Con">
                 <tr>
-                    <td><select onchange="Txt_StartDate.setAttribute('data-col', this.value); Txt_StopDate.setAttribute('data-col', this.value)">
+                    <td><select data-setcol="Txt_StartDate|Txt_StopDate">
                         <option value="c.CheckoutDate">结账日期</option>
                         <option value="c.TallyDate">记账日期</option>
                     </select></td>

@@ -15,7 +15,7 @@
             <legend>统计条件</legend>
             <table class="Stat_Con">
                 <tr>
-                    <td><select onchange="Txt_StartDate.setAttribute('data-col', this.value); Txt_StopDate.setAttribute('data-col', this.value)">
+                    <td><select data-setcol="Txt_StartDate|Txt_StopDate">
                         <option value="s.SettleDate">结算日期</option>
                         <option value="s.CheckoutDate">结账日期</option>
                     </select></td>

@@ -7,8 +7,6 @@
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
     <script>
-        // 日期按摆药日期或操作日期
-        function dateCol(c) { ['TB_StartDate', 'TB_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', c); }); }
         // 无“医生统计”权限时不按开单医生统计
         window.addEventListener('load', function () {
             if (document.getElementById('Hidden_Acount').value == '1') return;
@@ -25,8 +23,8 @@
             <legend>统计条件</legend>
             <table class="Stat_Con">
                 <tr>
-                    <td><asp:RadioButton ID="RB_Conditions_DispenseDate" runat="server" GroupName="DateType" Text="摆药日期" Checked="true" onclick="dateCol('ds.DispenseDate')" />
-                        <asp:RadioButton ID="RB_Conditions_OperDate" runat="server" GroupName="DateType" Text="操作日期" onclick="dateCol('ds.OperDate')" /></td>
+                    <td><asp:RadioButton ID="RB_Conditions_DispenseDate" runat="server" GroupName="DateType" Text="摆药日期" Checked="true" data-column="ds.DispenseDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_OperDate" runat="server" GroupName="DateType" Text="操作日期" data-column="ds.OperDate" data-setcol="TB_StartDate|TB_StopDate" /></td>
                     <td><asp:TextBox ID="TB_StartDate" runat="server" data-col="ds.DispenseDate" data-op=">=" data-label="开始日期" /></td>
                     <td>至</td>
                     <td><asp:TextBox ID="TB_StopDate" runat="server" data-col="ds.DispenseDate" data-op="<=" data-label="结束日期" /></td>

@@ -6,10 +6,6 @@
     <title>药品出库统计[包含返库]</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>
-        // 起止日期所比较的日期列
-        function dateCol(c) { ['TB_StartDate', 'TB_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', c); }); }
-    </script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -21,11 +17,11 @@
             <table class="Stat_Con">
                 <tr>
                     <td colspan="6">
-                        <asp:RadioButton ID="RB_Conditions_ApplyDate" runat="server" GroupName="DateType" Text="申请日期" onclick="dateCol('ex.ApplyDate')" />
-                        <asp:RadioButton ID="RB_Conditions_CheckDate" runat="server" GroupName="DateType" Text="审核日期" onclick="dateCol('ex.CheckDate')" />
-                        <asp:RadioButton ID="RB_Conditions_ImportDate" runat="server" GroupName="DateType" Text="出库日期" Checked="true" onclick="dateCol('ex.ExportDate')" />
-                        <asp:RadioButton ID="RB_Conditions_CancelDate" runat="server" GroupName="DateType" Text="作废日期" onclick="dateCol('ex.CancelDate')" />
-                        <asp:RadioButton ID="RB_Conditions_ExpireDate" runat="server" GroupName="DateType" Text="有效期" onclick="dateCol('ex.ExpireDate')" /></td>
+                        <asp:RadioButton ID="RB_Conditions_ApplyDate" runat="server" GroupName="DateType" Text="申请日期" data-column="ex.ApplyDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_CheckDate" runat="server" GroupName="DateType" Text="审核日期" data-column="ex.CheckDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_ImportDate" runat="server" GroupName="DateType" Text="出库日期" Checked="true" data-column="ex.ExportDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_CancelDate" runat="server" GroupName="DateType" Text="作废日期" data-column="ex.CancelDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_ExpireDate" runat="server" GroupName="DateType" Text="有效期" data-column="ex.ExpireDate" data-setcol="TB_StartDate|TB_StopDate" /></td>
                 </tr>
                 <tr>
                     <td>开始日期</td>

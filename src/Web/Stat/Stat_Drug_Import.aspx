@@ -6,10 +6,6 @@
     <title>药品入库统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>
-        // 起止日期所比较的日期列
-        function dateCol(c) { ['TB_StartDate', 'TB_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', c); }); }
-    </script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -21,12 +17,12 @@
             <table class="Stat_Con">
                 <tr>
                     <td colspan="6">
-                        <asp:RadioButton ID="RB_Conditions_PurchaseDate" runat="server" GroupName="DateType" Text="采购日期" onclick="dateCol('im.PurchaseDate')" />
-                        <asp:RadioButton ID="RB_Conditions_ApplyDate" runat="server" GroupName="DateType" Text="申请日期" onclick="dateCol('im.ApplyDate')" />
-                        <asp:RadioButton ID="RB_Conditions_CheckDate" runat="server" GroupName="DateType" Text="审核日期" onclick="dateCol('im.CheckDate')" />
-                        <asp:RadioButton ID="RB_Conditions_ImportDate" runat="server" GroupName="DateType" Text="入库日期" Checked="true" onclick="dateCol('im.ImportDate')" />
-                        <asp:RadioButton ID="RB_Conditions_CancelDate" runat="server" GroupName="DateType" Text="作废日期" onclick="dateCol('im.CancelDate')" />
-                        <asp:RadioButton ID="RB_Conditions_ExpireDate" runat="server" GroupName="DateType" Text="有效期" onclick="dateCol('im.ExpireDate')" /></td>
+                        <asp:RadioButton ID="RB_Conditions_PurchaseDate" runat="server" GroupName="DateType" Text="采购日期" data-column="im.PurchaseDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_ApplyDate" runat="server" GroupName="DateType" Text="申请日期" data-column="im.ApplyDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_CheckDate" runat="server" GroupName="DateType" Text="审核日期" data-column="im.CheckDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_ImportDate" runat="server" GroupName="DateType" Text="入库日期" Checked="true" data-column="im.ImportDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_CancelDate" runat="server" GroupName="DateType" Text="作废日期" data-column="im.CancelDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_ExpireDate" runat="server" GroupName="DateType" Text="有效期" data-column="im.ExpireDate" data-setcol="TB_StartDate|TB_StopDate" /></td>
                 </tr>
                 <tr>
                     <td>开始日期</td>

@@ -6,7 +6,6 @@
     <title>住院会诊统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>function dateCol(c) { ['TB_StartDate', 'TB_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', c); }); }</script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -18,8 +17,8 @@
             <table class="Stat_Con">
                 <tr>
                     <td colspan="2">
-                        <asp:RadioButton ID="RB_Conditions_VisitDate" runat="server" GroupName="C_Date" Text="会诊日期" Checked="true" onclick="dateCol('c.ConsultationDate')" />
-                        <asp:RadioButton ID="RB_Conditions_C_FeeDate" runat="server" GroupName="C_Date" Text="收费日期" onclick="dateCol('c.FeeDate')" /></td>
+                        <asp:RadioButton ID="RB_Conditions_VisitDate" runat="server" GroupName="C_Date" Text="会诊日期" Checked="true" data-column="c.ConsultationDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_C_FeeDate" runat="server" GroupName="C_Date" Text="收费日期" data-column="c.FeeDate" data-setcol="TB_StartDate|TB_StopDate" /></td>
                     <td>开始</td>
                     <td><asp:TextBox ID="TB_StartDate" runat="server" data-col="c.ConsultationDate" data-op=">=" data-label="开始日期" /></td>
                     <td>结束</td>

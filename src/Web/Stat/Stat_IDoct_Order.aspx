@@ -6,7 +6,6 @@
     <title>住院病人医嘱统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>function dateCol(c) { ['TXT_StartDate', 'TXT_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', c); }); }</script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -18,10 +17,10 @@
             <table class="Stat_Con">
                 <tr>
                     <td colspan="2">
-                        <asp:RadioButton ID="RB_Conditions_StartDate" runat="server" GroupName="C_Date" Text="开始日期" Checked="true" onclick="dateCol('o.StartDate')" />
-                        <asp:RadioButton ID="RB_Conditions_OrderDate" runat="server" GroupName="C_Date" Text="开单日期" onclick="dateCol('o.OrderDate')" />
-                        <asp:RadioButton ID="RB_Conditions_NurseDate" runat="server" GroupName="C_Date" Text="校对日期" onclick="dateCol('o.NurseDate')" />
-                        <asp:RadioButton ID="RB_Conditions_StopDate" runat="server" GroupName="C_Date" Text="停止日期" onclick="dateCol('o.StopDate')" /></td>
+                        <asp:RadioButton ID="RB_Conditions_StartDate" runat="server" GroupName="C_Date" Text="开始日期" Checked="true" data-column="o.StartDate" data-setcol="TXT_StartDate|TXT_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_OrderDate" runat="server" GroupName="C_Date" Text="开单日期" data-column="o.OrderDate" data-setcol="TXT_StartDate|TXT_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_NurseDate" runat="server" GroupName="C_Date" Text="校对日期" data-column="o.NurseDate" data-setcol="TXT_StartDate|TXT_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_StopDate" runat="server" GroupName="C_Date" Text="停止日期" data-column="o.StopDate" data-setcol="TXT_StartDate|TXT_StopDate" /></td>
                     <td>开始</td>
                     <td><asp:TextBox ID="TXT_StartDate" runat="server" data-col="o.StartDate" data-op=">=" data-label="开始日期" /></td>
                     <td>结束</td>

@@ -6,7 +6,6 @@
     <title>住院病人输血统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>function dateCol(c) { ['TXT_StartDate', 'TXT_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', c); }); }</script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -18,9 +17,9 @@
             <table class="Stat_Con">
                 <tr>
                     <td colspan="2">
-                        <asp:RadioButton ID="RB_Conditions_TransfusionDate" runat="server" GroupName="C_Date" Text="输血日期" Checked="true" onclick="dateCol('t.TransfusionDate')" />
-                        <asp:RadioButton ID="RB_Conditions_AdmitDate" runat="server" GroupName="C_Date" Text="入院日期" onclick="dateCol('a.AdmissionDate')" />
-                        <asp:RadioButton ID="RB_Conditions_DischargeDate" runat="server" GroupName="C_Date" Text="出院日期" onclick="dateCol('a.DischargeDate')" /></td>
+                        <asp:RadioButton ID="RB_Conditions_TransfusionDate" runat="server" GroupName="C_Date" Text="输血日期" Checked="true" data-column="t.TransfusionDate" data-setcol="TXT_StartDate|TXT_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_AdmitDate" runat="server" GroupName="C_Date" Text="入院日期" data-column="a.AdmissionDate" data-setcol="TXT_StartDate|TXT_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_DischargeDate" runat="server" GroupName="C_Date" Text="出院日期" data-column="a.DischargeDate" data-setcol="TXT_StartDate|TXT_StopDate" /></td>
                     <td>开始</td>
                     <td><asp:TextBox ID="TXT_StartDate" runat="server" data-col="t.TransfusionDate" data-op=">=" data-label="开始日期" /></td>
                     <td>结束</td>

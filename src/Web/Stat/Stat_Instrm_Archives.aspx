@@ -6,7 +6,6 @@
     <title>设备档案统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>function dateCol(col) { ['Txt_StartDate', 'Txt_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', col); }); }</script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -18,7 +17,7 @@
             <table class="Stat_Con">
                 <tr>
                     <td>日期类型</td>
-                    <td><label><input type="radio" id="RBL_C_StartDate" name="DateCol" value="a.StartDate" checked="checked" onclick="dateCol('a.StartDate')" />启用日期</label> <label><input type="radio" id="RBL_C_ManDate" name="DateCol" value="a.ManDate" onclick="dateCol('a.ManDate')" />出厂日期</label> <label><input type="radio" id="RBL_C_PurchaseDate" name="DateCol" value="a.PurchaseDate" onclick="dateCol('a.PurchaseDate')" />购置日期</label></td>
+                    <td><label><input type="radio" id="RBL_C_StartDate" name="DateCol" value="a.StartDate" checked="checked" data-column="a.StartDate" data-setcol="Txt_StartDate|Txt_StopDate" />启用日期</label> <label><input type="radio" id="RBL_C_ManDate" name="DateCol" value="a.ManDate" data-column="a.ManDate" data-setcol="Txt_StartDate|Txt_StopDate" />出厂日期</label> <label><input type="radio" id="RBL_C_PurchaseDate" name="DateCol" value="a.PurchaseDate" data-column="a.PurchaseDate" data-setcol="Txt_StartDate|Txt_StopDate" />购置日期</label></td>
                     <td>起始日期</td>
                     <td><asp:TextBox ID="Txt_StartDate" runat="server" data-col="a.StartDate" data-op=">=" data-label="起始日期" /></td>
                     <td>截止日期</td>

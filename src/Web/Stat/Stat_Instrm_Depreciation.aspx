@@ -6,7 +6,6 @@
     <title>设备折旧统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>function dateCol(col) { ['TB_StartDate', 'TB_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', col); }); }</script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -18,7 +17,7 @@
             <table class="Stat_Con">
                 <tr>
                     <td>日期类型</td>
-                    <td><label><input type="radio" id="rad_StartDate" name="DateCol" value="a.StartDate" onclick="dateCol('a.StartDate')" />启用日期</label> <label><input type="radio" id="rad_ManDate" name="DateCol" value="a.ManDate" onclick="dateCol('a.ManDate')" />出厂日期</label> <label><input type="radio" id="rad_DepreciationDate" name="DateCol" value="l.DepreciationDate" checked="checked" onclick="dateCol('l.DepreciationDate')" />折旧日期</label></td>
+                    <td><label><input type="radio" id="rad_StartDate" name="DateCol" value="a.StartDate" data-column="a.StartDate" data-setcol="TB_StartDate|TB_StopDate" />启用日期</label> <label><input type="radio" id="rad_ManDate" name="DateCol" value="a.ManDate" data-column="a.ManDate" data-setcol="TB_StartDate|TB_StopDate" />出厂日期</label> <label><input type="radio" id="rad_DepreciationDate" name="DateCol" value="l.DepreciationDate" checked="checked" data-column="l.DepreciationDate" data-setcol="TB_StartDate|TB_StopDate" />折旧日期</label></td>
                     <td>起始日期</td>
                     <td><asp:TextBox ID="TB_StartDate" runat="server" data-col="l.DepreciationDate" data-op=">=" data-label="起始日期" /></td>
                     <td>截止日期</td>

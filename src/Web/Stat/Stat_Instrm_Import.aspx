@@ -6,7 +6,6 @@
     <title>设备入库统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>function dateCol(col) { ['TB_StartDate', 'TB_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', col); }); }</script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -18,7 +17,7 @@
             <table class="Stat_Con">
                 <tr>
                     <td>日期类型</td>
-                    <td><label><input type="radio" id="RB_Conditions_PurchaseDate" name="DateCol" value="b.PurchaseDate" onclick="dateCol('b.PurchaseDate')" />采购日期</label> <label><input type="radio" id="RB_Conditions_ApplyDate" name="DateCol" value="b.ApplyDate" onclick="dateCol('b.ApplyDate')" />申请日期</label> <label><input type="radio" id="RB_Conditions_CheckDate" name="DateCol" value="b.CheckDate" onclick="dateCol('b.CheckDate')" />审核日期</label> <label><input type="radio" id="RB_Conditions_ImportDate" name="DateCol" value="b.ImportDate" checked="checked" onclick="dateCol('b.ImportDate')" />入库日期</label> <label><input type="radio" id="RB_Conditions_CancelDate" name="DateCol" value="b.CancelDate" onclick="dateCol('b.CancelDate')" />作废日期</label></td>
+                    <td><label><input type="radio" id="RB_Conditions_PurchaseDate" name="DateCol" value="b.PurchaseDate" data-column="b.PurchaseDate" data-setcol="TB_StartDate|TB_StopDate" />采购日期</label> <label><input type="radio" id="RB_Conditions_ApplyDate" name="DateCol" value="b.ApplyDate" data-column="b.ApplyDate" data-setcol="TB_StartDate|TB_StopDate" />申请日期</label> <label><input type="radio" id="RB_Conditions_CheckDate" name="DateCol" value="b.CheckDate" data-column="b.CheckDate" data-setcol="TB_StartDate|TB_StopDate" />审核日期</label> <label><input type="radio" id="RB_Conditions_ImportDate" name="DateCol" value="b.ImportDate" checked="checked" data-column="b.ImportDate" data-setcol="TB_StartDate|TB_StopDate" />入库日期</label> <label><input type="radio" id="RB_Conditions_CancelDate" name="DateCol" value="b.CancelDate" data-column="b.CancelDate" data-setcol="TB_StartDate|TB_StopDate" />作废日期</label></td>
                     <td>起始日期</td>
                     <td><asp:TextBox ID="TB_StartDate" runat="server" data-col="b.ImportDate" data-op=">=" data-label="起始日期" /></td>
                     <td>截止日期</td>

@@ -6,7 +6,6 @@
     <title>物资出库统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>function dateCol(col) { ['TB_StartDate', 'TB_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', col); }); }</script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -18,7 +17,7 @@
             <table class="Stat_Con">
                 <tr>
                     <td>日期类型</td>
-                    <td><label><input type="radio" id="RB_Conditions_ApplyDate" name="DateCol" value="b.ApplyDate" onclick="dateCol('b.ApplyDate')" />申请日期</label> <label><input type="radio" id="RB_Conditions_CheckDate" name="DateCol" value="b.CheckDate" onclick="dateCol('b.CheckDate')" />审核日期</label> <label><input type="radio" id="RB_Conditions_ExportDate" name="DateCol" value="b.ExportDate" checked="checked" onclick="dateCol('b.ExportDate')" />出库日期</label> <label><input type="radio" id="RB_Conditions_CancelDate" name="DateCol" value="b.CancelDate" onclick="dateCol('b.CancelDate')" />作废日期</label></td>
+                    <td><label><input type="radio" id="RB_Conditions_ApplyDate" name="DateCol" value="b.ApplyDate" data-column="b.ApplyDate" data-setcol="TB_StartDate|TB_StopDate" />申请日期</label> <label><input type="radio" id="RB_Conditions_CheckDate" name="DateCol" value="b.CheckDate" data-column="b.CheckDate" data-setcol="TB_StartDate|TB_StopDate" />审核日期</label> <label><input type="radio" id="RB_Conditions_ExportDate" name="DateCol" value="b.ExportDate" checked="checked" data-column="b.ExportDate" data-setcol="TB_StartDate|TB_StopDate" />出库日期</label> <label><input type="radio" id="RB_Conditions_CancelDate" name="DateCol" value="b.CancelDate" data-column="b.CancelDate" data-setcol="TB_StartDate|TB_StopDate" />作废日期</label></td>
                     <td>起始日期</td>
                     <td><asp:TextBox ID="TB_StartDate" runat="server" data-col="b.ExportDate" data-op=">=" data-label="起始日期" /></td>
                     <td>截止日期</td>

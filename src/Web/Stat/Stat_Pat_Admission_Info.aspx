@@ -6,7 +6,6 @@
     <title>住院人次统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>function dateCol(c) { ['Txt_StartDate', 'Txt_StopDate'].forEach(function (id) { document.getElementById(id).setAttribute('data-col', c); }); }</script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -18,8 +17,8 @@
             <table class="Stat_Con">
                 <tr>
                     <td colspan="2">
-                        <asp:RadioButton ID="RBL_C_AdmissionDate" runat="server" GroupName="C_Date" Text="入院日期" Checked="true" onclick="dateCol('a.AdmissionDate')" />
-                        <asp:RadioButton ID="RBL_C_DischargeDate" runat="server" GroupName="C_Date" Text="出院日期" onclick="dateCol('a.DischargeDate')" /></td>
+                        <asp:RadioButton ID="RBL_C_AdmissionDate" runat="server" GroupName="C_Date" Text="入院日期" Checked="true" data-column="a.AdmissionDate" data-setcol="Txt_StartDate|Txt_StopDate" />
+                        <asp:RadioButton ID="RBL_C_DischargeDate" runat="server" GroupName="C_Date" Text="出院日期" data-column="a.DischargeDate" data-setcol="Txt_StartDate|Txt_StopDate" /></td>
                     <td>开始</td>
                     <td><asp:TextBox ID="Txt_StartDate" runat="server" data-col="a.AdmissionDate" data-op=">=" data-label="开始日期" /></td>
                     <td>结束</td>

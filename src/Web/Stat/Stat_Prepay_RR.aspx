@@ -18,7 +18,7 @@
                 <tr>
                     <td>医院</td>
                     <td><asp:DropDownList ID="DDL_HospitalID" runat="server" AutoPostBack="true" OnSelectedIndexChanged="DDL_HospitalID_SelectedIndexChanged" /></td>
-                    <td><select onchange="TB_StartDate.setAttribute('data-col', this.value); TB_StopDate.setAttribute('data-col', this.value)">
+                    <td><select data-setcol="TB_StartDate|TB_StopDate">
                         <option value="p.FeeDate">交款日期</option>
                         <option value="p.CheckoutDate">结账日期</option>
                     </select></td>

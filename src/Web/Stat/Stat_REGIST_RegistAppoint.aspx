@@ -6,12 +6,6 @@
     <title>门诊挂号预约统计</title>
     <link href="css/Stat.css" rel="stylesheet" />
     <script src="js/Stat.js"></script>
-    <script>
-        function dateCol(col) {
-            document.getElementById('TB_StartDate').setAttribute('data-col', col);
-            document.getElementById('TB_StopDate').setAttribute('data-col', col);
-        }
-    </script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -22,8 +16,8 @@
             <legend>统计条件</legend>
             <table class="Stat_Con">
                 <tr>
-                    <td><asp:RadioButton ID="RB_Conditions_AppointDate" runat="server" GroupName="DateType" Checked="true" Text="预约日期" onclick="dateCol('a.AppointDate')" />
-                        <asp:RadioButton ID="RB_Conditions_VisitDate" runat="server" GroupName="DateType" Text="就诊日期" onclick="dateCol('a.VisitDate')" /></td>
+                    <td><asp:RadioButton ID="RB_Conditions_AppointDate" runat="server" GroupName="DateType" Checked="true" Text="预约日期" data-column="a.AppointDate" data-setcol="TB_StartDate|TB_StopDate" />
+                        <asp:RadioButton ID="RB_Conditions_VisitDate" runat="server" GroupName="DateType" Text="就诊日期" data-column="a.VisitDate" data-setcol="TB_StartDate|TB_StopDate" /></td>
                     <td><asp:TextBox ID="TB_StartDate" runat="server" data-col="a.AppointDate" data-op=">=" data-label="开始日期" /></td>
                     <td>至</td>
                     <td><asp:TextBox ID="TB_StopDate" runat="server" data-col="a.AppointDate" data-op="<=" data-label="结束日期" /></td>

@@ -10,7 +10,8 @@
  *   data-stat="Stitle|SItemID|SItem|Group|Presets"：标题、统计名称、统计项目、分组（下拉框或单选列表）、已保存的统计列表。
  *   data-form="表单字段名"：按原名一并提交的字段（如 tb_Form_Stat_Content、h_flag222）。
  *   根上 data-cons="ConItem|ConApply"：这些条件字段无条件时也提交（空串）。
- *   data-setcol="id1|id2"（单选钮、下拉框）：选中时把 id1、id2 的 data-col 改为本控件的值（如按哪种日期统计）。
+ *   data-setcol="id1|id2"（单选钮、下拉框）：选中时把 id1、id2 的 data-col 改为本控件的 data-column，无此属性时为其值
+ *     （如按哪种日期统计；服务器端单选钮的值是控件名，列写在 data-column，属性在包着它的 span 上）。
  *   隐藏域 Hidden_HospitalID、Hidden_SubSysId、Hidden_SStatID（可用 data-hospital、data-subsys、data-statid 改名）。
  */
 var Stat = (function () {
@@ -175,9 +176,11 @@ var Stat = (function () {
 
     window.addEventListener('load', function () {
         all('data-setcol').forEach(function (el) {
+            var input = el.querySelector('input') || el;
             function set() {
-                if (el.type == 'radio' && !el.checked) return;
-                el.getAttribute('data-setcol').split('|').forEach(function (id) { byId(id).setAttribute('data-col', el.value); });
+                if (input.type == 'radio' && !input.checked) return;
+                var col = el.getAttribute('data-column') || el.value;
+                el.getAttribute('data-setcol').split('|').forEach(function (id) { byId(id).setAttribute('data-col', col); });
             }
             el.addEventListener('change', set);
             set();
