@@ -30,11 +30,6 @@ namespace Web.Tests
             }
         }
 
-        private static string[] Rows(string html, string grid)
-        {
-            return Site.Grid(html, grid).Select(r => string.Join("|", r)).ToArray();
-        }
-
         private static string Label(string html, string id)
         {
             return Regex.Match(html, "<span id=\"" + id + "\"[^>]*>(.*?)</span>").Groups[1].Value;
@@ -50,7 +45,7 @@ namespace Web.Tests
             {
                 Assert.Contains("AudienceRating.aspx", b.Get("Stat/index.aspx"));
                 var html = b.Get("Stat/AudienceRating.aspx?start=2031-04-01 00:00:00&end=2031-04-02 00:00:00");
-                var rows = Rows(html, "DataGrid1");
+                var rows = Site.Rows(html, "DataGrid1");
                 Assert.Equal("节目名称|节目类型|opid|cid|所有用户收看时长总和", rows[0]);
                 Assert.Equal(new[] { "早间新闻|直播|AR|1|1.5  小时", "纪录片|点播|AR|2|0.25  小时" }, rows.Where(r => r.Contains("|AR|")).ToArray());
             }
@@ -110,7 +105,7 @@ namespace Web.Tests
                     "节目名称|码率(kbps)|正在观看节目的人数|拥有节目的优秀节点数|拥有节目的节点总数|节目热度(%)|分享供需比例",
                     "[未知节目名称][PR,3,2]|256|20|1|4|50|+∽",
                     "直播课堂[PR,3,1]|512|20|5|30|50|1.5",
-                }, Rows(html, "_dgrid"));
+                }, Site.Rows(html, "_dgrid"));
             }
         }
     }

@@ -29,7 +29,7 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 Assert.Contains("Stat_Drug_Balance_Show.aspx", b.Get("Stat/Stat_Drug_Balance.aspx"));
-                var rows = DrugDb.Rows(Post(b, "Stat_Drug_Balance_Show.aspx", h,
+                var rows = Site.Rows(Post(b, "Stat_Drug_Balance_Show.aspx", h,
                     " and b.BalanceDate >= '2024-01-01 00:00:00' and b.BalanceDate <= '2024-01-31 23:59:59'", "DRUGCLASS", "STOCKDEPT"));
                 Assert.Equal(new[]
                 {
@@ -65,7 +65,7 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 Assert.Contains("Stat_Drug_DispenseMaster_Show.aspx", b.Get("Stat/Stat_Drug_Dispense.aspx"));
-                var rows = DrugDb.Rows(Post(b, "Stat_Drug_DispenseMaster_Show.aspx", "DP1", March, "DRUGNAME", "WholesalePrice"));
+                var rows = Site.Rows(Post(b, "Stat_Drug_DispenseMaster_Show.aspx", "DP1", March, "DRUGNAME", "WholesalePrice"));
                 Assert.Equal(new[]
                 {
                     "药品名称|进货价|摆药|退药|合计",
@@ -84,7 +84,7 @@ namespace Web.Tests
             SeedDispense("DP2");
             using (var b = site.Open())
             {
-                var rows = DrugDb.Rows(Post(b, "Stat_Drug_DispenseMaster_Show.aspx", "DP2", March, "DRUGCLASS", "STOCKDEPT"));
+                var rows = Site.Rows(Post(b, "Stat_Drug_DispenseMaster_Show.aspx", "DP2", March, "DRUGCLASS", "STOCKDEPT"));
                 Assert.Equal(new[]
                 {
                     "摆药科室|药品类别|摆药|退药|合计",

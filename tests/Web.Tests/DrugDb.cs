@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 
@@ -43,10 +42,5 @@ namespace Web.Tests
             return WebUtility.HtmlDecode(Regex.Match(element, name + "=\"([^\"]*)\"").Groups[1].Value);
         }
 
-        /// <summary>The rows of a grid, cells joined by "|".</summary>
-        public static string[] Rows(string html, string id = "sgv1")
-        {
-            return Site.Grid(html, id).Select(r => string.Join("|", r)).ToArray();
-        }
     }
 }

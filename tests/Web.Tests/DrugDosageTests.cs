@@ -57,7 +57,7 @@ namespace Web.Tests
                     "名次|药品名称|数量|单位|金额|医生1|数量1|金额1|医生2|数量2|金额2",
                     "DSC|1s|1|用量丙药|20|袋|4|用量李|20|4|||",
                     "DSA|1s|2|用量甲药|15|盒|30|用量张|10|20|用量李|5|10",
-                }, DrugDb.Rows(b.Post("Stat/Stat_Drug_Dosage_ByDoctor_Bottom.aspx", fields.ToArray())));
+                }, Site.Rows(b.Post("Stat/Stat_Drug_Dosage_ByDoctor_Bottom.aspx", fields.ToArray())));
             }
         }
 
@@ -92,7 +92,7 @@ namespace Web.Tests
                 }
                 fields.AddRange(new[] { "Btn_Search", "查询" });
                 Assert.Equal(new[] { "开单医生|发药数量|退药数量|实际用量", "用量张|10|3|7", "用量李|5|0|5" },
-                    DrugDb.Rows(b.Post("Stat/Stat_Drug_Dosage_ByDoctor_Detail.aspx?Flag=0&DrugCode=DSA&DrugSpec=1s&OrderDoctor=", fields.ToArray())));
+                    Site.Rows(b.Post("Stat/Stat_Drug_Dosage_ByDoctor_Detail.aspx?Flag=0&DrugCode=DSA&DrugSpec=1s&OrderDoctor=", fields.ToArray())));
             }
             // by prescription date the return (prescribed in July) counts in July; by dispensing date it falls in August
             Assert.Equal(new[] { "DSY1|用量张|10|3" }, Rows(Stat_Drug.Get_DrugDosge("1", "0", "DSY1", "DSA", "1s", "1", "2024-07-01", "2024-07-31", "DSW")));
@@ -126,7 +126,7 @@ namespace Web.Tests
                     "药品费用|全部费用|比例(%)|西药|中成药|草药",
                     "内科|张医生|50|100|50|30|0|20",
                     "外科|李医生|10|40|25|0|10|0",
-                }, DrugDb.Rows(b.Get("Stat/Stat_DrugsASTotal_ByDoctor_Bottom.aspx?Flag=1&HospitalID=AS1&InOutFlag=false&StartDate=2024-03-01%2000:00:00"
+                }, Site.Rows(b.Get("Stat/Stat_DrugsASTotal_ByDoctor_Bottom.aspx?Flag=1&HospitalID=AS1&InOutFlag=false&StartDate=2024-03-01%2000:00:00"
                     + "&EndDate=2024-03-31%2023:59:59&DeptID=-1&OrderDoctorID=-1&CbxFlag=0"), "grv"));
             }
         }

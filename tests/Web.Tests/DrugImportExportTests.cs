@@ -50,7 +50,7 @@ namespace Web.Tests
                     "科室返库|2|3|4|1",
                     "采购入库|14|27|36|9",
                     "合计|16|30|40|10",
-                }, DrugDb.Rows(Post(b, "Stat_Drug_Import_Show.aspx", "IE1", ImportMarch, "IMPORTCLASS", "no")));
+                }, Site.Rows(Post(b, "Stat_Drug_Import_Show.aspx", "IE1", ImportMarch, "IMPORTCLASS", "no")));
             }
         }
 
@@ -67,7 +67,7 @@ namespace Web.Tests
                     "药库返厂|-1|-1.5|-2|-0.5",
                     "采购入库|14|27|36|9",
                     "合计|13|25.5|34|8.5",
-                }, DrugDb.Rows(Post(b, "Stat_Drug_Import_Show2.aspx", "IE2", ImportMarch, "IMPORTCLASS", "no")));
+                }, Site.Rows(Post(b, "Stat_Drug_Import_Show2.aspx", "IE2", ImportMarch, "IMPORTCLASS", "no")));
             }
         }
 
@@ -87,7 +87,7 @@ namespace Web.Tests
                     "药库返厂|华北制药|1|1.5|2|0.5",
                     "小计|1|1.5|2|0.5",
                     "|合计|9|16.5|22|5.5",
-                }, DrugDb.Rows(Post(b, "Stat_Drug_Export_Show.aspx", "IE3", ExportMarch, "RECEIVERDEPT", "EXPORTCLASS")));
+                }, Site.Rows(Post(b, "Stat_Drug_Export_Show.aspx", "IE3", ExportMarch, "RECEIVERDEPT", "EXPORTCLASS")));
             }
         }
 
@@ -104,7 +104,7 @@ namespace Web.Tests
                     "科室返库|-2|-3|-4|-1",
                     "科室领药|8|15|20|5",
                     "合计|6|12|16|4",
-                }, DrugDb.Rows(Post(b, "Stat_Drug_Export_2_Show.aspx", "IE4",
+                }, Site.Rows(Post(b, "Stat_Drug_Export_2_Show.aspx", "IE4",
                     ExportMarch, "EXPORTCLASS", "no")));
             }
         }
@@ -121,7 +121,7 @@ namespace Web.Tests
                     "药品名称|规格|单位|数量|进价金额|零售金额|进销差价",
                     "板蓝根|10g|袋|2|6|8|2",
                     "阿莫西林|0.25g|盒|7|10.5|14|3.5",
-                }, DrugDb.Rows(html));
+                }, Site.Rows(html));
 
                 string sql = System.Net.WebUtility.HtmlDecode(Regex.Match(html, "id=\"hid_Sql\" name=\"hid_Sql\" value=\"([^\"]*)\"").Groups[1].Value);
                 string dir = Path.Combine(Path.GetDirectoryName(TestDb.File), "site") + "/";

@@ -54,7 +54,7 @@ namespace Web.Tests
                     "发票药房|发票甲厂|1|30|10|20",
                     "小计|1|30|10|20",
                     "|合计|3|210|70|140",
-                }, DrugDb.Rows(b.Post("Stat/Stat_Drug_StockInvoiceShow.aspx", "h_SQL", sql)));
+                }, Site.Rows(b.Post("Stat/Stat_Drug_StockInvoiceShow.aspx", "h_SQL", sql)));
             }
         }
 
@@ -82,7 +82,7 @@ namespace Web.Tests
                     "支票|1|200|150|50",
                     "现金|1|100|100|0",
                     "合计|2|300|250|50",
-                }, DrugDb.Rows(b.Post("Stat/Stat_Drug_Pay_Show.aspx", "h_SQL", sql)));
+                }, Site.Rows(b.Post("Stat/Stat_Drug_Pay_Show.aspx", "h_SQL", sql)));
 
                 Assert.Equal("../QueryExcel/付款测试.xls", b.Post("Stat/Stat_Drug_Handler_______.ashx", "Flag", "4", "Sql", sql, "TableName", "付款测试"));
                 string file = Path.Combine(Site.Root, "src", "Web", "QueryExcel", "付款测试.xls");

@@ -26,7 +26,7 @@ namespace Web.Tests
 
         private static string[] Recipe(Site.Browser b, string h, string item, string group)
         {
-            return DrugDb.Rows(b.Post("Stat/Stat_Drug_Recipe_Show.aspx", "Txt_Form_Stitle", "", "Txt_Form_HospitalID", h, "Txt_Form_Con", "",
+            return Site.Rows(b.Post("Stat/Stat_Drug_Recipe_Show.aspx", "Txt_Form_Stitle", "", "Txt_Form_HospitalID", h, "Txt_Form_Con", "",
                 "Txt_Form_SItem", item, "Txt_Form_Group", group, "Txt_Form_TxtCon", "",
                 "Txt_Form_sRecipeWhere", " and r.DispenseDate >= '2024-03-01 00:00:00' and r.DispenseDate <= '2024-03-31 23:59:59'",
                 "Txt_Form_sReRecipeWhere", " and r.ReturnDate >= '2024-03-01 00:00:00' and r.ReturnDate <= '2024-03-31 23:59:59'", "h_itemName", "", "h_groupName", ""));
@@ -112,7 +112,7 @@ namespace Web.Tests
                     "销售乙药|0|0|0|5|5",
                     "销售甲药|20|10|7|0|37",
                     "合计|20|10|7|5|42",
-                }, DrugDb.Rows(b.Post("Stat/Stat_Drug_Sale_Bottom.aspx", fields.ToArray())));
+                }, Site.Rows(b.Post("Stat/Stat_Drug_Sale_Bottom.aspx", fields.ToArray())));
             }
         }
 

@@ -51,7 +51,7 @@ namespace Web.Tests
                     "|合计|3|4|19",
                 }, ExamTests.Rows(html));
                 Assert.Contains("<doctorname>合计</doctorname><s1 name=\"缺陷分类\"></s1><s2 name=\"病历数\">3</s2>", WebUtility.HtmlDecode(html));
-                Assert.Contains("value=\"缺陷数\"", b.Post("Stat/Stat_EMRQC_MrDefects_Show.aspx", ExamTests.Postback(html, "", "btn_Chart", "图表")));
+                Assert.Contains("value=\"缺陷数\"", PostBack.Click(b, html, "", "btn_Chart", "图表"));
 
                 Assert.Equal(new[] { "科室|病历数|缺陷数|扣分", "外科|1|1|10", "合计|1|1|10" },
                     ExamTests.Rows(b.Post("Stat/Stat_EMRQC_MrDefects_Show.aspx", Form("EQ1", "DEPT", "no", "h_MrType", "门诊病历"))));

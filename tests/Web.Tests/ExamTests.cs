@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -13,23 +12,6 @@ namespace Web.Tests
     {
         private readonly Site site;
         public ExamTests(Site site) { this.site = site; }
-
-        /// <summary>The page's form fields (inputs with a name) and the postback of a control, as the browser sends them.</summary>
-        public static string[] Postback(string html, string target, params string[] set)
-        {
-            var fields = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(html, "<input[^>]*>"))
-            {
-                var name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
-                var value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
-                if (name.Success && !Regex.IsMatch(m.Value, "type=\"(radio|checkbox|button|submit)\""))
-                    fields[WebUtility.HtmlDecode(name.Groups[1].Value)] = value.Success ? WebUtility.HtmlDecode(value.Groups[1].Value) : "";
-            }
-            fields["__EVENTTARGET"] = target;
-            fields["__EVENTARGUMENT"] = "";
-            for (int i = 0; i + 1 < set.Length; i += 2) fields[set[i]] = set[i + 1];
-            return fields.SelectMany(f => new[] { f.Key, f.Value }).ToArray();
-        }
 
         public static string[] Rows(string html)
         {
@@ -148,7 +130,7 @@ namespace Web.Tests
                 Assert.Equal(new[] { "执行科室|2024-01|2024-02|合计", "数量|费用|数量|费用|数量|费用", "放射科|1|200|2|400|3|600", "超声科|0|0|3|30|3|30", "合计|1|200|5|430|6|630" }, Rows(html));
                 Assert.Contains("<doctorname>合计</doctorname>", WebUtility.HtmlDecode(html));
 
-                var chart = b.Post("Stat/Stat_Exam_Workload_Show.aspx", Postback(html, "lb_Chart"));
+                var chart = PostBack.Click(b, html, "lb_Chart");
                 Assert.Contains("医技科室工作量统计图表", chart);
                 Assert.Contains("value=\"2024-01数量\"", chart);
 
@@ -192,9 +174,7 @@ namespace Web.Tests
                 var html = b.Get("Stat/Stat_ExamWorkload_Detail.aspx?sWhere=" + WebUtility.UrlEncode(" and a.ExamDate >= '2024-01-01'")
                     + "&PriceClass=E&PriceCode=EXDCT&TxtCon=" + WebUtility.UrlEncode("项目,CT") + "&Title=" + WebUtility.UrlEncode("明细"));
                 Assert.Equal(new[] { "开单科室|数量|费用", "外科EX|1|200", "骨科EX|2|400", "合计|3|600" }, Rows(html));
-                var byDoctor = b.Post("Stat/Stat_ExamWorkload_Detail.aspx?sWhere=" + WebUtility.UrlEncode(" and a.ExamDate >= '2024-01-01'")
-                    + "&PriceClass=E&PriceCode=EXDCT&TxtCon=" + WebUtility.UrlEncode("项目,CT") + "&Title=" + WebUtility.UrlEncode("明细"),
-                    Postback(html, "", "btn_Query", "查询", "hid_Group", "1"));
+                var byDoctor = PostBack.Click(b, html, "", "btn_Query", "查询", "hid_Group", "1");
                 Assert.Equal(new[] { "开单医生|数量|费用", "赵EX|3|600", "合计|3|600" }, Rows(byDoctor));
             }
         }

@@ -24,11 +24,6 @@ namespace Web.Tests
                 "h_itemName", itemName, "h_groupName", groupName);
         }
 
-        private static string[] Rows(string html, string id = "sgv1")
-        {
-            return Site.Grid(html.Replace("<table class=\"Chart_Values\"", "<table id=\"chart\""), id).Select(r => string.Join("|", r)).ToArray();
-        }
-
         [Fact]
         public void WholeHospitalFeesInOutpatientInpatientAndSubtotalColumns()
         {
@@ -45,7 +40,7 @@ namespace Web.Tests
                     "内科|77|68|145|80|70|150",
                     "外科|125|120|245|155|150|305",
                     "合计|202|188|390|235|220|455",
-                }, Rows(html));
+                }, Site.Rows(html));
             }
         }
 
@@ -56,8 +51,8 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 b.Get("Stat/Stat_Fee.aspx");
-                Assert.Equal(new[] { "开单科室|实收费用", "内科|77", "外科|125", "合计|202" }, Rows(Show(b, "WF2", " and 1=1", "", "ORDERDEPT", "开单科室", "no", "不分组", "BillDate")));
-                Assert.Equal(new[] { "开单科室|实收费用", "内科|68", "合计|68" }, Rows(Show(b, "WF2", "", " and 1=1", "ORDERDEPT", "开单科室", "no", "不分组", "SettleDate")));
+                Assert.Equal(new[] { "开单科室|实收费用", "内科|77", "外科|125", "合计|202" }, Site.Rows(Show(b, "WF2", " and 1=1", "", "ORDERDEPT", "开单科室", "no", "不分组", "BillDate")));
+                Assert.Equal(new[] { "开单科室|实收费用", "内科|68", "合计|68" }, Site.Rows(Show(b, "WF2", "", " and 1=1", "ORDERDEPT", "开单科室", "no", "不分组", "SettleDate")));
             }
         }
 
@@ -77,7 +72,7 @@ namespace Web.Tests
                     "||125|120|245|155|150|305",
                 }, PostBack.Report(print, "门诊开单科室_数据表"));
                 var options = PostBack.Click(b, Show(b, "WF3", " and 1=1", " and 1=1", "ORDERDEPT", "开单科室", "no", "不分组", "BillDate"), "lb_Chart");
-                Assert.Contains("费用小计|145|245", Rows(PostBack.Click(b, options, "lb_Chart"), "chart"));
+                Assert.Contains("费用小计|145|245", Site.Rows(PostBack.Click(b, options, "lb_Chart"), "Chart_Values"));
             }
         }
 
@@ -101,7 +96,7 @@ namespace Web.Tests
                     "自费|病人二|1|3|150|120",
                     "小计|1|3|150|120",
                     "|合计|2|6|220|188",
-                }, Rows(html));
+                }, Site.Rows(html));
             }
         }
 
@@ -133,7 +128,7 @@ namespace Web.Tests
                     "自费|收款甲|1|500|0|0|500",
                     "小计|1|500|0|0|500",
                     "|合计|3|1300|1|50|1250",
-                }, Rows(html));
+                }, Site.Rows(html));
             }
         }
 

@@ -55,11 +55,6 @@ namespace Web.Tests
                 "Txt_Form_TxtCon", "开始日期,2024-05-01 00:00:00", "h_itemName", itemName, "h_groupName", groupName }.Concat(extra).ToArray());
         }
 
-        private static string[] Rows(string html, string id = "sgv1")
-        {
-            return Site.Grid(html.Replace("<table class=\"Chart_Values\"", "<table id=\"chart\""), id).Select(r => string.Join("|", r)).ToArray();
-        }
-
         [Fact]
         public void RegistrationCheckOutsOnly()
         {
@@ -79,7 +74,7 @@ namespace Web.Tests
                     "挂号乙|1|5|0|0|0|0|0|50|50|0|0",
                     "挂号甲|1|10|1|5|2|20|18|300|280|1|10",
                     "合计|2|15|1|5|2|20|18|350|330|1|10",
-                }, Rows(html));
+                }, Site.Rows(html));
             }
         }
 
@@ -91,11 +86,11 @@ namespace Web.Tests
             {
                 Assert.Contains("Stat_Regist_Fee_Show.aspx", b.Get("Stat/Stat_Regist_Fee.aspx"));
                 var html = Show(b, "Stat_Regist_Fee_Show.aspx", "RF1", "", "ORDERDEPT", "开单科室", "FEETYPE", "费别");
-                Assert.Equal(new[] { "费别|开单科室|实收费用", "医保|内科|4", "小计|4", "自费|内科|10", "外科|5", "小计|15", "|合计|19" }, Rows(html));
+                Assert.Equal(new[] { "费别|开单科室|实收费用", "医保|内科|4", "小计|4", "自费|内科|10", "外科|5", "小计|15", "|合计|19" }, Site.Rows(html));
                 var amounts = PostBack.Click(b, html, "ck_Data$4", "ck_Data", "amount");
-                Assert.Equal(new[] { "费别|开单科室|数量", "医保|内科|1", "小计|1", "自费|内科|2", "外科|1", "小计|3", "|合计|4" }, Rows(amounts));
+                Assert.Equal(new[] { "费别|开单科室|数量", "医保|内科|1", "小计|1", "自费|内科|2", "外科|1", "小计|3", "|合计|4" }, Site.Rows(amounts));
                 var open = PostBack.Click(b, html, "ck_Data$3", "ck_Data", "uncheckfee");
-                Assert.Equal(new[] { "费别|开单科室|未结账费用", "医保|内科|0", "小计|0", "自费|内科|10", "外科|5", "小计|15", "|合计|15" }, Rows(open));
+                Assert.Equal(new[] { "费别|开单科室|未结账费用", "医保|内科|0", "小计|0", "自费|内科|10", "外科|5", "小计|15", "|合计|15" }, Site.Rows(open));
             }
         }
 
@@ -109,7 +104,7 @@ namespace Web.Tests
                 var print = PostBack.Click(b, Show(b, "Stat_Regist_Fee_Show.aspx", "RF2", "", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别"), "LbtnPrint");
                 Assert.Equal(new[] { "核算类别|开单科室|实收费用", "检查费|内科|14", "检查费|外科|5", "检查费||19", "||19" }, PostBack.Report(print, "门诊开单科室_数据表"));
                 var options = PostBack.Click(b, Show(b, "Stat_Regist_Fee_Show.aspx", "RF2", "", "ORDERDEPT", "开单科室", "no", "不分组"), "lb_Chart");
-                Assert.Equal(new[] { "不分组|内科|外科", "实收费用|14|5" }, Rows(PostBack.Click(b, options, "lb_Chart"), "chart"));
+                Assert.Equal(new[] { "不分组|内科|外科", "实收费用|14|5" }, Site.Rows(PostBack.Click(b, options, "lb_Chart"), "Chart_Values"));
             }
         }
 
@@ -132,9 +127,9 @@ namespace Web.Tests
                     "2024-05-07|1|1|1|-10|0|0|0|20|20|1|5",
                     "小计|2|4|1|-10|0|0|0|88|88|1|5",
                     "|合计|2|4|1|-10|0|0|0|88|88|1|5",
-                }, Rows(html));
+                }, Site.Rows(html));
                 var options = PostBack.Click(b, Show(b, "Stat_IBill_CheckOut_Show.aspx", h, "", "CHECKOUTDATE", "结账日期", "no", "不分组"), "lb_Chart");
-                Assert.Contains("总收入|68|20", Rows(PostBack.Click(b, options, "lb_Chart"), "chart"));
+                Assert.Contains("总收入|68|20", Site.Rows(PostBack.Click(b, options, "lb_Chart"), "Chart_Values"));
             }
         }
 
@@ -155,7 +150,7 @@ namespace Web.Tests
                     "外科|王医生|120|0|120",
                     "小计|120|0|120",
                     "|合计|170|18|188",
-                }, Rows(html));
+                }, Site.Rows(html));
                 var print = PostBack.Click(b, Show(b, "Stat_IBill_Fee_Show.aspx", "IF1", "", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别", "Txt_Form_DateType", "BillDate"), "LbtnPrint");
                 Assert.Equal(new[] { "开单科室|检查费|药费|合计", "内科|50|18|68", "外科|120|0|120", "|170|18|188" }, PostBack.Report(print, "门诊开单科室_数据表"));
             }
@@ -170,7 +165,7 @@ namespace Web.Tests
                 b.Get("Stat/Stat_IBill_Fee.aspx");
                 var html = Show(b, "Stat_IBill_Fee_Show.aspx", "IF2", "", "WARD", "病区", "FEETYPE", "费别", "Txt_Form_DateType", "BillDate");
                 var open = PostBack.Click(b, html, "ck_Data$3", "ck_Data", "uncheckfee");
-                Assert.Equal(new[] { "病区|医保|自费|合计", "一病区|0|120|120", "合计|0|120|120" }, Rows(open));
+                Assert.Equal(new[] { "病区|医保|自费|合计", "一病区|0|120|120", "合计|0|120|120" }, Site.Rows(open));
 
                 string url = Regex.Match(open, "SaveToExcel\\('([^']*)'").Groups[1].Value;
                 string sql = System.Net.WebUtility.HtmlDecode(Regex.Match(open, "id=\"hid_Sql\" name=\"hid_Sql\" value=\"([^\"]*)\"").Groups[1].Value);

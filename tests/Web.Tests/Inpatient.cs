@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Text.RegularExpressions;
 
 namespace Web.Tests
 {
@@ -47,40 +45,8 @@ namespace Web.Tests
             string text = prefix == "tb_Form_" ? "StrCondition" : "TxtCon";
             var html = b.Post("Stat/" + page, prefix + "Stitle", "", prefix + "HospitalID", h, prefix + "Con", con,
                 prefix + "SItem", item, prefix + "Group", group, prefix + text, "开始日期,2024-03-01", "h_itemName", "", "h_groupName", "");
-            return Rows(html, "sgv1");
+            return Site.Rows(html, "sgv1");
         }
 
-        /// <summary>A BLL result as the grid shows it: the header, then each row's values as "a|b|c".</summary>
-        public static string[] Lines(System.Data.DataTable t)
-        {
-            return new[] { string.Join("|", t.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName)) }
-                .Concat(t.Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray))).ToArray();
-        }
-
-        /// <summary>Posts a page's form back to itself as its control named target would (a LinkButton's __doPostBack).</summary>
-        public static string PostBack(Site.Browser b, string page, string html, string target)
-        {
-            var fields = new List<string>();
-            foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
-            {
-                string name = Attr(input.Value, "name"), type = Attr(input.Value, "type");
-                if (name == null || name == "__EVENTTARGET" || name == "__EVENTARGUMENT" || type == "button" || type == "submit") continue;
-                fields.Add(name);
-                fields.Add(WebUtility.HtmlDecode(Attr(input.Value, "value") ?? ""));
-            }
-            fields.AddRange(new[] { "__EVENTTARGET", target, "__EVENTARGUMENT", "" });
-            return b.Post("Stat/" + page, fields.ToArray());
-        }
-
-        private static string Attr(string tag, string name)
-        {
-            Match m = Regex.Match(tag, "\\b" + name + "=\"([^\"]*)\"");
-            return m.Success ? m.Groups[1].Value : null;
-        }
-
-        public static string[] Rows(string html, string id)
-        {
-            return Site.Grid(html, id).Select(r => string.Join("|", r)).ToArray();
-        }
     }
 }

@@ -40,7 +40,7 @@ namespace Web.Tests
             Stays("IA2");
             string sql = "";
             var t = Stat_Pat_Admission_Info.Get_Pat_Admission_Info("IA2", " and a.DischargeDate <= '2024-03-31 23:59:59'", "NATIVE", "no", ref sql);
-            Assert.Equal(new[] { "籍贯|人次|住院天数", "山东|1|5", "河北|1|29", "|2|34" }, Lines(t));
+            Assert.Equal(new[] { "籍贯|人次|住院天数", "山东|1|5", "河北|1|29", "|2|34" }, TestDb.Lines(t));
         }
 
         /// <summary>V1 owes 68 - 50, V2 has paid more than its 87, V3 owes 30 with nothing paid.</summary>
@@ -75,7 +75,7 @@ namespace Web.Tests
             Debts("IB2");
             string sql;
             var t = Stat_OBill.Get_Pat_Arrearage("IB2", " and a.AdmissionDate >= '2024-03-01 00:00:00'", "FEETYPE", "no", out sql);
-            Assert.Equal(new[] { "费别|欠费人次|总费用|预交金|欠费金额", "自费|1|30|0|30", "|1|30|0|30" }, Lines(t));
+            Assert.Equal(new[] { "费别|欠费人次|总费用|预交金|欠费金额", "自费|1|30|0|30", "|1|30|0|30" }, TestDb.Lines(t));
         }
 
         private static void Recipes(string h)
@@ -117,7 +117,7 @@ namespace Web.Tests
             Recipes("IP2");
             string sql = "";
             var t = Stat_OBill.Get_Pat_Recipe("IP2", " and p.Sex = '男'", "ORDERDOCTOR", "no", ref sql);
-            Assert.Equal(new[] { "开单医生|数量|应收费用|实收费用", "张医生|3|70|68", "|3|70|68" }, Lines(t));
+            Assert.Equal(new[] { "开单医生|数量|应收费用|实收费用", "张医生|3|70|68", "|3|70|68" }, TestDb.Lines(t));
         }
 
         [Fact]

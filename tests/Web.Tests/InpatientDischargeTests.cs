@@ -51,9 +51,9 @@ namespace Web.Tests
             Discharges("IX2");
             string sql;
             var t = Stat_Operation.Get_OutHosInfo("IX2", " and g.DiagnosisType = '3'", "DISCHARGETYPE", "no", out sql);
-            Assert.Equal(new[] { "出院方式|出院人次|住院天数", "好转|1|5", "治愈|1|29", "|2|34" }, Lines(t));
+            Assert.Equal(new[] { "出院方式|出院人次|住院天数", "好转|1|5", "治愈|1|29", "|2|34" }, TestDb.Lines(t));
             t = Stat_Operation.Get_OutHosInfo("IX2", " and o.OperationCode = '47.09'", "SEX", "DISCHARGEDEPT", out sql);
-            Assert.Equal(new[] { "出院科室|性别|出院人次|住院天数", "外科|男|1|29", "外科||1|29", "||1|29" }, Lines(t));
+            Assert.Equal(new[] { "出院科室|性别|出院人次|住院天数", "外科|男|1|29", "外科||1|29", "||1|29" }, TestDb.Lines(t));
         }
 
         [Fact]
@@ -73,7 +73,7 @@ namespace Web.Tests
         {
             Discharges("IW2");
             var t = Stat_Operation.Get_WorkLoadInfo("IW2", " and g.DiagnosisCode = 'K35'", "CATALOGER", "no");
-            Assert.Equal(new[] { "归档人|归档份数", "李医生|1", "|1" }, Lines(t));
+            Assert.Equal(new[] { "归档人|归档份数", "李医生|1", "|1" }, TestDb.Lines(t));
         }
 
         [Fact]
@@ -90,7 +90,7 @@ namespace Web.Tests
             {
                 b.Get("Stat/Stat_asylumPatient.aspx?Flag=1");
                 const string range = "StartDate=2019-05-01%2000:00:00&StopDate=2019-05-31%2023:59:59&Type=FeeType";
-                var rows = Rows(b.Get("Stat/Stat_asylumPatient_Bottom.aspx?Date=AdmissionDate&" + range + "&Flag=1"), "sgv1");
+                var rows = Site.Rows(b.Get("Stat/Stat_asylumPatient_Bottom.aspx?Date=AdmissionDate&" + range + "&Flag=1"), "sgv1");
                 Assert.Equal(new[] { "申请医生|医生代码|医保|自费|合计", "周医生|IYW2|1|0|1", "孙医生|IYW1|0|2|2", "合计||1|2|3" }, rows);
                 var list = Site.Grid(b.Get("Stat/Pat_asylumPatient_Show.aspx?Date=AdmissionDate&" + range + "&VisitDoctor=IYW1"), "sgv1")
                     .Select(r => string.Join("|", r[0], r[2], r[5], r[8], r[9])).ToArray();
@@ -103,7 +103,7 @@ namespace Web.Tests
         {
             Discharges("IY2");
             var t = Stat_IBill.Get_asylumPatient("DischargeDate", "2024-03-01 00:00:00", "2024-03-31 23:59:59", "DischargeMethod", "0", "IY2");
-            Assert.Equal(new[] { "科室|科室代码|好转|治愈|合计", "内科|D1|1|0|1", "外科|D2|0|1|1", "||1|1|2" }, Lines(t));
+            Assert.Equal(new[] { "科室|科室代码|好转|治愈|合计", "内科|D1|1|0|1", "外科|D2|0|1|1", "||1|1|2" }, TestDb.Lines(t));
             var list = Stat_IBill.Get_asylumPatientList("DischargeDate", "2024-03-01 00:00:00", "2024-03-31 23:59:59", "", "", "D2", "DischargeMethod", "IY2");
             Assert.Single(list.Rows);
             Assert.Equal("V1", list.Rows[0]["住院号"]);
@@ -118,7 +118,7 @@ namespace Web.Tests
                 b.Get("Stat/Stat_Case_WorkLoad.aspx");
                 Assert.Equal(new[] { "归档人|归档份数", "合计|0" }, Show(b, "Stat_Case_WorkLoad_Show.aspx", "tb_Form_", "IZ1", "", "CATALOGER", "no"));
                 Assert.Equal(new[] { "申请医生|医生代码|合计", "||0" },
-                    Rows(b.Get("Stat/Stat_asylumPatient_Bottom.aspx?Date=AdmissionDate&StartDate=1990-01-01&StopDate=1990-01-02&Type=FeeType&Flag=1"), "sgv1"));
+                    Site.Rows(b.Get("Stat/Stat_asylumPatient_Bottom.aspx?Date=AdmissionDate&StartDate=1990-01-01&StopDate=1990-01-02&Type=FeeType&Flag=1"), "sgv1"));
             }
         }
     }

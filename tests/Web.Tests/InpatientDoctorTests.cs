@@ -48,11 +48,11 @@ namespace Web.Tests
             Consultations("IC2");
             string sql = "";
             var byTitle = Stat_IDoct.Get_IDoct_Consultation_Master("IC2", " and a.FeeType = '自费'", "TITLE", "no", ref sql);
-            Assert.Equal(new[] { "职称|会诊次数|会诊费用", "主治医师|2|60", "|2|60" }, Lines(byTitle));
-            Assert.Equal(Lines(byTitle), Lines(DAL.CBase.myDataTable(sql)));
+            Assert.Equal(new[] { "职称|会诊次数|会诊费用", "主治医师|2|60", "|2|60" }, TestDb.Lines(byTitle));
+            Assert.Equal(TestDb.Lines(byTitle), TestDb.Lines(DAL.CBase.myDataTable(sql)));
 
             var bySex = Stat_IDoct.Get_IDoct_Consultation_Master("IC2", "", "SEX", "APPLYDOCTOR", ref sql);
-            Assert.Equal(new[] { "申请医生|性别|会诊次数|会诊费用", "张医生|男|2|60", "张医生||2|60", "李医生|女|2|50.5", "李医生||2|50.5", "||4|110.5" }, Lines(bySex));
+            Assert.Equal(new[] { "申请医生|性别|会诊次数|会诊费用", "张医生|男|2|60", "张医生||2|60", "李医生|女|2|50.5", "李医生||2|50.5", "||4|110.5" }, TestDb.Lines(bySex));
         }
 
         [Fact]
@@ -80,9 +80,9 @@ namespace Web.Tests
                 R("IO2", "V2", 2, "清创术", "2024-03-06 10:00:00", "局麻", "W1"));
             string sql;
             var t = Stat_Operation.Get_IDoct_Transfusion_Master("IO2", " and p.Sex = '女'", "OPERATOR", "ADMISSIONDEPT", out sql);
-            Assert.Equal(new[] { "入院科室|手术医生|手术例数|手术人数", "外科|张医生|2|1", "外科||2|1", "||2|1" }, Lines(t));
+            Assert.Equal(new[] { "入院科室|手术医生|手术例数|手术人数", "外科|张医生|2|1", "外科||2|1", "||2|1" }, TestDb.Lines(t));
             t = Stat_Operation.Get_IDoct_Transfusion_Master("IO2", " and a.Age >= '50'", "ANAESTHESIAMETHOD", "no", out sql);
-            Assert.Equal(new[] { "麻醉方式|手术例数|手术人数", "局麻|2|1", "|2|1" }, Lines(t));
+            Assert.Equal(new[] { "麻醉方式|手术例数|手术人数", "局麻|2|1", "|2|1" }, TestDb.Lines(t));
         }
 
         [Fact]
@@ -118,7 +118,7 @@ namespace Web.Tests
                 R("IT2", "V1", "2024-03-03 10:00:00", "红细胞", 2), R("IT2", "V2", "2024-03-05 10:00:00", "红细胞", 1));
             string sql = "";
             var t = Stat_IDoct.Get_IDoct_Transfusion_Master("IT2", "", "ADMISSIONDEPT", "no", ref sql);
-            Assert.Equal(new[] { "入院科室|输血次数|输血人数|输血量", "内科|1|1|2", "外科|1|1|1", "|2|2|3" }, Lines(t));
+            Assert.Equal(new[] { "入院科室|输血次数|输血人数|输血量", "内科|1|1|2", "外科|1|1|1", "|2|2|3" }, TestDb.Lines(t));
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Web.Tests
             Orders("IR2");
             string sql;
             var t = Stat_IDoct.Get_IDoct_Order_Master("IR2", " and o.OrderText like '%阿莫%'", "ORDERDOCTOR", "no", out sql);
-            Assert.Equal(new[] { "开单医生|医嘱条数|病人数", "张医生|1|1", "李医生|2|1", "|3|2" }, Lines(t));
+            Assert.Equal(new[] { "开单医生|医嘱条数|病人数", "张医生|1|1", "李医生|2|1", "|3|2" }, TestDb.Lines(t));
         }
 
         /// <summary>V1 (自费, ordered in 内科 by 张医生) and V2 (医保, 外科, 李医生), both discharged from 外科.</summary>
@@ -94,11 +94,11 @@ namespace Web.Tests
                 var html = b.Post("Stat/Stat_IDoct_Patients_Show.aspx", "Txt_Form_Stitle", "", "Txt_Form_HospitalID", "IH2", "Txt_Form_Con", "",
                     "Txt_Form_SItem", "ORDERDOCTOR", "Txt_Form_Group", "RECKONCLASS", "Txt_Form_TxtCon", "");
                 var expected = new[] { "开单医生|检查费|药费|合计", "张医生|50|18|68", "李医生|60|27|87", "合计|110|45|155" };
-                Assert.Equal(expected, Rows(html, "sgv1"));
+                Assert.Equal(expected, Site.Rows(html, "sgv1"));
 
-                var print = PostBack(b, "Stat_IDoct_Patients_Show.aspx", html, "LbtnPrint");
+                var print = PostBack.Click(b, html, "LbtnPrint");
                 Assert.Contains("Template_oBillDoctorCol", print);
-                Assert.Equal(expected, Rows(print.Replace("data-name=\"门诊开单医生_数据表\"", "id=\"print\""), "print"));
+                Assert.Equal(expected, Site.Rows(print.Replace("data-name=\"门诊开单医生_数据表\"", "id=\"print\""), "print"));
                 Assert.DoesNotContain("id=\"sgv1\"", print);
             }
         }
@@ -109,8 +109,8 @@ namespace Web.Tests
             Costs("IH3");
             string sql = "";
             var t = Stat_IDoct.Get_IDoct_Patients("IH3", " and p.Sex = '男'", "DISCHARGEDEPT", "RECKONCLASS", ref sql);
-            Assert.Equal(new[] { "出院科室|检查费|药费|合计", "外科|50|18|68", "合计|50|18|68" }, Lines(t));
-            Assert.Equal("外科|50|18|68", Lines(DAL.CBase.myDataTable(sql))[1]);
+            Assert.Equal(new[] { "出院科室|检查费|药费|合计", "外科|50|18|68", "合计|50|18|68" }, TestDb.Lines(t));
+            Assert.Equal("外科|50|18|68", TestDb.Lines(DAL.CBase.myDataTable(sql))[1]);
         }
     }
 }

@@ -28,14 +28,14 @@ namespace Web.Tests
 
         private static string[] Archives(Site.Browser b, string h, string item, string group, string dateFlag, string archivesFlag)
         {
-            return StockPages.Rows(StockPages.Show(b, "Stat_Instrm_Archives_Show.aspx", "Txt_Form_", "TxtCon", h, "", item, group,
+            return Site.Rows(StockPages.Show(b, "Stat_Instrm_Archives_Show.aspx", "Txt_Form_", "TxtCon", h, "", item, group,
                 "Txt_Form_DateFlag", dateFlag, "Txt_Form_ArchivesFlag", archivesFlag));
         }
 
         private static string[] Log(Site.Browser b, string page, string h, string con, string item, string group, string byDate, string instrmFlag)
         {
             Assert.Contains("data-form=\"tb_Form_InstrmFlag\"", b.Get("Stat/Stat_Instrm_" + page + ".aspx"));
-            return StockPages.Rows(StockPages.Show(b, "Stat_Instrm_" + page + "_Show.aspx", "tb_Form_", "StrCondition", h, con, item, group,
+            return Site.Rows(StockPages.Show(b, "Stat_Instrm_" + page + "_Show.aspx", "tb_Form_", "StrCondition", h, con, item, group,
                 "tb_Form_StatByDate", byDate, "tb_Form_InstrmFlag", instrmFlag));
         }
 

@@ -21,7 +21,7 @@ namespace Web.Tests
         private static string[] Show(Site.Browser b, string page, string h, string con, string item, string group)
         {
             Assert.Contains("Stat_Instrm_" + page + "_Show.aspx", b.Get("Stat/Stat_Instrm_" + page + ".aspx"));
-            return StockPages.Rows(StockPages.Show(b, "Stat_Instrm_" + page + "_Show.aspx", "tb_Form_", "StrCondition", h, con, item, group));
+            return Site.Rows(StockPages.Show(b, "Stat_Instrm_" + page + "_Show.aspx", "tb_Form_", "StrCondition", h, con, item, group));
         }
 
         [Fact]

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Web.Tests
@@ -9,11 +7,6 @@ namespace Web.Tests
     /// <summary>The stock team's helpers: the form a query page posts, a page's own postback, the grid as "a|b|c" lines.</summary>
     internal static class StockPages
     {
-        public static string[] Rows(string html)
-        {
-            return Site.Grid(html, "sgv1").Select(r => string.Join("|", r)).ToArray();
-        }
-
         /// <summary>Posts the show page as Stat.js does: prefix + Stitle/HospitalID/Con/SItem/Group/text field, then the extra pairs.</summary>
         public static string Show(Site.Browser b, string page, string prefix, string text, string h, string con, string item, string group, params string[] extra)
         {
@@ -22,25 +15,6 @@ namespace Web.Tests
             return b.Post("Stat/" + page, f.ToArray());
         }
 
-        /// <summary>The page's postback: its hidden, text and checked inputs, with the given fields changed.</summary>
-        public static string PostBack(Site.Browser b, string page, string html, params string[] changes)
-        {
-            var fields = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(html, "<input[^>]*>"))
-            {
-                string tag = m.Value, type = Attr(tag, "type"), name = Attr(tag, "name");
-                if (name == null || (type == "radio" || type == "checkbox") && !tag.Contains("checked")) continue;
-                fields[name] = WebUtility.HtmlDecode(Attr(tag, "value") ?? "");
-            }
-            for (int i = 0; i + 1 < changes.Length; i += 2) fields[changes[i]] = changes[i + 1];
-            return b.Post("Stat/" + page, fields.SelectMany(kv => new[] { kv.Key, kv.Value }).ToArray());
-        }
-
-        private static string Attr(string tag, string name)
-        {
-            var m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
-            return m.Success ? m.Groups[1].Value : null;
-        }
     }
 
     /// <summary>物资库存、结转、出库（含【返库】）、入库（含【返厂】、图表）: query page, the form posted to the show page.</summary>
@@ -80,7 +54,7 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 Assert.Contains("Stat_Materl_Stock_Show.aspx", b.Get("Stat/Stat_Materl_Stock.aspx"));
-                var rows = StockPages.Rows(StockPages.Show(b, "Stat_Materl_Stock_Show.aspx", "tb_Form_", "StrCondition", "MS1",
+                var rows = Site.Rows(StockPages.Show(b, "Stat_Materl_Stock_Show.aspx", "tb_Form_", "StrCondition", "MS1",
                     " and b.ValidDate >= '2024-01-01 00:00:00' and b.StockDept = 'K1'", "STOREHOUSE", "DRUGCLASS"));
                 Assert.Equal(new[]
                 {
@@ -106,7 +80,7 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 Assert.Contains("Stat_Materl_Balance_Show.aspx", b.Get("Stat/Stat_Materl_Balance.aspx"));
-                var rows = StockPages.Rows(StockPages.Show(b, "Stat_Materl_Balance_Show.aspx", "tb_Form_", "StrCondition", "MB1",
+                var rows = Site.Rows(StockPages.Show(b, "Stat_Materl_Balance_Show.aspx", "tb_Form_", "StrCondition", "MB1",
                     " and b.BalanceDate >= '2024-03-01 00:00:00' and b.BalanceDate <= '2024-03-31 23:59:59'", "DRUGNAME", "no"));
                 Assert.Equal(new[]
                 {
@@ -125,7 +99,7 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 Assert.Contains("Stat_Materl_Export_Show.aspx", b.Get("Stat/Stat_Materl_Export.aspx"));
-                var rows = StockPages.Rows(StockPages.Show(b, "Stat_Materl_Export_Show.aspx", "tb_Form_", "StrCondition", "ME1",
+                var rows = Site.Rows(StockPages.Show(b, "Stat_Materl_Export_Show.aspx", "tb_Form_", "StrCondition", "ME1",
                     " and b.ExportDate >= '2024-03-01 00:00:00'", "EXPORTCLASS", "no", "h_flag222", ""));
                 Assert.Equal(new[] { "出库类别|数量|金额", "库房返厂|1|50", "科室领用|32|160", "合计|33|210" }, rows);
             }
@@ -140,7 +114,7 @@ namespace Web.Tests
                 var query = b.Get("Stat/Stat_Materl_Export.aspx?Flag=INSTRM2");
                 Assert.Contains("物资出库统计【返库】", query);
                 Assert.Matches("<input[^>]*value=\"INSTRM2\"[^>]*data-form=\"h_flag222\"", query);
-                var rows = StockPages.Rows(StockPages.Show(b, "Stat_Materl_Export_Show.aspx", "tb_Form_", "StrCondition", "ME2",
+                var rows = Site.Rows(StockPages.Show(b, "Stat_Materl_Export_Show.aspx", "tb_Form_", "StrCondition", "ME2",
                     " and b.ExportDate >= '2024-03-01 00:00:00'", "DRUGNAME", "no", "h_flag222", "INSTRM2"));
                 Assert.Equal(new[] { "物资名称|规格|单位|数量|金额", "打印纸|A4|箱|2|100", "纱布|10cm|包|26|52", "|合计||28|152" }, rows);
             }
@@ -159,7 +133,7 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 Assert.Contains("Stat_Materl_Import_Show.aspx", b.Get("Stat/Stat_Materl_Import.aspx"));
-                var rows = StockPages.Rows(Import(b, "MI1", ""));
+                var rows = Site.Rows(Import(b, "MI1", ""));
                 Assert.Equal(new[] { "物资类别|一库|二库|合计", "办公用品|0|250|250", "卫生材料|208|0|208", "合计|208|250|458" }, rows);
             }
         }
@@ -172,10 +146,10 @@ namespace Web.Tests
             {
                 Assert.Contains("物资入库统计【返厂】", b.Get("Stat/Stat_Materl_Import.aspx?Flag=INSTRM2"));
                 var html = Import(b, "MI2", "INSTRM2");
-                Assert.Equal(new[] { "物资类别|一库|二库|合计", "办公用品|0|200|200", "卫生材料|200|0|200", "合计|200|200|400" }, StockPages.Rows(html));
-                html = StockPages.PostBack(b, "Stat_Materl_Import_Show.aspx", html, "ck_Data", "count");
-                Assert.Equal(new[] { "物资类别|一库|二库|合计", "办公用品|0|2|2", "卫生材料|1|0|1", "合计|1|2|3" }, StockPages.Rows(html));
-                var chart = StockPages.PostBack(b, "Stat_Materl_Import_Show.aspx", html, "__EVENTTARGET", "lb_Chart");
+                Assert.Equal(new[] { "物资类别|一库|二库|合计", "办公用品|0|200|200", "卫生材料|200|0|200", "合计|200|200|400" }, Site.Rows(html));
+                html = PostBack.Click(b, html, "", "ck_Data", "count");
+                Assert.Equal(new[] { "物资类别|一库|二库|合计", "办公用品|0|2|2", "卫生材料|1|0|1", "合计|1|2|3" }, Site.Rows(html));
+                var chart = PostBack.Click(b, html, "lb_Chart");
                 Assert.Contains("物资入库统计图表", chart);
                 Assert.Contains("value=\"二库\"", chart);
             }

@@ -37,11 +37,6 @@ namespace Web.Tests
                 "Txt_Form_Group", group, "Txt_Form_TxtCon", "开始日期,2024-05-01 00:00:00", "h_itemName", itemName, "h_groupName", groupName);
         }
 
-        private static string[] Rows(string html, string id)
-        {
-            return Site.Grid(html, id).Select(r => string.Join("|", r)).ToArray();
-        }
-
         [Fact]
         public void CheckOutByOperatorGroupedByDateWithSubtotals()
         {
@@ -68,7 +63,7 @@ namespace Web.Tests
                     "收款甲|1|5|0|0|0|0|0|100|90|1|10",
                     "小计|2|12|0|0|1|8|8|170|160|1|10",
                     "|合计|3|22|1|5|3|28|26|470|440|1|10",
-                }, Rows(html, "sgv1"));
+                }, Site.Rows(html, "sgv1"));
             }
         }
 
@@ -89,7 +84,7 @@ namespace Web.Tests
                     "外科|王医生|120|0|120",
                     "小计(5)|120|0|120",
                     "|合计(5)|170|27|197",
-                }, Rows(html, "sgv1"));
+                }, Site.Rows(html, "sgv1"));
             }
         }
 
@@ -105,7 +100,7 @@ namespace Web.Tests
                 Assert.Contains("实收费用", options);
                 var chart = PostBack.Click(b, options, "lb_Chart");
                 Assert.Equal(new[] { "核算类别|内科|外科", "检查费|50|120", "药费|27|0", "合计|77|120" },
-                    Rows(chart.Replace("<table class=\"Chart_Values\"", "<table id=\"chart\""), "chart"));
+                    Site.Rows(chart, "Chart_Values"));
             }
         }
 

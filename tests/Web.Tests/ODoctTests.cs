@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Net;
 using System.Text.RegularExpressions;
 using BLL.Stat;
 using Xunit;
@@ -14,34 +12,6 @@ namespace Web.Tests
     {
         private readonly Site site;
         public ODoctTests(Site site) { this.site = site; }
-
-        /// <summary>Posts a page back as its own form would: its inputs (checked ones for radios), the event target and the given fields.</summary>
-        internal static string PostBack(Site.Browser b, string html, string target, params string[] set)
-        {
-            var fields = new Dictionary<string, string>();
-            foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
-            {
-                string tag = input.Value, name = Attr(tag, "name"), type = Attr(tag, "type") ?? "text";
-                if (name == null || type == "button" || type == "submit" || (type == "radio" || type == "checkbox") && !tag.Contains("checked")) continue;
-                fields[name] = Attr(tag, "value") ?? "";
-            }
-            fields["__EVENTTARGET"] = target;
-            fields["__EVENTARGUMENT"] = "";
-            for (int i = 0; i + 1 < set.Length; i += 2) fields[set[i]] = set[i + 1];
-            string action = Attr(Regex.Match(html, "<form[^>]*>").Value, "action");
-            return b.Post(action.StartsWith("/") ? action.Substring(1) : "Stat/" + action.TrimStart('.', '/'), fields.SelectMany(f => new[] { f.Key, f.Value }).ToArray());
-        }
-
-        private static string Attr(string tag, string name)
-        {
-            var m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
-            return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
-        }
-
-        internal static string[] Rows(string html)
-        {
-            return Site.Grid(html, "sgv1").Select(r => string.Join("|", r)).ToArray();
-        }
 
         internal static void SeedPeople(string h)
         {
@@ -80,7 +50,7 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 Assert.Contains("<option value=\"T1\">主任医师</option>", b.Get("Stat/Stat_ODoct_Consultation.aspx"));
-                var rows = Rows(Show(b, "Stat_ODoct_Consultation_Show.aspx", "OC1", " and c.C_FeeDate >= '2024-05-01 00:00:00'", "CONSULTATIONDEPT", "FEETYPE"));
+                var rows = Site.Rows(Show(b, "Stat_ODoct_Consultation_Show.aspx", "OC1", " and c.C_FeeDate >= '2024-05-01 00:00:00'", "CONSULTATIONDEPT", "FEETYPE"));
                 Assert.Equal(new[]
                 {
                     "费别|会诊科室|会诊人次|会诊费用",
@@ -99,14 +69,14 @@ namespace Web.Tests
             {
                 Assert.Contains("Stat_ODoct_Regist_Show.aspx", b.Get("Stat/Stat_oDoct_Regist.aspx"));
                 var html = Show(b, "Stat_ODoct_Regist_Show.aspx", "OR1", " and r.RegistDate <= '2024-05-31 23:59:59'", "ONDUTYDOCTOR", "TIMESLICE", "医生", "时段");
-                Assert.Equal(new[] { "科室|医生|上午|下午|合计", "内科|张医生|1|1|2", "外科|李医生|1|0|1", "|合计|2|1|3" }, Rows(html));
+                Assert.Equal(new[] { "科室|医生|上午|下午|合计", "内科|张医生|1|1|2", "外科|李医生|1|0|1", "|合计|2|1|3" }, Site.Rows(html));
 
-                html = PostBack(b, html, "ck_Data$1", "ck_Data", "fee");
-                Assert.Equal(new[] { "科室|医生|上午|下午|合计", "内科|张医生|6.5|6|12.5", "外科|李医生|13|0|13", "|合计|19.5|6|25.5" }, Rows(html));
+                html = PostBack.Click(b, html, "ck_Data$1", "ck_Data", "fee");
+                Assert.Equal(new[] { "科室|医生|上午|下午|合计", "内科|张医生|6.5|6|12.5", "外科|李医生|13|0|13", "|合计|19.5|6|25.5" }, Site.Rows(html));
 
-                var chart = PostBack(b, html, "lb_Chart");
+                var chart = PostBack.Click(b, html, "lb_Chart");
                 Assert.Equal(new[] { "上午", "下午", "合计" }, Regex.Matches(chart, "<label for=\"ck_Items_\\d+\">([^<]*)</label>").Cast<Match>().Select(m => m.Groups[1].Value));
-                var image = PostBack(b, chart, "lb_Chart");
+                var image = PostBack.Click(b, chart, "lb_Chart");
                 Assert.Contains("<tr><td>上午</td><td>6.5</td><td>13</td></tr>", image);
             }
         }
@@ -118,21 +88,15 @@ namespace Web.Tests
             string sql = "";
             string con = " and r.RegistDate <= '2024-05-31 23:59:59'";
             var count = Stat_ORegist.Get_Drug_Regist_Master("OR2", con, "REGISTID", "FEETYPE", " count(*) ", "col", ref sql);
-            Assert.Equal(new[] { "挂号类别|医保|自费|合计", "专家号|1|0|1", "普通号|1|1|2", "|2|1|3" }, Table(count));
-            Assert.Equal(Table(count), Table(DAL.CBase.myDataTable(sql)));
-            Assert.Equal(Table(count), Table(Stat_ORegist.Get_Drug_Regist_Master("OR2", con, "REGISTID", "FEETYPE", "1", "col", ref sql)));
+            Assert.Equal(new[] { "挂号类别|医保|自费|合计", "专家号|1|0|1", "普通号|1|1|2", "|2|1|3" }, TestDb.Lines(count));
+            Assert.Equal(TestDb.Lines(count), TestDb.Lines(DAL.CBase.myDataTable(sql)));
+            Assert.Equal(TestDb.Lines(count), TestDb.Lines(Stat_ORegist.Get_Drug_Regist_Master("OR2", con, "REGISTID", "FEETYPE", "1", "col", ref sql)));
 
             var fee = Stat_ORegist.Get_Drug_Regist_Master("OR2", con, "REGISTID", "FEETYPE", " clinicfee ", "col", ref sql);
-            Assert.Equal(new[] { "挂号类别|医保|自费|合计", "专家号|10|0|10", "普通号|5|5|10", "|15|5|20" }, Table(fee));
+            Assert.Equal(new[] { "挂号类别|医保|自费|合计", "专家号|10|0|10", "普通号|5|5|10", "|15|5|20" }, TestDb.Lines(fee));
 
             var all = Stat_ORegist.Get_Drug_Regist_Master("OR2", "", "SEX", "no", " obill_recipe_detail.Fee ", "col", ref sql);
-            Assert.Equal(new[] { "性别|挂号人次|挂号费|诊疗费|附加费|实收金额", "女|2|4|15|0|19", "男|2|2|10|0.5|6.5", "|4|6|25|0.5|25.5" }, Table(all));
-        }
-
-        internal static string[] Table(DataTable dt)
-        {
-            return new[] { string.Join("|", dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName)) }
-                .Concat(dt.Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray))).ToArray();
+            Assert.Equal(new[] { "性别|挂号人次|挂号费|诊疗费|附加费|实收金额", "女|2|4|15|0|19", "男|2|2|10|0.5|6.5", "|4|6|25|0.5|25.5" }, TestDb.Lines(all));
         }
 
         [Fact]
@@ -150,9 +114,9 @@ namespace Web.Tests
             {
                 Assert.Contains("Stat_oDoct_Fee_Show.aspx", b.Get("Stat/Stat_oDoct_Fee.aspx"));
                 var html = Show(b, "Stat_oDoct_Fee_Show.aspx", "ODF1", " and case when obill_recipe_detail.Amount<0 then '退费' else '收费' end = '收费'", "ORDERDEPT", "RECKONCLASS");
-                Assert.Equal(new[] { "核算类别|开单科室|数量|应收费用|实收费用", "检查|内科|1|50|45", "小计|1|50|45", "西药|内科|2|20|20", "外科|1|10|8", "小计|3|30|28", "|合计|4|80|73" }, Rows(html));
+                Assert.Equal(new[] { "核算类别|开单科室|数量|应收费用|实收费用", "检查|内科|1|50|45", "小计|1|50|45", "西药|内科|2|20|20", "外科|1|10|8", "小计|3|30|28", "|合计|4|80|73" }, Site.Rows(html));
 
-                var print = PostBack(b, html, "LbtnPrint");
+                var print = PostBack.Click(b, html, "LbtnPrint");
                 Assert.Contains("<h4>Template_oBillDeptCol</h4>", print);
                 Assert.Contains("<tr><td>西药</td><td>外科</td><td>1</td><td>10</td><td>8</td></tr>", print);
                 Assert.Contains("<td>中心医院</td><td>开方费用统计</td><td>2024-05-01</td>", print);

@@ -32,12 +32,12 @@ namespace Web.Tests
                 Assert.Contains("<option value=\"RG号\">RG号</option>", query);
 
                 var html = Show(b, "Stat_REGIST_Regist_Show.aspx", "RG1", " and r.RegistID = '普通号'", "SEX", "FEETYPE", "性别", "费别");
-                Assert.Equal(new[] { "性别|医保|自费|合计", "女|1|0|1", "男|0|2|2", "合计|1|2|3" }, ODoctTests.Rows(html));
+                Assert.Equal(new[] { "性别|医保|自费|合计", "女|1|0|1", "男|0|2|2", "合计|1|2|3" }, Site.Rows(html));
 
-                html = ODoctTests.PostBack(b, html, "ck_Data$3", "ck_Data", "clinicfee");
-                Assert.Equal(new[] { "性别|医保|自费|合计", "女|5|0|5", "男|0|10|10", "合计|5|10|15" }, ODoctTests.Rows(html));
+                html = PostBack.Click(b, html, "ck_Data$3", "ck_Data", "clinicfee");
+                Assert.Equal(new[] { "性别|医保|自费|合计", "女|5|0|5", "男|0|10|10", "合计|5|10|15" }, Site.Rows(html));
 
-                var chart = ODoctTests.PostBack(b, html, "lb_Chart");
+                var chart = PostBack.Click(b, html, "lb_Chart");
                 Assert.Contains("诊疗费", chart);
                 Assert.Equal(new[] { "医保", "自费", "合计" }, Regex.Matches(chart, "<label for=\"ck_Items_\\d+\">([^<]*)</label>").Cast<Match>().Select(m => m.Groups[1].Value));
             }
@@ -56,7 +56,7 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 Assert.Contains("Stat_REGIST_RegistAppoint_Show.aspx", b.Get("Stat/Stat_REGIST_RegistAppoint.aspx"));
-                var rows = ODoctTests.Rows(Show(b, "Stat_REGIST_RegistAppoint_Show.aspx", "RA1", " and a.VisitDate >= '2024-05-01 00:00:00'", "DEPT", "TIMESLICE"));
+                var rows = Site.Rows(Show(b, "Stat_REGIST_RegistAppoint_Show.aspx", "RA1", " and a.VisitDate >= '2024-05-01 00:00:00'", "DEPT", "TIMESLICE"));
                 Assert.Equal(new[]
                 {
                     "时段|科室|预约人次|已挂号人次|未挂号人次",

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -97,10 +98,16 @@ namespace Web.Tests
 
         public Browser Open() { return new Browser(this); }
 
-        /// <summary>The rows of the HTML table with the given id, each a list of its cells' text.</summary>
+        /// <summary>The rows of the HTML table with the given id (or class), as "a|b|c" lines.</summary>
+        public static string[] Rows(string html, string id = "sgv1")
+        {
+            return Grid(html, id).Select(r => string.Join("|", r)).ToArray();
+        }
+
+        /// <summary>The rows of the HTML table with the given id (or class), each a list of its cells' text.</summary>
         public static List<string[]> Grid(string html, string id)
         {
-            var table = Regex.Match(html, "<table[^>]*id=\"" + id + "\"[^>]*>(.*?)</table>", RegexOptions.Singleline);
+            var table = Regex.Match(html, "<table[^>]*\\b(?:id|class)=\"" + id + "\"[^>]*>(.*?)</table>", RegexOptions.Singleline);
             Assert.True(table.Success, "no table " + id);
             var rows = new List<string[]>();
             foreach (Match tr in Regex.Matches(table.Groups[1].Value, "<tr[^>]*>(.*?)</tr>", RegexOptions.Singleline))

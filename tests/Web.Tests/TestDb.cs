@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 
 namespace Web.Tests
 {
@@ -16,6 +17,13 @@ namespace Web.Tests
             Environment.SetEnvironmentVariable("HIS_DB", File);
             AppDomain.CurrentDomain.SetData("DataDirectory", Path.Combine(Site.Root, "src", "Web", "App_Data"));
             AppDomain.CurrentDomain.DomainUnload += (s, e) => { try { Directory.Delete(dir, true); } catch (IOException) { } };
+        }
+
+        /// <summary>A BLL result as the grid shows it: the header, then each row's values as "a|b|c".</summary>
+        public static string[] Lines(System.Data.DataTable t)
+        {
+            return new[] { string.Join("|", t.Columns.Cast<System.Data.DataColumn>().Select(c => c.ColumnName)) }
+                .Concat(t.Rows.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray))).ToArray();
         }
 
         /// <summary>Runs SQL with name/value parameter pairs.</summary>
