@@ -16,7 +16,7 @@
  */
 var Stat = (function () {
     function root() { return document.getElementById('Stat'); }
-    function cfg(name, dflt) { var v = root().getAttribute('data-' + name); return v === null ? dflt : v; }
+    function cfg(name, dflt) { var r = root(), v = r && r.getAttribute('data-' + name); return v === null ? dflt : v; }
     function byId(id) { return document.getElementById(id); }
     function all(attr) { return Array.prototype.slice.call(document.querySelectorAll('[' + attr + ']')); }
     function stat(role) { return document.querySelector('[data-stat="' + role + '"]'); }
