@@ -38,7 +38,7 @@ namespace Web.Tests
         }
 
         [Fact]
-        public void CheckOutByOperatorGroupedByDateWithSubtotals()
+        public void CheckOutByOperatorGroupedByDateWithSubtotalsAndItsChart()
         {
             string h = "OC1";
             TestDb.Exec("insert into G_B_Worker(HospitalID, WorkerID, Name, OperatorType) values(@h, 'C1', '收款甲', 'B1'), (@h, 'C2', '收款乙', 'B1'), (@h, 'T1', '记账丙', 'B2')", "@h", h);
@@ -64,6 +64,9 @@ namespace Web.Tests
                     "小计|2|12|0|0|1|8|8|170|160|1|10",
                     "|合计|3|22|1|5|3|28|26|470|440|1|10",
                 }, Site.Rows(html, "sgv1"));
+
+                var chart = PostBack.Click(b, PostBack.Click(b, html, "lb_Chart"), "lb_Chart");
+                Assert.Equal(new[] { "结账日期|收款甲|收款乙|收款甲", "结账次数|1|1|1", "发票张数|10|7|5" }, Site.Rows(chart, "Chart_Values").Take(3));
             }
         }
 

@@ -65,13 +65,9 @@ namespace Web.Stat
             dt_AccType.Columns.Add("columnValue", typeof(string));
             DataRow dr = null;
             DataTable dt = this.Cache["dt"] as DataTable;
-            int colstartIndex = 1;
+            int colstartIndex = dt.Columns.IndexOf(this.str_ItemName) + 1;
             int colCounts = dt.Columns.Count;
 
-            if ((this.str_ItemValue.ToUpper() == "ORDERDOCTOR" || this.str_ItemValue.ToUpper() == "ONDUTYDOCTOR"))
-            {
-                colstartIndex = 2;
-            }
             if (this.str_GroupValue.ToUpper() == "NO")
             {
                 colCounts = dt.Columns.Count;
