@@ -66,6 +66,7 @@ namespace Web.Stat
                 
                 //出库科室
                 BindStockDept(strHospitalID);
+                BindSItemID(Hidden_SubSysId.Value, Hidden_SStatID.Value, strHospitalID);
                 //出库类别
                 BindImportClass(strHospitalID);
                 //药品类别
@@ -76,6 +77,7 @@ namespace Web.Stat
                 BindToxin(strHospitalID);
                 //剂型
                 BindDrugForm(strHospitalID);
+                BindStoreHouse(strHospitalID);
 
 				//加载基药目录
 			BindEssentialFlag();

@@ -89,11 +89,13 @@ namespace Web.Stat
                 Hidden_SStatID.Value = "药品入库";             //  统计类型
 
                 BindStockDept(strHospitalID); //入库科室
+                BindSItemID(Hidden_SubSysId.Value, Hidden_SStatID.Value, strHospitalID);
                 BindImportClass(strHospitalID);
                 BindDrugClass();
                 BindPharmacology(strHospitalID);
                 BindToxin(strHospitalID);
                 BindDrugForm(strHospitalID);
+                BindStoreHouse(strHospitalID);
                 BindEssentialFlag();
             }
         }
