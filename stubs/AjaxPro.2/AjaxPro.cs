@@ -17,9 +17,23 @@ using System.Web.UI;
 
 namespace AjaxPro
 {
+    public enum HttpSessionStateRequirement
+    {
+        ReadWrite,
+        Read,
+        None
+    }
+
     [AttributeUsage(AttributeTargets.Method)]
     public class AjaxMethodAttribute : Attribute
     {
+        public AjaxMethodAttribute()
+        {
+        }
+
+        public AjaxMethodAttribute(HttpSessionStateRequirement requireSessionState)
+        {
+        }
     }
 
     public static class Utility
