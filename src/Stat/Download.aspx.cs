@@ -51,7 +51,7 @@ namespace Stat
             ds = DBManager.GetDs(this, sql);
             string sum = ds.Tables[0].Rows[0][0].ToString() ;
             //查询所有下载记录,最多500条
-            sql = string.Format ("select user_ip ,download_date 下载时间,GetIPAddress(user_ip) IP位置 from download_info where download_date > to_date('{0}','YYYY-MM-DD hh24:mi:ss') and download_date < to_date('{1}','YYYY-MM-DD hh24:mi:ss')  and rownum<500 order by download_date desc",start,end);
+            sql = string.Format ("select * from (select user_ip ,download_date 下载时间,GetIPAddress(user_ip) IP位置 from download_info where download_date > to_date('{0}','YYYY-MM-DD hh24:mi:ss') and download_date < to_date('{1}','YYYY-MM-DD hh24:mi:ss') order by download_date desc) where rownum<=500",start,end);
             ds = DBManager.GetDs(this, sql);
             if (ds != null)
             {
