@@ -72,7 +72,7 @@ namespace Stat
 
                 if (txt_Title != "")
                 {
-                    Lb_Title.Text = txt_Title;
+                    Lb_Title.Text = HttpUtility.HtmlEncode(txt_Title);
                 }
                 else
                 {
@@ -182,7 +182,7 @@ namespace Stat
                     {
                         tblCalendar_cell_i = new TableCell();
                         tblCalendar_cell_i.Width = Unit.Percentage(20);
-                        tblCalendar_cell_i.Text = Buffer_Con[i];
+                        tblCalendar_cell_i.Text = HttpUtility.HtmlEncode(Buffer_Con[i]);
                         tblCalendar_cell_i.HorizontalAlign = HorizontalAlign.Left;
                         tblRow_i.Cells.Add(tblCalendar_cell_i);
                         if ((Buffer_Con.Length % 6) != 0 && Buffer_Con.Length > 6)
@@ -204,7 +204,7 @@ namespace Stat
                             tblCalendar_cell_i = new TableCell();
                             tblCalendar_cell_i.Width = Unit.Percentage(13);
 
-                            tblCalendar_cell_i.Text = Buffer_Con[i] + "：";
+                            tblCalendar_cell_i.Text = HttpUtility.HtmlEncode(Buffer_Con[i]) + "：";
                             tblCalendar_cell_i.HorizontalAlign = HorizontalAlign.Right;
                             tblCalendar_cell_i.Font.Bold = true;
                             tblRow_i.Cells.Add(tblCalendar_cell_i);
@@ -214,7 +214,7 @@ namespace Stat
                         {
                             tblCalendar_cell_i = new TableCell();
                             tblCalendar_cell_i.Width = Unit.Percentage(20);
-                            tblCalendar_cell_i.Text = Buffer_Con[i];
+                            tblCalendar_cell_i.Text = HttpUtility.HtmlEncode(Buffer_Con[i]);
                             tblCalendar_cell_i.HorizontalAlign = HorizontalAlign.Left;
                             tblRow_i.Cells.Add(tblCalendar_cell_i);
                             Table_TxtCon.Rows.Add(tblRow_i);
