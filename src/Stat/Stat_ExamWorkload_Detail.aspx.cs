@@ -41,7 +41,7 @@ namespace Stat
             TxtCon = HttpUtility.UrlDecode(Request.QueryString["TxtCon"].ToString());
             Title = HttpUtility.UrlDecode(Request.QueryString["Title"].ToString());
 
-            Lb_Title.Text = Title;
+            Lb_Title.Text = HttpUtility.HtmlEncode(Title);
             if (!IsPostBack)
             {
                 BindData("0");
@@ -99,7 +99,7 @@ namespace Stat
 
                             Tcell = new TableCell();
                             Tcell.Width = Unit.Percentage(13);
-                            Tcell.Text = sHeadArr[j] + "：";
+                            Tcell.Text = HttpUtility.HtmlEncode(sHeadArr[j]) + "：";
                             Tcell.HorizontalAlign = HorizontalAlign.Right;
                             Tcell.Font.Bold = true;
                             Trow.Cells.Add(Tcell);
@@ -109,7 +109,7 @@ namespace Stat
                         {
                             Tcell = new TableCell();
                             Tcell.Width = Unit.Percentage(20);
-                            Tcell.Text = sHeadArr[j];
+                            Tcell.Text = HttpUtility.HtmlEncode(sHeadArr[j]);
                             Tcell.HorizontalAlign = HorizontalAlign.Left;
                             Trow.Cells.Add(Tcell);
 
@@ -120,7 +120,7 @@ namespace Stat
                     {
                         Tcell = new TableCell();
                         Tcell.Width = Unit.Percentage(20);
-                        Tcell.Text = sHeadArr[j];
+                        Tcell.Text = HttpUtility.HtmlEncode(sHeadArr[j]);
                         Tcell.HorizontalAlign = HorizontalAlign.Left;
                         Trow.Cells.Add(Tcell);
                         if (sHeadArr.Length % 6 != 0 && sHeadArr.Length > 6)
