@@ -145,7 +145,7 @@ namespace Stat
                     k = 3;
 
                 //计算每行数据的费用总和，工作量总和
-                for (int j = k; j < dt.Columns.Count - 1; j++)//最后一列要去掉之前生成的合计列 -1
+                for (int j = k; j < dt.Columns.Count - 2; j++)//最后两列要去掉之前生成的合计列 -2
                 {
                     //费用
                     if (j % 2 == 1)

@@ -129,6 +129,7 @@ namespace Web.Tests
                 var html = b.Post("Stat/Stat_Exam_Workload_Show.aspx", Form("EX3", " and a.ExamDate >= '2024-01-01'", "PERFORMDEPT", "MONTH"));
                 Assert.Equal(new[] { "执行科室|2024-01|2024-02|合计", "数量|费用|数量|费用|数量|费用", "放射科|1|200|2|400|3|600", "超声科|0|0|3|30|3|30", "合计|1|200|5|430|6|630" }, Rows(html));
                 Assert.Contains("<doctorname>合计</doctorname>", WebUtility.HtmlDecode(html));
+                Assert.Contains("<result><doctorname>放射科</doctorname><s0>600</s0><s1>3</s1></result>", WebUtility.HtmlDecode(html));
 
                 var chart = PostBack.Click(b, html, "lb_Chart");
                 Assert.Contains("医技科室工作量统计图表", chart);
