@@ -26,6 +26,7 @@ namespace Stat
     public class st_PeerResources : System.Web.UI.Page
     {
         private Hashtable _vodNames;
+        private string _baseTitle;
         private static double _providerError;
         protected Button _btnChangeOrder;
         protected HtmlForm Form1;
@@ -119,8 +120,7 @@ namespace Stat
             {
                 onlineCountTotal += programStatistics.OnlineCount;
             }
-            // Appends to the label text set in the markup instead of replacing it.
-            _lbTitle.Text += string.Format("    当前在线总人数:{0}", onlineCountTotal);
+            _lbTitle.Text = _baseTitle + string.Format("    当前在线总人数:{0}", onlineCountTotal);
             Dictionary<string, string> vodNameDic = GetVodNameDic();
             foreach (String guid in psdir.Keys)
             {
@@ -202,6 +202,7 @@ namespace Stat
         protected override void OnInit(EventArgs e)
         {
             InitializeComponent();
+            _baseTitle = _lbTitle.Text;
             base.OnInit(e);
         }
 
