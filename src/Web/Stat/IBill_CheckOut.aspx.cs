@@ -87,9 +87,14 @@ namespace Web.Stat
         /// <param name="sItemID"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean Delete_G_S_Stat_User(string subSysId, String sStatID, string sItemID, string hospitalID)
         {
+            object sessionHospitalID = HttpContext.Current.Session == null ? null : HttpContext.Current.Session["HospitalID"];
+            if (sessionHospitalID == null || sessionHospitalID.ToString() != hospitalID)
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
 
