@@ -49,7 +49,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                 string strHospitalID = Request.Form["tb_Form_HospitalID"].ToString();
                 string strCon = Request.Form["tb_Form_Con"].ToString();
@@ -107,7 +107,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(13);
-                            td.Text = txt_ConArr[i] + "：";
+                            td.Text = HttpUtility.HtmlEncode(txt_ConArr[i]) + "：";
                             td.HorizontalAlign = HorizontalAlign.Right;
                             td.Font.Bold = true;
                             tr.Cells.Add(td);
@@ -117,7 +117,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(20);
-                            td.Text = txt_ConArr[i];
+                            td.Text = HttpUtility.HtmlEncode(txt_ConArr[i]);
                             td.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(td);
                             Table_TxtCon.Rows.Add(tr);
@@ -127,7 +127,7 @@ namespace Web.Stat
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = txt_ConArr[i];
+                        td.Text = HttpUtility.HtmlEncode(txt_ConArr[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         if (txt_ConArr.Length % 6 != 0)
