@@ -46,10 +46,29 @@ namespace Web.Stat
         /// <param name="strItemID">条件Id</param>
         /// <param name="strHospitalID">医院Id</param>
         /// <returns>是否删除成功</returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            strHospitalID = GetSessionHospitalID();
+            if (strHospitalID == null)
+            {
+                return false;
+            }
             return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
+        }
+
+        /// <summary>
+        /// 获取当前会话的医院ID
+        /// </summary>
+        /// <returns>医院ID，无会话时为null</returns>
+        private static string GetSessionHospitalID()
+        {
+            HttpContext context = HttpContext.Current;
+            if (context == null || context.Session == null || context.Session["HospitalID"] == null)
+            {
+                return null;
+            }
+            return context.Session["HospitalID"].ToString();
         }
         #endregion
 
@@ -67,9 +86,14 @@ namespace Web.Stat
         /// <param name="strStatItem">sql Order部分</param>
         /// <param name="strHospitalID">医院ID</param>
         /// <returns>是否插入成功</returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            strHospitalID = GetSessionHospitalID();
+            if (strHospitalID == null)
+            {
+                return false;
+            }
             string strSFrom="oDoct_Consultation";
             if (strSelect == null)
             {
