@@ -38,7 +38,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                 string strHospitalID = Request.Form["tb_Form_HospitalID"].ToString();
                 string strWhere = Request.Form["tb_Form_Con"].ToString();
@@ -93,7 +93,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13);
-                            tc.Text = conS[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(conS[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -103,7 +103,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20);
-                            tc.Text = conS[i];
+                            tc.Text = HttpUtility.HtmlEncode(conS[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             Table_TxtCon.Rows.Add(tr);
@@ -113,7 +113,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20);
-                        tc.Text = conS[i];
+                        tc.Text = HttpUtility.HtmlEncode(conS[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
                         if (conS.Length % 6 != 0)
