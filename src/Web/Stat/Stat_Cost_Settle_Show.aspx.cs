@@ -36,7 +36,7 @@ namespace Web.Stat
                 string strSTitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                 if (strSTitle != "")
                 {
-                    Lb_Title.Text = strSTitle;
+                    Lb_Title.Text = HttpUtility.HtmlEncode(strSTitle);
                 }
                 else
                 {
@@ -131,7 +131,7 @@ namespace Web.Stat
                         {
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(13);
-                            cell.Text = strCon[i] + "：";
+                            cell.Text = HttpUtility.HtmlEncode(strCon[i]) + "：";
                             cell.HorizontalAlign = HorizontalAlign.Right;
                             cell.Font.Bold = true;
                             row.Cells.Add(cell);
@@ -141,7 +141,7 @@ namespace Web.Stat
                         {
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(20);
-                            cell.Text = strCon[i];
+                            cell.Text = HttpUtility.HtmlEncode(strCon[i]);
                             cell.HorizontalAlign = HorizontalAlign.Left;
                             row.Cells.Add(cell);
                             Table_TxtCon.Rows.Add(row);
@@ -151,7 +151,7 @@ namespace Web.Stat
                     {
                         cell = new TableCell();
                         cell.Width = Unit.Percentage(20);
-                        cell.Text = strCon[i];
+                        cell.Text = HttpUtility.HtmlEncode(strCon[i]);
                         cell.HorizontalAlign = HorizontalAlign.Left;
                         row.Cells.Add(cell);
                         if (strCon.Length % 6 != 0 && strCon.Length > 6)
