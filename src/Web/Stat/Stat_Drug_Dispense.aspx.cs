@@ -266,10 +266,15 @@ namespace Web.Stat
         /// <param name="strItemID"></param>
         /// <param name="strHospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
+            System.Web.SessionState.HttpSessionState objSession = System.Web.HttpContext.Current.Session;
+            if (objSession == null || objSession["AccountID"] == null || objSession["HospitalID"] == null)
+            {
+                return false;
+            }
+            return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, objSession["HospitalID"].ToString());
         }
         /// <summary>
         /// 定制故事 插入
