@@ -396,7 +396,7 @@ namespace Web.Stat
                         chchCells[3].Attributes.Add("height", "24px");
                         chchCells[3].Text = "退药";
                         chchCells.Add(new TableHeaderCell());
-                        chchCells[4].Attributes.Add("colspan", "3");
+                        chchCells[4].Attributes.Add("colspan", "2");
                         chchCells[4].Attributes.Add("rowspan", "1");
                         chchCells[4].Attributes.Add("height", "24px");
                         chchCells[4].Text = "合计</th></tr><tr>";
