@@ -58,6 +58,13 @@ namespace Web.Tests
                     "DSC|1s|1|用量丙药|20|袋|4|用量李|20|4|||",
                     "DSA|1s|2|用量甲药|15|盒|30|用量张|10|20|用量李|5|10",
                 }, Site.Rows(b.Post("Stat/Stat_Drug_Dosage_ByDoctor_Bottom.aspx", fields.ToArray())));
+
+                // 生产厂家 picked in the look-up: its id narrows the ranking to that maker's drugs
+                fields[fields.IndexOf("Hidden_Manufacturer") + 1] = "DSM2";
+                fields.AddRange(new[] { "Txt_Manufacturer", "用量乙厂" });
+                var rows = Site.Rows(b.Post("Stat/Stat_Drug_Dosage_ByDoctor_Bottom.aspx", fields.ToArray()));
+                Assert.Equal(3, rows.Length);
+                Assert.StartsWith("DSB|1s|1|用量乙药|", rows[2]);
             }
         }
 
@@ -74,7 +81,7 @@ namespace Web.Tests
             Assert.Equal("用量内科,10,20,用量外科,5,10", Stat_Drug.Get_Drug_Dosage_ByDoctor_Detail2("1", 3, "DSA", "1s", July, "orderDept", "0", "cost"));
             Assert.Equal("自费,20,4", Stat_Drug.Get_Drug_Dosage_ByDoctor_Detail2("1", 1, "DSC", "1s", July, "FeeType", "0", "cost"));
             Assert.Equal(new[] { "DSA|1s|1|用量甲药|15|盒|30", "DSC|1s|2|用量丙药|20|袋|4" }, Rows(Stat_Drug.Get_Drug_Dosage_ByDoctor("1", 2, July, "cost", "1", "", "")));
-            Assert.Equal(new[] { "DSB|1s|1|用量乙药|8|瓶|80" }, Rows(Stat_Drug.Get_Drug_Dosage_ByDoctor("1", 5, July, "amount", "0", "", "用量乙厂")));
+            Assert.Equal(new[] { "DSB|1s|1|用量乙药|8|瓶|80" }, Rows(Stat_Drug.Get_Drug_Dosage_ByDoctor("1", 5, July, "amount", "0", "", "DSM2")));
         }
 
         [Fact]

@@ -9,14 +9,14 @@ namespace BLL.Stat
     {
         #region 药品用量
 
-        /// <summary>条件：strCon 之外，Flag 1 只计社保、2 只计市合疗病人（InsureFlag）；supply 为生产厂家名称</summary>
+        /// <summary>条件：strCon 之外，Flag 1 只计社保、2 只计市合疗病人（InsureFlag）；supply 为生产厂家编号</summary>
         private static string DosageWhere(string a, string strCon, string Flag, string supply, List<object> parms)
         {
             string where = " where " + a + ".HospitalID=@HospitalID " + strCon;
             if (Flag == "1" || Flag == "2") where += " and " + a + ".InsureFlag='" + Flag + "'";
             if (!string.IsNullOrEmpty(supply))
             {
-                where += " and m.ManufacturerName=@Supply";
+                where += " and m.ManufacturerID=@Supply";
                 parms.AddRange(new object[] { "@Supply", supply });
             }
             return where;

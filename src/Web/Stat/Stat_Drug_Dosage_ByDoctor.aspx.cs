@@ -170,7 +170,7 @@ namespace Web.Stat
 
             if (Txt_Manufacturer.Text != "" && Hidden_Manufacturer.Value != "")
             {
-                supply = Txt_Manufacturer.Text ;
+                supply = Hidden_Manufacturer.Value;
             }
 
             if (Txt_DrugCode.Text != "" && Hidden_DrugCode.Value != "")
