@@ -47,7 +47,7 @@ namespace Web.Stat
                         stockDept = priorPage.stockDept;
                 } 
                 }
-                catch { }
+                catch { strCon = ""; }
             }
             if (!IsPostBack)
             {
