@@ -204,15 +204,30 @@ namespace Web.Stat
                 }
             }
         }
-        [AjaxPro.AjaxMethod]
+        private static bool HasHospitalSession(string strHospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["HospitalID"] != null
+                && ctx.Session["HospitalID"].ToString() == strHospitalID;
+        }
+
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HasHospitalSession(strHospitalID))
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!HasHospitalSession(strHospitalID))
+            {
+                return false;
+            }
             Hashtable _hashtable = new Hashtable();
             _hashtable.Add("subSysId", strSubSysID);
             _hashtable.Add("sStatID", strSStatID);
@@ -226,9 +241,13 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Insert_G_S_Stat_User(_hashtable);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!HasHospitalSession(strHospitalID))
+            {
+                return false;
+            }
             Hashtable _hashtable = new Hashtable();
             _hashtable.Add("sTitle", strSTitle);
             _hashtable.Add("sWhere", strWhere);
@@ -243,9 +262,13 @@ namespace Web.Stat
             return value == null ? value : value.Replace("'", "''");
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HasHospitalSession(strHospitalID))
+            {
+                return null;
+            }
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
     }
