@@ -42,7 +42,7 @@ namespace Web.Stat
             }
             else
             {
-                Lb_Title.Text = Hidden_Form_Stitle.Value;
+                Lb_Title.Text = HttpUtility.HtmlEncode(Hidden_Form_Stitle.Value);
             }
             string HospitalID = Hidden_Form_HospitalID.Value;
             string Con = Hidden_Form_Con.Value;
@@ -133,7 +133,7 @@ namespace Web.Stat
                         {
                             c = new TableCell();
                             c.Width = Unit.Percentage(13);
-                            c.Text = str_ColumnName[i] + "：";
+                            c.Text = HttpUtility.HtmlEncode(str_ColumnName[i]) + "：";
                             c.HorizontalAlign = HorizontalAlign.Right;                            
                             c.Font.Bold = true;
                             r.Cells.Add(c);
@@ -143,7 +143,7 @@ namespace Web.Stat
                         {
                             c = new TableCell();
                             c.Width = Unit.Percentage(20);
-                            c.Text = str_ColumnName[i];
+                            c.Text = HttpUtility.HtmlEncode(str_ColumnName[i]);
                             c.HorizontalAlign = HorizontalAlign.Left;
                             r.Cells.Add(c);
                             Table_TxtCon.Rows.Add(r);
@@ -153,7 +153,7 @@ namespace Web.Stat
                     {
                         c = new TableCell();
                         c.Width = Unit.Percentage(20);
-                        c.Text = str_ColumnName[i];
+                        c.Text = HttpUtility.HtmlEncode(str_ColumnName[i]);
                         c.HorizontalAlign = HorizontalAlign.Left;
                         r.Cells.Add(c);
                         if (str_ColumnName.Length % 6 != 0)
