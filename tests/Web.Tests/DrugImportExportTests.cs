@@ -142,7 +142,7 @@ namespace Web.Tests
                     + "\",\"url\":\"" + dir + "\"}";
                 string answer = b.Ajax("Web.Stat.Stat_Drug_Export_Show", "SaveToExcel", json);
                 string file = Regex.Match(answer, "\"value\":\"\\.\\./(QueryExcel/[^\"]+)\"").Groups[1].Value;
-                string xml = File.ReadAllText(dir + file);
+                string xml = File.ReadAllText(Path.Combine(Site.Root, "src", "Web", file));
                 Assert.Contains("<Data ss:Type=\"String\">阿莫西林</Data></Cell><Cell ss:Index=\"2\"><Data ss:Type=\"String\">0.25g</Data></Cell><Cell ss:Index=\"3\"><Data ss:Type=\"String\">盒</Data></Cell><Cell ss:Index=\"4\"><Data ss:Type=\"String\">7</Data>", xml);
             }
 

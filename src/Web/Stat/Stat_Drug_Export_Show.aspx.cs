@@ -76,7 +76,7 @@ namespace Web.Stat
             }
             else
             {
-                Lb_Title.Text = Hidden_Form_Stitle.Value;
+                Lb_Title.Text = HttpUtility.HtmlEncode(Hidden_Form_Stitle.Value);
             }
             string str_HospitalID = Hidden_Form_HospitalID.Value;
             string str_CON = Hidden_Form_Con.Value;
@@ -100,6 +100,7 @@ namespace Web.Stat
             string sql = "";
             DataTable dt = BLL.Stat.Stat_Drug.Get_Drug_Export_Master(str_HospitalID, str_CON, str_ITEM, str_GROUP, SortExpression, SortDirection, ref header, ref sql);
             this.hid_Sql.Value = sql;
+            Session["Stat_Drug_Export_Sql"] = sql;
             if (header.Contains(','))
             {
                 this.sgv1.AutoGenerateColumns = false;//自动的列的生成关闭
@@ -178,7 +179,7 @@ namespace Web.Stat
                         {
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(13);
-                            cell.Text = arr_TxtCon[i] + "：";
+                            cell.Text = HttpUtility.HtmlEncode(arr_TxtCon[i]) + "：";
                             cell.HorizontalAlign = HorizontalAlign.Right;
                             cell.Font.Bold = true;
                             row.Cells.Add(cell);
@@ -188,7 +189,7 @@ namespace Web.Stat
                         {
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(20);
-                            cell.Text = arr_TxtCon[i];
+                            cell.Text = HttpUtility.HtmlEncode(arr_TxtCon[i]);
                             cell.HorizontalAlign = HorizontalAlign.Left;
                             row.Cells.Add(cell);
                             Table_TxtCon.Rows.Add(row);
@@ -198,7 +199,7 @@ namespace Web.Stat
                     {
                         cell = new TableCell();
                         cell.Width = Unit.Percentage(20);
-                        cell.Text = arr_TxtCon[i];
+                        cell.Text = HttpUtility.HtmlEncode(arr_TxtCon[i]);
                         cell.HorizontalAlign = HorizontalAlign.Left;
                         row.Cells.Add(cell);
                         if (arr_TxtCon.Length % 6 != 0)
@@ -291,9 +292,10 @@ namespace Web.Stat
             }
         }
 
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string SaveToExcel(string strHeader, string strSql, string url)
         {
+            url = HttpContext.Current.Server.MapPath("~/");
             //将内容写入EXCEL
             Spreadsheet sheet = new SpreadsheetClass();
             //写标题
@@ -301,7 +303,7 @@ namespace Web.Stat
             string filename = "";
             if (colHeader.Length > 0)
             {
-                filename = colHeader[0] + DateTime.Now.ToString("yyyy.MM.dd");
+                filename = string.Join("_", (colHeader[0] + DateTime.Now.ToString("yyyy.MM.dd")).Split(System.IO.Path.GetInvalidFileNameChars()));
             }
             sheet.ActiveCell.Cells[1, 5] = colHeader[0];
             for (int i = 1; i < colHeader.Length; i++)
@@ -309,7 +311,7 @@ namespace Web.Stat
                 sheet.ActiveCell.Cells[2, i] = colHeader[i];
             }
 
-            DataTable dt = DAL.CBase.myDataTable(strSql);
+            DataTable dt = DAL.CBase.myDataTable(Convert.ToString(HttpContext.Current.Session["Stat_Drug_Export_Sql"]));
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 for (int j = 1; j <= dt.Columns.Count; j++)
