@@ -49,7 +49,7 @@ namespace Web.Stat
                     context.Response.Write(strmsg[0]);
                     if (log.IsErrorEnabled)
                     {
-                        log.Error("错误日志:\n错误信息:" + strmsg[1] + "\n操作人:" + context.Session["WorkerName"].ToString() + "\n操作帐号:" + context.Session["AccountID"].ToString() + "\n操作时间:" + DateTime.Now);
+                        log.Error("错误日志:\n错误信息:" + (strmsg.Length > 1 ? strmsg[1] : ex.Message) + "\n操作人:" + context.Session["WorkerName"].ToString() + "\n操作帐号:" + context.Session["AccountID"].ToString() + "\n操作时间:" + DateTime.Now);
 
                     }
                 }
@@ -71,7 +71,7 @@ namespace Web.Stat
                     context.Response.Write(strmsg[0]);
                     if (log.IsErrorEnabled)
                     {
-                        log.Error("错误日志:\n错误信息:" + strmsg[1] + "\n操作人:" + context.Session["WorkerName"].ToString() + "\n操作帐号:" + context.Session["AccountID"].ToString() + "\n操作时间:" + DateTime.Now);
+                        log.Error("错误日志:\n错误信息:" + (strmsg.Length > 1 ? strmsg[1] : ex.Message) + "\n操作人:" + context.Session["WorkerName"].ToString() + "\n操作帐号:" + context.Session["AccountID"].ToString() + "\n操作时间:" + DateTime.Now);
 
                     }
                 }
@@ -97,7 +97,7 @@ namespace Web.Stat
                     context.Response.Write(strmsg[0]);
                     if (log.IsErrorEnabled)
                     {
-                        log.Error("错误日志:\n错误信息:" + strmsg[1] + "\n操作人:" + context.Session["WorkerName"].ToString() + "\n操作帐号:" + context.Session["AccountID"].ToString() + "\n操作时间:" + DateTime.Now);
+                        log.Error("错误日志:\n错误信息:" + (strmsg.Length > 1 ? strmsg[1] : ex.Message) + "\n操作人:" + context.Session["WorkerName"].ToString() + "\n操作帐号:" + context.Session["AccountID"].ToString() + "\n操作时间:" + DateTime.Now);
 
                     }
                 }
@@ -121,7 +121,7 @@ namespace Web.Stat
                     context.Response.Write("0," + ex.Message.ToString());
                     if (log.IsErrorEnabled)
                     {
-                        log.Error("错误日志:\n错误信息:" + strmsg[1] + "\n操作人:" + context.Session["WorkerName"].ToString() + "\n操作帐号:" + context.Session["AccountID"].ToString() + "\n操作时间:" + DateTime.Now);
+                        log.Error("错误日志:\n错误信息:" + (strmsg.Length > 1 ? strmsg[1] : ex.Message) + "\n操作人:" + context.Session["WorkerName"].ToString() + "\n操作帐号:" + context.Session["AccountID"].ToString() + "\n操作时间:" + DateTime.Now);
 
                     }
                 }
