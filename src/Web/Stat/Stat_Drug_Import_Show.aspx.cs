@@ -51,7 +51,7 @@ namespace Web.Stat
             }
             else
             {
-                Lb_Title.Text = Hidden_Form_Stitle.Value;
+                Lb_Title.Text = HttpUtility.HtmlEncode(Hidden_Form_Stitle.Value);
             }
             string txt_HospitalID = Hidden_Form_HospitalID.Value;
             string txt_Con = Hidden_Form_Con.Value;
@@ -154,7 +154,7 @@ namespace Web.Stat
                     {
                         tblCalendar_cell_i = new TableCell();
                         tblCalendar_cell_i.Width = Unit.Percentage(20);
-                        tblCalendar_cell_i.Text = Buffer_Con[i];
+                        tblCalendar_cell_i.Text = HttpUtility.HtmlEncode(Buffer_Con[i]);
                         tblCalendar_cell_i.HorizontalAlign = HorizontalAlign.Left;
                         tblRow_i.Cells.Add(tblCalendar_cell_i);
                         if ((Buffer_Con.Length % 6) != 0)
@@ -176,7 +176,7 @@ namespace Web.Stat
                             tblCalendar_cell_i = new TableCell();
                             tblCalendar_cell_i.Width = Unit.Percentage(13);
 
-                            tblCalendar_cell_i.Text = Buffer_Con[i] + "：";
+                            tblCalendar_cell_i.Text = HttpUtility.HtmlEncode(Buffer_Con[i]) + "：";
                             tblCalendar_cell_i.HorizontalAlign = HorizontalAlign.Right;
                             tblCalendar_cell_i.Font.Bold = true;
                             tblRow_i.Cells.Add(tblCalendar_cell_i);
@@ -186,7 +186,7 @@ namespace Web.Stat
                         {
                             tblCalendar_cell_i = new TableCell();
                             tblCalendar_cell_i.Width = Unit.Percentage(20);
-                            tblCalendar_cell_i.Text = Buffer_Con[i];
+                            tblCalendar_cell_i.Text = HttpUtility.HtmlEncode(Buffer_Con[i]);
                             tblCalendar_cell_i.HorizontalAlign = HorizontalAlign.Left;
                             tblRow_i.Cells.Add(tblCalendar_cell_i);
                             Table_TxtCon.Rows.Add(tblRow_i);
