@@ -48,7 +48,7 @@ namespace Web.Stat
             }
             else
             {
-                Lb_Title.Text = Hidden_Form_Stitle.Value;
+                Lb_Title.Text = HttpUtility.HtmlEncode(Hidden_Form_Stitle.Value);
             }
            
             string strHospitalID =Hidden_Form_HospitalID.Value;
@@ -149,7 +149,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13.0); ;
-                            tc.Text = Temp[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(Temp[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -159,7 +159,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20.0); ;
-                            tc.Text = Temp[i];
+                            tc.Text = HttpUtility.HtmlEncode(Temp[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             this.Table_TxtCon.Rows.Add(tr);
@@ -169,7 +169,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20.0); ;
-                        tc.Text = Temp[i];
+                        tc.Text = HttpUtility.HtmlEncode(Temp[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
 
