@@ -52,7 +52,7 @@ namespace Web.Stat
                 InitTxtCon(Request.Form["Txt_Form_TxtCon"].ToString());
                 string stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                 if (stitle != "")
-                    Lb_Title.Text = stitle;
+                    Lb_Title.Text = HttpUtility.HtmlEncode(stitle);
                 else
                     Lb_Title.Text = "药品处方发药统计";
                 string hospitalId = Request.Form["Txt_Form_HospitalID"].ToString();
@@ -94,7 +94,7 @@ namespace Web.Stat
             TableCell tcell = null;
             if (txt_Con.Contains(','))
             {
-                string[] con_str_arr = txt_Con.Split(',');
+                string[] con_str_arr = HttpUtility.HtmlEncode(txt_Con).Split(',');
 
                 for (int i = 0; i < con_str_arr.Length; i++)
                 {
