@@ -45,7 +45,7 @@ namespace Web.Stat
             drop_Stat.Items.Insert(0, new ListItem("请选择...", ""));
         }
 
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public System.Data.DataTable GetBindItemDt()
         {
             System.Data.DataTable dt = null;
@@ -89,10 +89,11 @@ namespace Web.Stat
         #endregion
 
         #region 获取查询SQL语句
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public System.Data.DataTable GetItemSQL(string ItemID, string strHosptialID)
         {
-            System.Data.DataTable dt = Stat_ORegist.GetStatUserSQL("采购发票", ItemID, strHosptialID);
+            if (Session["HospitalID"] == null) { return null; }
+            System.Data.DataTable dt = Stat_ORegist.GetStatUserSQL("采购发票", ItemID, Session["HospitalID"].ToString().Trim());
             dt.TableName = "UserSQL";
             return dt;
         }
