@@ -85,7 +85,7 @@ namespace Web.Stat
             }
             else
             {
-                Lb_Title.Text = strFormStitle;
+                Lb_Title.Text = HttpUtility.HtmlEncode(strFormStitle);
             }
 
             InitTxtCon(strFormStrCondition);
@@ -191,7 +191,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13);
-                            tc.Text = Con[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(Con[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -201,7 +201,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20);
-                            tc.Text = Con[i];
+                            tc.Text = HttpUtility.HtmlEncode(Con[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             Table_TxtCon.Rows.Add(tr);
@@ -211,7 +211,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20);
-                        tc.Text = Con[i];
+                        tc.Text = HttpUtility.HtmlEncode(Con[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
                         if (Con.Length % 6 != 0)
