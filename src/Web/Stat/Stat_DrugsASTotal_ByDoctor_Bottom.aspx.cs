@@ -13,7 +13,15 @@ namespace Web.Stat
 {
     public partial class Stat_DrugsASTotal_ByDoctor_Bottom : System.Web.UI.Page
     {
-        public static int SortCount;
+        public static int SortCount
+        {
+            get
+            {
+                object value = HttpContext.Current.Session["Stat_DrugsASTotal_ByDoctor_Bottom_SortCount"];
+                return value == null ? 0 : (int)value;
+            }
+            set { HttpContext.Current.Session["Stat_DrugsASTotal_ByDoctor_Bottom_SortCount"] = value; }
+        }
 
         protected void Page_Load(object sender, EventArgs e)
         {
