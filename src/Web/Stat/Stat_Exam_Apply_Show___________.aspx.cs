@@ -42,7 +42,7 @@ namespace Web.Stat
                 string strTitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                 if (strTitle != "")
                 {
-                    this.Lb_Title.Text = strTitle;
+                    this.Lb_Title.Text = HttpUtility.HtmlEncode(strTitle);
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace Web.Stat
                         {
                             tbCell = new TableCell();
                             tbCell.Width = Unit.Percentage(13);
-                            tbCell.Text = txtCon[i] + "：";
+                            tbCell.Text = HttpUtility.HtmlEncode(txtCon[i]) + "：";
                             tbCell.HorizontalAlign = HorizontalAlign.Right;
                             tbCell.Font.Bold = true;
                             tbrow.Cells.Add(tbCell);
@@ -118,7 +118,7 @@ namespace Web.Stat
                         {
                             tbCell = new TableCell();
                             tbCell.Width = Unit.Percentage(20);
-                            tbCell.Text = txtCon[i];
+                            tbCell.Text = HttpUtility.HtmlEncode(txtCon[i]);
                             tbCell.HorizontalAlign = HorizontalAlign.Left;
                             tbrow.Cells.Add(tbCell);
                             this.Table_TxtCon.Rows.Add(tbrow);
@@ -128,7 +128,7 @@ namespace Web.Stat
                     {
                         tbCell = new TableCell();
                         tbCell.Width = Unit.Percentage(20);
-                        tbCell.Text = txtCon[i];
+                        tbCell.Text = HttpUtility.HtmlEncode(txtCon[i]);
                         tbCell.HorizontalAlign = HorizontalAlign.Left;
                         tbrow.Cells.Add(tbCell);
                         if (txtCon.Length % 6 != 0 && txtCon.Length > 6)
