@@ -118,9 +118,13 @@ namespace Web.Stat
         /// <summary>
         /// 插入G_S_Stat_User
         /// </summary>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
             sSelect = "";
             string sLink = "";
             string sFrom = "";
@@ -142,9 +146,13 @@ namespace Web.Stat
         /// <summary>
         /// 更新G_S_Stat_User
         /// </summary>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", sTitle);
             ht.Add("sSelect", sSelect);
@@ -158,6 +166,15 @@ namespace Web.Stat
         {
             return value == null ? null : value.Replace("'", "''");
         }
+        private static bool IsSessionHospital(string hospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null)
+            {
+                return false;
+            }
+            return ctx.Session["HospitalID"].ToString() == hospitalID;
+        }
         /// <summary>
         /// 获取G_S_Stat_User内容
         /// </summary>
@@ -167,9 +184,13 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
 
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
 
