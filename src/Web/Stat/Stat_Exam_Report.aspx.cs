@@ -114,9 +114,10 @@ namespace Web.Stat
             ddl.Items.Insert(0, new ListItem(text, ""));
         }
         #region AJAX方法
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             sSelect = "";
             string sLink = "";
             string sFrom = "";
@@ -134,9 +135,10 @@ namespace Web.Stat
             ht.Add("hospitalID", hospitalID);
             return Stat_OBill.Insert_G_S_Stat_User(ht);
         }
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", sTitle);
             ht.Add("sSelect", sSelect);
@@ -158,9 +160,10 @@ namespace Web.Stat
         {
             return Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             return Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
         #endregion
@@ -168,6 +171,13 @@ namespace Web.Stat
         private static string EscapeSql(string value)
         {
             return value == null ? null : value.Replace("'", "''");
+        }
+
+        private static bool IsSessionHospital(string hospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null) return false;
+            return ctx.Session["HospitalID"].ToString() == hospitalID;
         }
     }
 }
