@@ -146,9 +146,14 @@ namespace Web.Stat
         /// 删除 G_S_Stat_User 数据
         /// </summary>
         /// <returns></returns>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (HttpContext.Current.Session == null || HttpContext.Current.Session["HospitalID"] == null)
+            {
+                return false;
+            }
+            hospitalID = HttpContext.Current.Session["HospitalID"].ToString();
             return Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
     }
