@@ -34,7 +34,7 @@ namespace Web.Stat
                     string sTitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                     if (sTitle != "")
                     {
-                        this.Lb_Title.Text = sTitle;
+                        this.Lb_Title.Text = HttpUtility.HtmlEncode(sTitle);
                     }
                     else
                     {
@@ -75,29 +75,29 @@ namespace Web.Stat
                 ck_Data.Visible = false;
             }
             string sSql = "";
-            Cache.Remove("dt");
-            if (Cache["dt"] == null)
+            Session.Remove("dt");
+            if (Session["dt"] == null)
             {
                 if (sIBillCon.ToString() != "" && sOBillCon.ToString() != "")
                 {
                     sdataField = getdataField("全院");
-                    Cache.Insert("dt", BLL.Stat.Stat_OBill.Get_Fee(sHospitalID, sOBillCon, sIBillCon, sSItem, sGroup, ref strItem, sListMethod, sDateType, ref sSql, sdataField));
+                    Session["dt"] = BLL.Stat.Stat_OBill.Get_Fee(sHospitalID, sOBillCon, sIBillCon, sSItem, sGroup, ref strItem, sListMethod, sDateType, ref sSql, sdataField);
                     this.hid_Sql.Value = sSql;
                 }
                 else if (sIBillCon.ToString() != "")
                 {
                     sdataField = getdataField("住院");
-                    Cache.Insert("dt", BLL.Stat.Stat_OBill.Get_IBill_Fee(sHospitalID, sIBillCon, sSItem, sGroup, sListMethod, sDateType, ref sSql, sdataField));
+                    Session["dt"] = BLL.Stat.Stat_OBill.Get_IBill_Fee(sHospitalID, sIBillCon, sSItem, sGroup, sListMethod, sDateType, ref sSql, sdataField);
                     this.hid_Sql.Value = sSql;
                 }
                 else if (sOBillCon.ToString() != "")
                 {
                     sdataField = getdataField("门诊");
-                    Cache.Insert("dt", BLL.Stat.Stat_OBill.Get_OBill_Fee(sHospitalID, sOBillCon, sSItem, sGroup, sListMethod, sdataField, ref sSql));
+                    Session["dt"] = BLL.Stat.Stat_OBill.Get_OBill_Fee(sHospitalID, sOBillCon, sSItem, sGroup, sListMethod, sdataField, ref sSql);
                     this.hid_Sql.Value = sSql;
                 }
             }
-            dt = (DataTable)Cache["dt"];
+            dt = (DataTable)Session["dt"];
             this.sgv1.DataSource = dt;
             this.sgv1.DataBind();
             GroupRows(this.sgv1, 0);
@@ -193,7 +193,7 @@ namespace Web.Stat
                          if(i%2==0){
                          tableCell = new TableCell();
                           tableCell.Width = Unit.Percentage(13);
-                         tableCell.Text = arr[i] + "：";
+                         tableCell.Text = HttpUtility.HtmlEncode(arr[i]) + "：";
                          tableCell.HorizontalAlign = HorizontalAlign.Right;
                          tableCell.Font.Bold = true;
                          tableRow.Cells.Add(tableCell);
@@ -204,7 +204,7 @@ namespace Web.Stat
                          {
                              tableCell = new TableCell();
                               tableCell.Width = Unit.Percentage(20);
-                             tableCell.Text = arr[i];
+                             tableCell.Text = HttpUtility.HtmlEncode(arr[i]);
                             tableCell.HorizontalAlign = HorizontalAlign.Left;  
                              tableRow.Cells.Add(tableCell);
                              Table_TxtCon.Rows.Add(tableRow);
@@ -214,7 +214,7 @@ namespace Web.Stat
                     {
                        tableCell = new TableCell();
                         tableCell.Width = Unit.Percentage(20);
-                        tableCell.Text = arr[i];
+                        tableCell.Text = HttpUtility.HtmlEncode(arr[i]);
                        tableCell.HorizontalAlign = HorizontalAlign.Left;  
                         tableRow.Cells.Add(tableCell);
                        if (arr.Length % 6 != 0 && arr.Length > 6)
@@ -335,28 +335,28 @@ namespace Web.Stat
             string sDateType = this.Txt_Form_DateType.Text;
             string sdataField = ""; string sSql = "";
 
-            if (Cache["dt"] == null)
+            if (Session["dt"] == null)
             {
                 if (sIBillCon.ToString() != "" && sOBillCon.ToString() != "")
                 {
                     sdataField = getdataField("全院");
-                    Cache.Insert("dt", BLL.Stat.Stat_OBill.Get_Fee(sHospitalID, sOBillCon, sIBillCon, sSItem, sGroup, ref strItem, sListMethod, sDateType, ref sSql, sdataField));
+                    Session["dt"] = BLL.Stat.Stat_OBill.Get_Fee(sHospitalID, sOBillCon, sIBillCon, sSItem, sGroup, ref strItem, sListMethod, sDateType, ref sSql, sdataField);
                     this.hid_Sql.Value = sSql;
                 }
                 else if (sIBillCon.ToString() != "")
                 {
                     sdataField = getdataField("住院");
-                    Cache.Insert("dt", BLL.Stat.Stat_OBill.Get_IBill_Fee(sHospitalID, sIBillCon, sSItem, sGroup, sListMethod, sDateType, ref sSql, sdataField));
+                    Session["dt"] = BLL.Stat.Stat_OBill.Get_IBill_Fee(sHospitalID, sIBillCon, sSItem, sGroup, sListMethod, sDateType, ref sSql, sdataField);
                     this.hid_Sql.Value = sSql;
                 }
                 else if (sOBillCon.ToString() != "")
                 {
                     sdataField = getdataField("门诊");
-                    Cache.Insert("dt", BLL.Stat.Stat_OBill.Get_OBill_Fee(sHospitalID, sOBillCon, sSItem, sGroup, sListMethod, sdataField, ref sSql));
+                    Session["dt"] = BLL.Stat.Stat_OBill.Get_OBill_Fee(sHospitalID, sOBillCon, sSItem, sGroup, sListMethod, sdataField, ref sSql);
                     this.hid_Sql.Value = sSql;
                 }            
             }
-            dt = (DataTable)Cache["dt"];       
+            dt = (DataTable)Session["dt"];       
             string ss = "";
             if (btn.ID == "LbtnPrint")
             {
