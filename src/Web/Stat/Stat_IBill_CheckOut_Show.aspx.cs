@@ -33,7 +33,7 @@ namespace Web.Stat
                     String tmp_Stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                     if (tmp_Stitle != "")
                     {
-                        Lb_Title.Text = tmp_Stitle;
+                        Lb_Title.Text = HttpUtility.HtmlEncode(tmp_Stitle);
                     }
                     else
                     {
@@ -144,7 +144,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(13);
-                            td.Text = arr_con[i] + "：";
+                            td.Text = HttpUtility.HtmlEncode(arr_con[i]) + "：";
                             td.HorizontalAlign = HorizontalAlign.Right;
                             td.Font.Bold = true;
                             tr.Cells.Add(td);
@@ -155,7 +155,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(20);
-                            td.Text = arr_con[i];
+                            td.Text = HttpUtility.HtmlEncode(arr_con[i]);
                             td.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(td);
                             Table_TxtCon.Rows.Add(tr);
@@ -165,7 +165,7 @@ namespace Web.Stat
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = arr_con[i];
+                        td.Text = HttpUtility.HtmlEncode(arr_con[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         if (arr_con.Length % 6 != 0 && arr_con.Length > 6)
