@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using BLL.Stat;
@@ -140,6 +141,7 @@ namespace Web.Tests
             using (var b = site.Open())
             {
                 Assert.Contains("Stat_IBill_Fee_Show.aspx", b.Get("Stat/Stat_IBill_Fee.aspx"));
+                Assert.Equal(HttpStatusCode.OK, site.Get("Stat/Stat_IBill_Fee_Show.aspx").StatusCode);
                 var html = Show(b, "Stat_IBill_Fee_Show.aspx", "IF1", " and f.FeeDate >= '2024-05-01 00:00:00'", "ORDERDOCTOR", "开单医生", "RECKONCLASS", "核算类别",
                     "Txt_Form_DateType", "BillDate");
                 Assert.Equal(new[]
@@ -151,7 +153,10 @@ namespace Web.Tests
                     "小计|120|0|120",
                     "|合计|170|18|188",
                 }, Site.Rows(html));
-                var print = PostBack.Click(b, Show(b, "Stat_IBill_Fee_Show.aspx", "IF1", "", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别", "Txt_Form_DateType", "BillDate"), "LbtnPrint");
+                var byDept = Show(b, "Stat_IBill_Fee_Show.aspx", "IF1", "", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别", "Txt_Form_DateType", "BillDate");
+                // another user's statistic in between does not change this user's print
+                using (var other = site.Open()) Show(other, "Stat_IBill_Fee_Show.aspx", "IF1", "", "ORDERDOCTOR", "开单医生", "RECKONCLASS", "核算类别", "Txt_Form_DateType", "BillDate");
+                var print = PostBack.Click(b, byDept, "LbtnPrint");
                 Assert.Equal(new[] { "开单科室|检查费|药费|合计", "内科|50|18|68", "外科|120|0|120", "|170|18|188" }, PostBack.Report(print, "门诊开单科室_数据表"));
             }
         }

@@ -103,14 +103,15 @@ namespace Web.Stat
             string dataField = getdataField();//取得数据字段
             #endregion
             string strSql = "";
-            Cache.Remove("dt");
-            if (Cache["dt"] == null)
+            Session.Remove("dt");
+            if (Session["dt"] == null)
             {
                 //1　取得 分行列 统计结果 数据集
-                Cache.Insert("dt", Stat_OBill.Get_IBillInfo(HospitalID, Con, SItem, Group, rowcol, ref strSql, dataField, dataType));
+                Session["dt"] = Stat_OBill.Get_IBillInfo(HospitalID, Con, SItem, Group, rowcol, ref strSql, dataField, dataType);
             }
-            this.dt = (System.Data.DataTable)Cache["dt"];
+            this.dt = (System.Data.DataTable)Session["dt"];
             hid_Sql.Value = strSql;
+            Session["Stat_IBill_Fee_Sql"] = strSql;
 
             sgv1.DataSource = dt;
             sgv1.DataBind();
@@ -293,13 +294,14 @@ namespace Web.Stat
             string dataField = getdataField();//取得数据字段
             #endregion
 
-            if (Cache["dt"] == null)
+            if (Session["dt"] == null)
             {
                 //1　取得 分行列 统计结果 数据集
-                Cache.Insert("dt", Stat_OBill.Get_IBillInfo(HospitalID, Con, SItem, Group, rowcol, ref sql_condition, dataField, dataType));
+                Session["dt"] = Stat_OBill.Get_IBillInfo(HospitalID, Con, SItem, Group, rowcol, ref sql_condition, dataField, dataType);
             }
-            this.dt = (System.Data.DataTable)Cache["dt"];
+            this.dt = (System.Data.DataTable)Session["dt"];
             hid_Sql.Value = sql_condition;
+            Session["Stat_IBill_Fee_Sql"] = sql_condition;
 
             string model = "";//选择模板
             if (lbtn.ID == "LbtnPrint")
@@ -458,9 +460,15 @@ namespace Web.Stat
         /// <param name="url">当前网站物理路径</param>
         /// <param name="strSql">要导成excel文件的数据查询SQL语句</param>
         /// <returns>excel文件路径</returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string SaveToExcel(string url, string strSql)
         {
+            object allowedSql = HttpContext.Current.Session["Stat_IBill_Fee_Sql"];
+            if (allowedSql == null || strSql != allowedSql.ToString())
+            {
+                return "";
+            }
+            url = HttpRuntime.AppDomainAppPath;
             DataTable tables = CBase.myDataTable(strSql);
             string fileName = "";
             if (tables.Rows.Count > 0)
@@ -541,12 +549,12 @@ namespace Web.Stat
         /// </summary>
         private void BindGroup()
         {
-            string itemName = Request.Form["h_itemName"].ToString();
-            string groupName = Request.Form["h_groupName"].ToString();
+            string itemName = Request.Form["h_itemName"] ?? "";
+            string groupName = Request.Form["h_groupName"] ?? "";
             h_groupName.Value = groupName;
             h_ItemName.Value = itemName;
-            string itemvalue = Request.Form["Txt_Form_SItem"].ToString();
-            string groupvalue = Request.Form["Txt_Form_Group"].ToString();
+            string itemvalue = Request.Form["Txt_Form_SItem"] ?? "";
+            string groupvalue = Request.Form["Txt_Form_Group"] ?? "";
             h_ItemValue.Value = itemvalue;
             h_groupVlaue.Value = groupvalue;
 
