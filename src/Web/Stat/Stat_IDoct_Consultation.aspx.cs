@@ -180,9 +180,14 @@ namespace Web.Stat
         /// 删统计项
         /// </summary>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(String strSubSysId, String strStatID, String strItemID, String strHospitalID)
         {
+            System.Web.SessionState.HttpSessionState session = HttpContext.Current.Session;
+            if (session == null || session["HospitalID"] == null || session["HospitalID"].ToString() != strHospitalID)
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
         /// <summary>
