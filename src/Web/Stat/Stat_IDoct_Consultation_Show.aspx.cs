@@ -38,7 +38,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                 string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
                 string conSql = Request.Form["tb_Form_Con"].ToString();
@@ -96,7 +96,7 @@ namespace Web.Stat
                         {
                             td_ConName = new TableCell();
                             td_ConName.Width = Unit.Percentage(13);
-                            td_ConName.Text = txtConArr[i] + "：";
+                            td_ConName.Text = HttpUtility.HtmlEncode(txtConArr[i]) + "：";
                             td_ConName.HorizontalAlign = HorizontalAlign.Right;
                             td_ConName.Font.Bold = true;
                             tr_Con.Cells.Add(td_ConName);
@@ -106,7 +106,7 @@ namespace Web.Stat
                         {
                             td_ConName = new TableCell();
                             td_ConName.Width = Unit.Percentage(20);
-                            td_ConName.Text = txtConArr[i];
+                            td_ConName.Text = HttpUtility.HtmlEncode(txtConArr[i]);
                             td_ConName.HorizontalAlign = HorizontalAlign.Left;
                             tr_Con.Cells.Add(td_ConName);
                             Table_TxtCon.Rows.Add(tr_Con);
@@ -116,7 +116,7 @@ namespace Web.Stat
                     {
                         td_ConName = new TableCell();
                         td_ConName.Width = Unit.Percentage(20);
-                        td_ConName.Text = txtConArr[i];
+                        td_ConName.Text = HttpUtility.HtmlEncode(txtConArr[i]);
                         td_ConName.HorizontalAlign = HorizontalAlign.Left;
                         tr_Con.Cells.Add(td_ConName);
                         if (txtConArr.Length % 6 != 0)
