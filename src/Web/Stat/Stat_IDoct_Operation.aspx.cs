@@ -212,16 +212,18 @@ namespace Web.Stat
         }
         #endregion
         #region 删除手术统计项到G_S_Stat_User表
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            strHospitalID = HttpContext.Current.Session["HospitalID"].ToString();
             return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
         #endregion
         #region 将手术统计项插入到G_S_Stat_User表
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            strHospitalID = HttpContext.Current.Session["HospitalID"].ToString();
 
             if (strSelect == null)
             {
