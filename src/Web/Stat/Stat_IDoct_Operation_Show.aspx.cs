@@ -37,7 +37,7 @@ public partial class Stat_IDoct_Operation_Show : System.Web.UI.Page
                 this.Lb_Title.Text = "住院病人手术统计";
             }
             else
-            { this.Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString(); }
+            { this.Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString()); }
             string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
             string strCon = Request.Form["tb_Form_Con"].ToString();
             string strItem = Request.Form["tb_Form_SItem"].ToString();
@@ -88,7 +88,7 @@ public partial class Stat_IDoct_Operation_Show : System.Web.UI.Page
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(13);
-                        td.Text = arryStr[i] + "：";
+                        td.Text = HttpUtility.HtmlEncode(arryStr[i]) + "：";
                         td.HorizontalAlign = HorizontalAlign.Right;
                         td.Font.Bold = true;
                         tr.Cells.Add(td);
@@ -98,7 +98,7 @@ public partial class Stat_IDoct_Operation_Show : System.Web.UI.Page
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = arryStr[i];
+                        td.Text = HttpUtility.HtmlEncode(arryStr[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         this.Table_TxtCon.Rows.Add(tr);
@@ -108,7 +108,7 @@ public partial class Stat_IDoct_Operation_Show : System.Web.UI.Page
                 {
                     td = new TableCell();
                     td.Width = Unit.Percentage(20);
-                    td.Text = arryStr[i];
+                    td.Text = HttpUtility.HtmlEncode(arryStr[i]);
                     td.HorizontalAlign = HorizontalAlign.Left;
                     tr.Cells.Add(td);
                     if (arryStr.Length % 6 != 0 && arryStr.Length > 6)
