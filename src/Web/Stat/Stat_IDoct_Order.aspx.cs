@@ -314,9 +314,13 @@ namespace Web.Stat
         }
 
 
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID))
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
 
@@ -343,9 +347,13 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Insert_G_S_Stat_User(ht);
         }
 
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID))
+            {
+                return false;
+            }
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", strSTitle);
             ht.Add("sSelect", strSelect);
@@ -361,6 +369,13 @@ namespace Web.Stat
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
+        }
+
+        private static bool IsSessionHospital(string strHospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["HospitalID"] != null
+                && ctx.Session["HospitalID"].ToString() == strHospitalID;
         }
 
         private static string EscapeSql(string value)
