@@ -42,7 +42,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                 string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
                 string Con = Request.Form["tb_Form_Con"].ToString();
@@ -104,7 +104,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13);
-                            tc.Text = strArr[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(strArr[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -114,7 +114,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20);
-                            tc.Text = strArr[i];
+                            tc.Text = HttpUtility.HtmlEncode(strArr[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             Table_TxtCon.Rows.Add(tr);
@@ -124,7 +124,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20);
-                        tc.Text = strArr[i];
+                        tc.Text = HttpUtility.HtmlEncode(strArr[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
                         if (strArr.Length % 6 != 0)
