@@ -31,7 +31,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
 
                 }
                 string HospitalID = Request.Form["tb_Form_HospitalID"].ToString();
@@ -93,7 +93,7 @@ namespace Web.Stat
                         {
                             Tc = new TableCell();
                             Tc.Width = Unit.Percentage(13);
-                            Tc.Text = Strary[i] + "：";
+                            Tc.Text = HttpUtility.HtmlEncode(Strary[i]) + "：";
                             Tc.HorizontalAlign = HorizontalAlign.Right;
                             Tc.Font.Bold = true;
                             Tr.Cells.Add(Tc);
@@ -103,7 +103,7 @@ namespace Web.Stat
                         {
                             Tc = new TableCell();
                             Tc.Width = Unit.Percentage(20);
-                            Tc.Text = Strary[i];
+                            Tc.Text = HttpUtility.HtmlEncode(Strary[i]);
                             Tc.HorizontalAlign = HorizontalAlign.Left;
                             Tr.Cells.Add(Tc);
                             this.Table_TxtCon.Rows.Add(Tr);
@@ -113,7 +113,7 @@ namespace Web.Stat
                     {
                         Tc = new TableCell();
                         Tc.Width = Unit.Percentage(20);
-                        Tc.Text = Strary[i];
+                        Tc.Text = HttpUtility.HtmlEncode(Strary[i]);
                         Tc.HorizontalAlign = HorizontalAlign.Left;
                         Tr.Cells.Add(Tc);
 
