@@ -169,14 +169,32 @@ namespace Web.Stat
             return (value ?? "").Replace("'", "''");
         }
 
-        [AjaxPro.AjaxMethod()]
+        private static bool IsSessionHospital(string hospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null)
+            {
+                return false;
+            }
+            return ctx.Session["HospitalID"].ToString() == hospitalID;
+        }
+
+        [AjaxPro.AjaxMethod(HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return null;
+            }
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
 
