@@ -73,15 +73,15 @@ namespace Web.Stat
                 Txt_Form_Group.Text = sGroup;
                 Txt_Form_Method.Text = sMethod;
 
-                Cache.Remove("dt");
-                if (Cache["dt"] == null)
+                Session.Remove("dt");
+                if (Session["dt"] == null)
                 {
-                    Cache.Insert("dt", BLL.Stat.Stat_IDoct.Get_IDoct_Patients(HospitalID, sCon, sItem, sGroup, ref sql));
+                    Session["dt"] = BLL.Stat.Stat_IDoct.Get_IDoct_Patients(HospitalID, sCon, sItem, sGroup, ref sql);
                 }
 
                 hid_Sql.Value = sql;
 
-                dt = (DataTable)Cache["dt"];
+                dt = (DataTable)Session["dt"];
                 
                 sgv1.DataSource = dt;
                 sgv1.DataBind();
@@ -222,14 +222,14 @@ namespace Web.Stat
             string sItem = Txt_Form_SItem.Text;
             string sGroup = Txt_Form_Group.Text;
             string sql = "";
-            if (Cache["dt"] == null)
+            if (Session["dt"] == null)
             {
-                Cache.Insert("dt", BLL.Stat.Stat_IDoct.Get_IDoct_Patients(HospitalID, sCon, sItem, sGroup, ref sql));
+                Session["dt"] = BLL.Stat.Stat_IDoct.Get_IDoct_Patients(HospitalID, sCon, sItem, sGroup, ref sql);
 
                 hid_Sql.Value = sql;
             }
 
-            dt = (DataTable)Cache["dt"];
+            dt = (DataTable)Session["dt"];
 
             string m_report_template = Getrdlc(sItem, sGroup, "col");
 
