@@ -169,9 +169,14 @@ namespace Web.Stat
         /// <param name="sItemID"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            var session = HttpContext.Current.Session;
+            if (session == null || session["HospitalID"] == null || session["HospitalID"].ToString() != hospitalID)
+            {
+                return false;
+            }
             //调用删除部分BLL
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
