@@ -125,10 +125,15 @@ namespace Web.Stat
                 }
             }
         }
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, String strHospitalID)
         {
-            return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
+            object sessionHospitalID = HttpContext.Current.Session == null ? null : HttpContext.Current.Session["HospitalID"];
+            if (sessionHospitalID == null)
+            {
+                return false;
+            }
+            return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, sessionHospitalID.ToString());
         }
         //添加报表
         [AjaxPro.AjaxMethod]
