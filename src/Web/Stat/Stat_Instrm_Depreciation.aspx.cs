@@ -73,16 +73,20 @@ namespace Web.Stat
         }
 
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID))
+                return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect,
                                          string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID))
+                return false;
             strSelect = "";
             Hashtable ht = new Hashtable();
             ht.Add("subSysId", strSubSysID);
@@ -97,10 +101,12 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Insert_G_S_Stat_User(ht);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, 
                                          string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID))
+                return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", strSTitle);
             ht.Add("sSelect", strSelect);
@@ -115,10 +121,18 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Update_G_S_Stat_User(ht, key);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID))
+                return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
+        }
+
+        private static bool IsSessionHospital(string hospitalID)
+        {
+            System.Web.SessionState.HttpSessionState session = HttpContext.Current == null ? null : HttpContext.Current.Session;
+            return session != null && session["HospitalID"] != null && session["HospitalID"].ToString() == hospitalID;
         }
 
         private static string EscapeSql(string value)
