@@ -53,7 +53,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
 
                 string tb_Form_HospitalID = Request.Form["tb_Form_HospitalID"].ToString();
@@ -122,7 +122,7 @@ namespace Web.Stat
 
                             Tcell = new TableCell();
                             Tcell.Width = Unit.Percentage(13);
-                            Tcell.Text = sHeadArr[j] + "：";
+                            Tcell.Text = HttpUtility.HtmlEncode(sHeadArr[j]) + "：";
                             Tcell.HorizontalAlign = HorizontalAlign.Right;
                             Tcell.Font.Bold = true;
                             Trow.Cells.Add(Tcell);
@@ -132,7 +132,7 @@ namespace Web.Stat
                         {
                             Tcell = new TableCell();
                             Tcell.Width = Unit.Percentage(20);
-                            Tcell.Text = sHeadArr[j];
+                            Tcell.Text = HttpUtility.HtmlEncode(sHeadArr[j]);
                             Tcell.HorizontalAlign = HorizontalAlign.Left;
                             Trow.Cells.Add(Tcell);
 
@@ -143,7 +143,7 @@ namespace Web.Stat
                     {
                         Tcell = new TableCell();
                         Tcell.Width = Unit.Percentage(20);
-                        Tcell.Text = sHeadArr[j] ;
+                        Tcell.Text = HttpUtility.HtmlEncode(sHeadArr[j]) ;
                         Tcell.HorizontalAlign = HorizontalAlign.Left;
                         Trow.Cells.Add(Tcell);
                         if (sHeadArr.Length % 6 != 0)
