@@ -166,16 +166,31 @@ namespace Web.Stat
             }
         }
 
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID))
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
 
-        [AjaxPro.AjaxMethod()]
+        private static bool IsSessionHospital(string strHospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["HospitalID"] != null
+                && ctx.Session["HospitalID"].ToString() == strHospitalID;
+        }
+
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect
                                        , string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID))
+            {
+                return false;
+            }
             //参数将被用到
             strSelect = strSelect + @" count(*) |结账次数|,sum(InvoiceNum) |发票张数|,sum(RefundNum) |退费发票张数|,
                               sum(RefundFee) |退费金额|,sum(NoInvoiceNum) |未打发票张数|,sum(NoInvoiceCost) |未打票费用|,
