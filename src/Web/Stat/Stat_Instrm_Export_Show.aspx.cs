@@ -41,7 +41,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 } 
                 string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
                 string p_Select = Request.Form["tb_Form_Con"].ToString();
@@ -107,7 +107,7 @@ namespace Web.Stat
                             //创建新的tablecell
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13);
-                            tc.Text = strCon[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(strCon[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -117,7 +117,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20);
-                            tc.Text = strCon[i];
+                            tc.Text = HttpUtility.HtmlEncode(strCon[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             Table_TxtCon.Rows.Add(tr);
@@ -128,7 +128,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20);
-                        tc.Text = strCon[i];
+                        tc.Text = HttpUtility.HtmlEncode(strCon[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
                         //除去一行显示3对，除不尽说明不是每行都是3对，在后面加一个空开打tablecell
