@@ -37,7 +37,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
             
             string strHosptialID = Request.Form["tb_Form_HospitalID"].ToString();
@@ -101,7 +101,7 @@ namespace Web.Stat
                         {
                             cel = new TableCell();
                             cel.Width = Unit.Percentage(13);
-                            cel.Text = Con[i] + "：";
+                            cel.Text = HttpUtility.HtmlEncode(Con[i]) + "：";
                             cel.HorizontalAlign = HorizontalAlign.Right;
                             cel.Font.Bold = true;
                             row.Cells.Add(cel);
@@ -111,7 +111,7 @@ namespace Web.Stat
                         {
                             cel = new TableCell();
                             cel.Width = Unit.Percentage(20);
-                            cel.Text = Con[i];
+                            cel.Text = HttpUtility.HtmlEncode(Con[i]);
                             cel.HorizontalAlign = HorizontalAlign.Left;
                             row.Cells.Add(cel);
                             Table_TxtCon.Rows.Add(row);
@@ -121,7 +121,7 @@ namespace Web.Stat
                     {
                         cel = new TableCell();
                         cel.Width = Unit.Percentage(20);
-                        cel.Text = Con[i];
+                        cel.Text = HttpUtility.HtmlEncode(Con[i]);
                         cel.HorizontalAlign = HorizontalAlign.Left;
                         row.Cells.Add(cel);
                         if (Con.Length % 6 != 0)
