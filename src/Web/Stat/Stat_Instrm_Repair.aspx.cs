@@ -110,9 +110,11 @@ namespace Web.Stat
         #region 设置表 G_S_Stat_User
         //【Define_Stat.aspx】
         // 从设置表 G_S_Stat_User 删除一条记录
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            strHospitalID = Convert.ToString(HttpContext.Current.Session["HospitalID"]);
+            if (string.IsNullOrEmpty(strHospitalID)) return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
 
@@ -137,9 +139,11 @@ namespace Web.Stat
 
         //【Define_Stat.aspx】
         // 从设置表 G_S_Stat_User 更新一条记录   
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            strHospitalID = Convert.ToString(HttpContext.Current.Session["HospitalID"]);
+            if (string.IsNullOrEmpty(strHospitalID)) return false;
             Hashtable nstrKeyValues = new Hashtable();
             nstrKeyValues.Add("sTitle", strSTitle);
             nstrKeyValues.Add("sSelect", strSelect);
