@@ -42,7 +42,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
 
                 string strHospitalID;                           //医院ID
@@ -128,7 +128,7 @@ namespace Web.Stat
                         {
                             tableCell = new TableCell();
                             tableCell.Width = Unit.Percentage(13);
-                            tableCell.Text = tmpArray[i] + "：";
+                            tableCell.Text = HttpUtility.HtmlEncode(tmpArray[i]) + "：";
                             tableCell.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Right;
                             tableCell.Font.Bold = true;
                             tableRow.Cells.Add(tableCell);
@@ -139,7 +139,7 @@ namespace Web.Stat
                         {
                             tableCell = new TableCell();
                             tableCell.Width = Unit.Percentage(20);
-                            tableCell.Text = tmpArray[i];
+                            tableCell.Text = HttpUtility.HtmlEncode(tmpArray[i]);
                             tableCell.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Left;
                             tableRow.Cells.Add(tableCell);
                             Table_TxtCon.Rows.Add(tableRow);
@@ -149,7 +149,7 @@ namespace Web.Stat
                     {
                         tableCell = new TableCell();
                         tableCell.Width = Unit.Percentage(20);
-                        tableCell.Text = tmpArray[i];
+                        tableCell.Text = HttpUtility.HtmlEncode(tmpArray[i]);
                         tableCell.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Left;
                         tableRow.Cells.Add(tableCell);
 
