@@ -42,7 +42,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = Server.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
 
                 string Tb_Form_HospitalID = Request.Form["tb_Form_HospitalID"].ToString();
@@ -107,7 +107,7 @@ namespace Web.Stat
 
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(13);
-                            cell.Text = temp[i] + "：";
+                            cell.Text = Server.HtmlEncode(temp[i]) + "：";
 
                             cell.HorizontalAlign = HorizontalAlign.Right;
                             cell.Font.Bold = true;
@@ -118,7 +118,7 @@ namespace Web.Stat
                         {
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(20);
-                            cell.Text = temp[i];
+                            cell.Text = Server.HtmlEncode(temp[i]);
 
                             cell.HorizontalAlign = HorizontalAlign.Left;
                             row.Cells.Add(cell);
@@ -130,7 +130,7 @@ namespace Web.Stat
 
                         cell = new TableCell();
                         cell.Width = Unit.Percentage(20);
-                        cell.Text = temp[i];
+                        cell.Text = Server.HtmlEncode(temp[i]);
 
                         cell.HorizontalAlign = HorizontalAlign.Left;
                         row.Cells.Add(cell);
