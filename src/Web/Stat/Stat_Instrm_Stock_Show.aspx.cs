@@ -42,7 +42,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
 
 
@@ -106,7 +106,7 @@ namespace Web.Stat
 
             if (txt_Con.Contains(','))
             {
-                string[] arr_con = txt_Con.Split(',');
+                string[] arr_con = HttpUtility.HtmlEncode(txt_Con).Split(',');
 
                 for (int i = 0; i < arr_con.Length; i++)
                 {
