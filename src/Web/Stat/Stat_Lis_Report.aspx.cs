@@ -118,9 +118,13 @@ namespace Web.Stat
         /// <param name="stat_Item"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
             //分班列表目前无统计项_里覆盖,请确认统计项再填写排序项及分组项
             sSelect = @"";
 
@@ -158,9 +162,13 @@ namespace Web.Stat
         /// <param name="stat_Item"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", sTitle);
             ht.Add("sSelect", sSelect);
@@ -182,6 +190,15 @@ namespace Web.Stat
             return value == null ? "" : value.Replace("'", "''");
         }
         /// <summary>
+        /// 判断当前登录用户的医院是否与传入的医院一致
+        /// </summary>
+        private static bool IsSessionHospital(string hospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            object sid = (ctx == null || ctx.Session == null) ? null : ctx.Session["HospitalID"];
+            return sid != null && sid.ToString() == hospitalID;
+        }
+        /// <summary>
         /// 查询条件列表SQL语句
         /// </summary>
         /// <param name="subSysId"></param>
@@ -201,9 +218,13 @@ namespace Web.Stat
         /// <param name="sStatID"></param>
         /// <param name="sItemID"></param>
         /// <param name="hospitalID"></param>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
     }
