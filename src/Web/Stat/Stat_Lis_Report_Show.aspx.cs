@@ -53,7 +53,7 @@ namespace Web.Stat
             {
                 InitTxtCon(Request.Form["Txt_Form_TxtCon"].ToString());
                 string stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
-                if (stitle != "") { Lb_Title.Text = stitle; }
+                if (stitle != "") { Lb_Title.Text = HttpUtility.HtmlEncode(stitle); }
                 else { Lb_Title.Text = "检验报告统计"; }
                 string strHospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
                 string strCon = Request.Form["Txt_Form_Con"].ToString();
@@ -102,7 +102,7 @@ namespace Web.Stat
                         {
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(13);
-                            cell.Text = _sqlArray[i] + "：";
+                            cell.Text = HttpUtility.HtmlEncode(_sqlArray[i]) + "：";
                             cell.HorizontalAlign = HorizontalAlign.Right;
                             cell.Font.Bold = true;
                             row.Cells.Add(cell);
@@ -112,7 +112,7 @@ namespace Web.Stat
                         {
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(20);
-                            cell.Text = _sqlArray[i];
+                            cell.Text = HttpUtility.HtmlEncode(_sqlArray[i]);
                             cell.HorizontalAlign = HorizontalAlign.Left;
                             row.Cells.Add(cell);
                             Table_TxtCon.Rows.Add(row);
@@ -122,7 +122,7 @@ namespace Web.Stat
                     {
                         cell = new TableCell();
                         cell.Width = Unit.Percentage(20);
-                        cell.Text = _sqlArray[i];
+                        cell.Text = HttpUtility.HtmlEncode(_sqlArray[i]);
                         cell.HorizontalAlign = HorizontalAlign.Left;
                         row.Cells.Add(cell);
                         if (_sqlArray.Length % 6 != 0 && _sqlArray.Length > 6)
