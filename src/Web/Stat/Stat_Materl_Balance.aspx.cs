@@ -121,16 +121,34 @@ namespace Web.Stat
             }
         }
 
-        [AjaxPro.AjaxMethodAttribute()]
+        private static bool IsOwnHospital(string strHospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null)
+            {
+                return false;
+            }
+            return ctx.Session["HospitalID"].ToString() == strHospitalID;
+        }
+
+        [AjaxPro.AjaxMethodAttribute(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean  Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsOwnHospital(strHospitalID))
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
 
-        [AjaxPro.AjaxMethodAttribute()]
+        [AjaxPro.AjaxMethodAttribute(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere,
                                             string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!IsOwnHospital(strHospitalID))
+            {
+                return false;
+            }
             strSelect = strSelect + " count(*) |结账次数|,sum(InvoiceNum) |发票张数|,sum(RefundNum) |退费发票张数|,\r\n                              sum(RefundFee) |退费金额|,sum(NoInvoiceNum) |未打发票张数|,sum(NoInvoiceCost) |未打票费用|,\r\n                        sum(NoInvoiceFee) |未打票收入|,sum(Cost) |总费用|,sum(Fee) |总收入|,sum(PrnInvoiceNum) |补打发票张数|,\r\n                        sum(PrnInvoiceFee) |补打票收入| ";
             string   strFrom = "oDoct_Consultation";
             Hashtable SQLValues = new Hashtable();
@@ -147,10 +165,14 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Insert_G_S_Stat_User(SQLValues);
         }
 
-        [AjaxPro.AjaxMethodAttribute()]
+        [AjaxPro.AjaxMethodAttribute(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, 
                                             string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!IsOwnHospital(strHospitalID))
+            {
+                return false;
+            }
             Hashtable SQLValues = new Hashtable();
             SQLValues.Add("sTitle", strSTitle);
             SQLValues.Add("sSelect", strSelect);
