@@ -50,7 +50,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                 string hospitalID =  Request.Form["tb_Form_HospitalID"].ToString();
                 string con = Request.Form["tb_Form_Con"].ToString();
@@ -112,7 +112,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13.0);
-                            tc.Text = strList[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(strList[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -122,7 +122,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20.0);
-                            tc.Text = strList[i];
+                            tc.Text = HttpUtility.HtmlEncode(strList[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             Table_TxtCon.Rows.Add(tr);
@@ -132,7 +132,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20.0);
-                        tc.Text = strList[i];
+                        tc.Text = HttpUtility.HtmlEncode(strList[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
                         if (strList.Length % 6 != 0)
