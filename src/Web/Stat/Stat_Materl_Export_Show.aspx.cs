@@ -37,7 +37,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                 string strHospitalID = Request.Form["tb_Form_HospitalID"].ToString();
                 string strSelect = Request.Form["tb_Form_Con"].ToString();
@@ -102,7 +102,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13);
-                            tc.Text = ss[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(ss[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -112,7 +112,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20);
-                            tc.Text = ss[i];
+                            tc.Text = HttpUtility.HtmlEncode(ss[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             Table_TxtCon.Rows.Add(tr);
@@ -122,7 +122,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20);
-                        tc.Text = ss[i];
+                        tc.Text = HttpUtility.HtmlEncode(ss[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
                         if (ss.Length % 6 != 0)
