@@ -36,7 +36,7 @@ namespace Web.Stat
                     }
                     else
                     {
-                        Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                        Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                     }
                     tb_Form_HospitalID.Text = Request.Form["tb_Form_HospitalID"].ToString();
                     tb_Form_Con.Text = Request.Form["tb_Form_Con"].ToString();
@@ -124,7 +124,7 @@ namespace Web.Stat
                         {
                             cel = new TableCell();
                             cel.Width = Unit.Percentage(13);
-                            cel.Text = Con[i] + "：";
+                            cel.Text = HttpUtility.HtmlEncode(Con[i]) + "：";
                             cel.HorizontalAlign = HorizontalAlign.Right;
                             cel.Font.Bold = true;
                             row.Cells.Add(cel);
@@ -134,7 +134,7 @@ namespace Web.Stat
                         {
                             cel = new TableCell();
                             cel.Width = Unit.Percentage(20);
-                            cel.Text = Con[i];
+                            cel.Text = HttpUtility.HtmlEncode(Con[i]);
                             cel.HorizontalAlign = HorizontalAlign.Left;
                             row.Cells.Add(cel);
                             Table_TxtCon.Rows.Add(row);
@@ -144,7 +144,7 @@ namespace Web.Stat
                     {
                         cel = new TableCell();
                         cel.Width = Unit.Percentage(20);
-                        cel.Text = Con[i];
+                        cel.Text = HttpUtility.HtmlEncode(Con[i]);
                         cel.HorizontalAlign = HorizontalAlign.Left;
                         row.Cells.Add(cel);
                         if (Con.Length % 6 != 0)
