@@ -36,7 +36,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
 
                 string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
@@ -94,7 +94,7 @@ namespace Web.Stat
                         {
                             TCell = new TableCell();
                             TCell.Width = Unit.Percentage(13);
-                            TCell.Text = Parray[i] + "：";
+                            TCell.Text = HttpUtility.HtmlEncode(Parray[i]) + "：";
                             TCell.HorizontalAlign = HorizontalAlign.Right;
                             TCell.Font.Bold = true;
                             TRow.Cells.Add(TCell);
@@ -104,7 +104,7 @@ namespace Web.Stat
                         {
                             TCell = new TableCell();
                             TCell.Width = Unit.Percentage(20);
-                            TCell.Text = Parray[i];
+                            TCell.Text = HttpUtility.HtmlEncode(Parray[i]);
                             TCell.HorizontalAlign = HorizontalAlign.Left;
                             TRow.Cells.Add(TCell);
                             this.Table_TxtCon.Rows.Add(TRow);
@@ -114,7 +114,7 @@ namespace Web.Stat
                     {
                         TCell = new TableCell();
                         TCell.Width = Unit.Percentage(20);
-                        TCell.Text = Parray[i];
+                        TCell.Text = HttpUtility.HtmlEncode(Parray[i]);
                         TCell.HorizontalAlign = HorizontalAlign.Left;
                         TRow.Cells.Add(TCell);
                         if ((Parray.Length % 6) != 0)
