@@ -32,7 +32,7 @@ namespace Web.Stat
                     string tilte = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                     if (tilte != "")
                     {
-                        Lb_Title.Text = tilte;
+                        Lb_Title.Text = HttpUtility.HtmlEncode(tilte);
                     }
                     else
                     {
@@ -123,7 +123,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(13);
-                            td.Text = strContent[i] + "：";
+                            td.Text = HttpUtility.HtmlEncode(strContent[i]) + "：";
                             td.HorizontalAlign = HorizontalAlign.Right;
                             td.Font.Bold = true;
                             tr.Cells.Add(td);
@@ -133,7 +133,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(20);
-                            td.Text = strContent[i];
+                            td.Text = HttpUtility.HtmlEncode(strContent[i]);
                             td.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(td);
                             Table_TxtCon.Rows.Add(tr);
@@ -143,7 +143,7 @@ namespace Web.Stat
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = strContent[i];
+                        td.Text = HttpUtility.HtmlEncode(strContent[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         if (strContent.Length % 6 != 0 && strContent.Length > 6)
