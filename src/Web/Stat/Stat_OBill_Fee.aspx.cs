@@ -135,9 +135,13 @@ namespace Web.Stat
         #endregion
 
         #region 表单配置方法
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
             Hashtable table = new Hashtable();
             table.Add("subSysId", subSysId);
             table.Add("sStatID", sStatID);
@@ -150,10 +154,13 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Insert_G_S_Stat_User(table);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
 
             Hashtable table = new Hashtable();
             table.Add("sTitle", sTitle);
@@ -171,10 +178,24 @@ namespace Web.Stat
 
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID))
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
+        }
+
+        private static bool IsSessionHospital(string hospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null || ctx.Session["AccountID"] == null || ctx.Session["HospitalID"] == null)
+            {
+                return false;
+            }
+            return ctx.Session["HospitalID"].ToString() == hospitalID;
         }
 
         private static string EscapeSql(string value)
