@@ -99,6 +99,8 @@ namespace Web.Tests
             {
                 b.Get("Stat/Stat_OBill_Fee.aspx");
                 var show = FeeShow(b, "OF2", "", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别");
+                // another user's statistic in between does not change this user's chart
+                using (var other = site.Open()) FeeShow(other, "OF2", " and f.OrderDept = 'D1'", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别");
                 var options = PostBack.Click(b, show, "lb_Chart");
                 Assert.Contains("实收费用", options);
                 var chart = PostBack.Click(b, options, "lb_Chart");

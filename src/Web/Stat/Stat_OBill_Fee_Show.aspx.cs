@@ -67,10 +67,10 @@ namespace Web.Stat
             dt = BLL.Stat.Stat_OBill.Get_OBillInfo(HospitalID, str_StatType, Str_Item, Str_Group, ListMethod, 1, dataField, ref strSQL);
             this.hid_Sql.Value = strSQL;
              
-            Cache.Remove("dt");
-            if (Cache["dt"] == null)
+            Session.Remove("dt");
+            if (Session["dt"] == null)
             {
-                Cache.Insert("dt", dt);
+                Session["dt"] = dt;
             }
             this.sgv1.DataSource = dt;
             this.sgv1.DataBind();
@@ -226,12 +226,12 @@ namespace Web.Stat
             string dataField = this.getdataField();
             
             string strSQL = "";
-            if(Cache["dt"]==null)
+            if(Session["dt"]==null)
             {
-                Cache.Insert("dt", BLL.Stat.Stat_OBill.Get_OBillInfo(HospitalID, str_StatType, Str_Item, Str_Group, ListMethod, 1, dataField, ref strSQL));
+                Session["dt"] = BLL.Stat.Stat_OBill.Get_OBillInfo(HospitalID, str_StatType, Str_Item, Str_Group, ListMethod, 1, dataField, ref strSQL);
             }
             this.hid_Sql.Value = strSQL;
-            dt = (DataTable)Cache["dt"];
+            dt = (DataTable)Session["dt"];
             string rdlcStr = "";
             if (objname.ID == "LbtnPrint")
             {
