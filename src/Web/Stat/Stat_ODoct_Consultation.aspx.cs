@@ -130,9 +130,15 @@ namespace Web.Stat
         /// <param name="strStatID"></param>
         /// <param name="strItemID"></param>
         /// <param name="strHospitalID"></param>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            object sessionHospitalID = HttpContext.Current.Session == null ? null : HttpContext.Current.Session["HospitalID"];
+            if (sessionHospitalID == null)
+            {
+                return false;
+            }
+            strHospitalID = sessionHospitalID.ToString();
             return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
         /// <summary>
