@@ -35,7 +35,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                
                 string hospitalID =Request.Form["tb_Form_HospitalID"].ToString();
@@ -93,7 +93,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(13);
-                            td.Text = str[i] + "：";
+                            td.Text = HttpUtility.HtmlEncode(str[i]) + "：";
                             td.HorizontalAlign = HorizontalAlign.Right;
                             td.Font.Bold = true;
                             tr.Cells.Add(td);
@@ -103,7 +103,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(20);
-                            td.Text = str[i];
+                            td.Text = HttpUtility.HtmlEncode(str[i]);
                             td.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(td);
                             Table_TxtCon.Rows.Add(tr);
@@ -113,7 +113,7 @@ namespace Web.Stat
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = str[i];
+                        td.Text = HttpUtility.HtmlEncode(str[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         if (str.Length % 6 != 0)
