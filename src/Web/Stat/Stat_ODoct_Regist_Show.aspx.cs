@@ -33,7 +33,7 @@ namespace Web.Stat
                     }
                     else
                     {
-                        Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                        Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                     }
                     tb_Form_HospitalID.Text = Request.Form["tb_Form_HospitalID"].ToString();
                     tb_Form_Con.Text = Request.Form["tb_Form_Con"].ToString();
@@ -134,7 +134,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(13);
-                            td.Text = str[i] + "：";
+                            td.Text = HttpUtility.HtmlEncode(str[i]) + "：";
                             td.HorizontalAlign = HorizontalAlign.Right;
                             td.Font.Bold = true;
                             tr.Cells.Add(td);
@@ -144,7 +144,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(20);
-                            td.Text = str[i];
+                            td.Text = HttpUtility.HtmlEncode(str[i]);
                             td.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(td);
                             Table_TxtCon.Rows.Add(tr);
@@ -154,7 +154,7 @@ namespace Web.Stat
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = str[i];
+                        td.Text = HttpUtility.HtmlEncode(str[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         if (str.Length % 6 != 0)
@@ -226,7 +226,7 @@ namespace Web.Stat
             {
                 dataName = ck_Data.SelectedItem.Text.ToString();
             }
-            Server.Transfer("./chart_getchartImage.aspx?titleName=" + Lb_Title.Text + "&DataName=" + dataName + "" +
+            Server.Transfer("./chart_getchartImage.aspx?titleName=" + HttpUtility.HtmlDecode(Lb_Title.Text) + "&DataName=" + dataName + "" +
                 "&groupName=" + h_groupName.Value.ToString() + "&groupValue=" + h_groupVlaue.Value.ToString() + "" +
                 "&itemName=" + h_ItemName.Value.ToString() + "&itemValue=" + h_ItemValue.Value.ToString());
         }
