@@ -39,7 +39,7 @@ namespace Web.Stat
                 string Title = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                 if (Title != "")
                 {
-                    this.Lb_Title.Text = Title;
+                    this.Lb_Title.Text = HttpUtility.HtmlEncode(Title);
                 }
                 else
                 {
@@ -145,7 +145,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13);
-                            tc.Text = content[coun] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(content[coun]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -155,7 +155,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20);
-                            tc.Text = content[coun];
+                            tc.Text = HttpUtility.HtmlEncode(content[coun]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             Table_TxtCon.Rows.Add(tr);
@@ -165,7 +165,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20);
-                        tc.Text = content[coun];
+                        tc.Text = HttpUtility.HtmlEncode(content[coun]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
                         if ((content.Length % 6) != 0 && (content.Length) > 6)
