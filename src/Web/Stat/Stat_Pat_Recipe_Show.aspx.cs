@@ -41,7 +41,7 @@ namespace Web.Stat
                 String tmp_Stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                 if (tmp_Stitle != "")
                 {
-                    Lb_Title.Text = tmp_Stitle;
+                    Lb_Title.Text = HttpUtility.HtmlEncode(tmp_Stitle);
                 }
                 else
                 {
@@ -149,7 +149,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(13);
-                            td.Text = arr_con[i] + "：";
+                            td.Text = HttpUtility.HtmlEncode(arr_con[i]) + "：";
                             td.HorizontalAlign = HorizontalAlign.Right;
                             td.Font.Bold = true;
                             tr.Cells.Add(td);
@@ -160,7 +160,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(20);
-                            td.Text = arr_con[i];
+                            td.Text = HttpUtility.HtmlEncode(arr_con[i]);
                             td.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(td);
                             Table_TxtCon.Rows.Add(tr);
@@ -170,7 +170,7 @@ namespace Web.Stat
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = arr_con[i];
+                        td.Text = HttpUtility.HtmlEncode(arr_con[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         if (arr_con.Length % 6 != 0 && arr_con.Length > 6)
