@@ -39,17 +39,20 @@ public partial class Stat_Prepay_RR : System.Web.UI.Page
 
         TitleTool1.Add("预交金收退统计", "");
 
-        TB_StartDate.Text = (new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)).ToString("yyyy-MM-dd HH:mm:ss");
-        TB_StopDate.Text = DateTime.Now.ToString("yyyy-MM-dd 23:59:59");
+        if (!IsPostBack)
+        {
+            TB_StartDate.Text = (new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)).ToString("yyyy-MM-dd HH:mm:ss");
+            TB_StopDate.Text = DateTime.Now.ToString("yyyy-MM-dd 23:59:59");
 
-        this.Hidden_SubSysId.Value = "PREPAY";
-        this.Hidden_SStatID.Value = "预交金收退";
-        BindHospitalID();
-        strHospitalID = DDL_HospitalID.SelectedValue;
-        BindPaymentType(strHospitalID);
-        BindG_S_FeeType(strHospitalID);
-        this.Hidden_HospitalID.Value = strHospitalID;
-        BindSItemID(this.Hidden_SubSysId.Value, this.Hidden_SStatID.Value, strHospitalID);
+            this.Hidden_SubSysId.Value = "PREPAY";
+            this.Hidden_SStatID.Value = "预交金收退";
+            BindHospitalID();
+            strHospitalID = DDL_HospitalID.SelectedValue;
+            BindPaymentType(strHospitalID);
+            BindG_S_FeeType(strHospitalID);
+            this.Hidden_HospitalID.Value = strHospitalID;
+            BindSItemID(this.Hidden_SubSysId.Value, this.Hidden_SStatID.Value, strHospitalID);
+        }
     }
 
     private void BindG_S_FeeType(string strHospitalID)
