@@ -131,15 +131,17 @@ namespace Web.Stat
             ddlist.Items[0].Attributes.Add("wangCode", "");
             ddlist.Items[0].Attributes.Add("phoneticCode", "");
         }
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return false;
             Hashtable _hashtable = new Hashtable();
             _hashtable.Add("subSysId", strSubSysID);
             _hashtable.Add("sStatID", strSStatID);
@@ -152,9 +154,10 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Insert_G_S_Stat_User(_hashtable);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return false;
             Hashtable _hashtable = new Hashtable();
             _hashtable.Add("sTitle", strSTitle);
             _hashtable.Add("sWhere", strWhere);
@@ -169,9 +172,17 @@ namespace Web.Stat
             return value == null ? value : value.Replace("'", "''");
         }
 
-        [AjaxPro.AjaxMethod]
+        private static bool IsSessionHospital(string strHospitalID)
+        {
+            HttpContext context = HttpContext.Current;
+            if (context == null || context.Session == null || context.Session["HospitalID"] == null) return false;
+            return context.Session["HospitalID"].ToString() == strHospitalID;
+        }
+
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
     }
