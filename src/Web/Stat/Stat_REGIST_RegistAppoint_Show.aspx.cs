@@ -36,7 +36,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    this.Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    this.Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                 string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
                 string con = Request.Form["tb_Form_Con"].ToString();
@@ -90,7 +90,7 @@ namespace Web.Stat
                         {
                             TableCelCurrent = new TableCell();
                             TableCelCurrent.Width = Unit.Percentage(13);
-                            TableCelCurrent.Text = arrcon[i].ToString() + "：";
+                            TableCelCurrent.Text = HttpUtility.HtmlEncode(arrcon[i].ToString()) + "：";
                             TableCelCurrent.HorizontalAlign = HorizontalAlign.Right;
                             TableCelCurrent.Font.Bold = true;
                             TableRowCurrent.Cells.Add(TableCelCurrent);
@@ -100,7 +100,7 @@ namespace Web.Stat
                         {
                             TableCelCurrent = new TableCell();
                             TableCelCurrent.Width = Unit.Percentage(20);
-                            TableCelCurrent.Text = arrcon[i].ToString();
+                            TableCelCurrent.Text = HttpUtility.HtmlEncode(arrcon[i].ToString());
                             TableCelCurrent.HorizontalAlign = HorizontalAlign.Left;
                             TableRowCurrent.Cells.Add(TableCelCurrent);
                             Table_TxtCon.Rows.Add(TableRowCurrent);
@@ -110,7 +110,7 @@ namespace Web.Stat
                     {
                         TableCelCurrent = new TableCell();
                         TableCelCurrent.Width = Unit.Percentage(20);
-                        TableCelCurrent.Text = arrcon[i].ToString();
+                        TableCelCurrent.Text = HttpUtility.HtmlEncode(arrcon[i].ToString());
                         TableCelCurrent.HorizontalAlign = HorizontalAlign.Left;
                         TableRowCurrent.Cells.Add(TableCelCurrent);
                         if (arrcon.Length % 6 != 0)
