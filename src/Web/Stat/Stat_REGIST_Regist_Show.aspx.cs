@@ -31,7 +31,7 @@ namespace Web.Stat
                     }
                     else
                     {
-                        Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                        Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                     }
                     tb_Form_HospitalID.Text = Request.Form["tb_Form_HospitalID"].ToString();
                     tb_Form_Con.Text = Request.Form["tb_Form_Con"].ToString();
@@ -148,7 +148,7 @@ namespace Web.Stat
                         {
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(13);
-                            cell.Text = Con2[i] + "：";
+                            cell.Text = HttpUtility.HtmlEncode(Con2[i]) + "：";
                             cell.HorizontalAlign = HorizontalAlign.Right;
                             cell.Font.Bold = true;
                             row.Cells.Add(cell);
@@ -159,7 +159,7 @@ namespace Web.Stat
                         {
                             cell = new TableCell();
                             cell.Width = Unit.Percentage(20);
-                            cell.Text = Con2[i];
+                            cell.Text = HttpUtility.HtmlEncode(Con2[i]);
                             cell.HorizontalAlign = HorizontalAlign.Left;
                             row.Cells.Add(cell);
 
@@ -170,7 +170,7 @@ namespace Web.Stat
                     {
                         cell = new TableCell();
                         cell.Width = Unit.Percentage(20);
-                        cell.Text = Con2[i];
+                        cell.Text = HttpUtility.HtmlEncode(Con2[i]);
                         cell.HorizontalAlign = HorizontalAlign.Left;
                         row.Cells.Add(cell);
 
@@ -229,12 +229,12 @@ namespace Web.Stat
 
         private void BindGroup()
         {
-            string aa = Request.Form["h_itemName"].ToString();
-            string bb = Request.Form["h_groupName"].ToString();
+            string aa = Request.Form["h_itemName"] ?? "";
+            string bb = Request.Form["h_groupName"] ?? "";
             h_groupName.Value = bb;
             h_ItemName.Value = aa;
-            string v1 = Request.Form["tb_Form_SItem"].ToString();
-            string v2 = Request.Form["tb_Form_Group"].ToString();
+            string v1 = Request.Form["tb_Form_SItem"] ?? "";
+            string v2 = Request.Form["tb_Form_Group"] ?? "";
             h_ItemValue.Value = v1;
             h_groupVlaue.Value = v2;
         }
