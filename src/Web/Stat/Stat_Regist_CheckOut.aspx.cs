@@ -115,9 +115,14 @@ namespace Web.Stat
         }
 
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (HttpContext.Current.Session == null || HttpContext.Current.Session["HospitalID"] == null
+                || HttpContext.Current.Session["HospitalID"].ToString() != hospitalID)
+            {
+                return false;
+            }
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User( subSysId,  sStatID,  sItemID,  hospitalID);
         }
 
