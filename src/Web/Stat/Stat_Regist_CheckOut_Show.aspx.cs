@@ -49,7 +49,7 @@ namespace Web.Stat
                     if (title != "")
                     {
 
-                        this.Lb_Title.Text = title;
+                        this.Lb_Title.Text = HttpUtility.HtmlEncode(title);
                     }
                     else
                     {
@@ -141,7 +141,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(13);
-                            td.Text = strs[i] + "：";
+                            td.Text = HttpUtility.HtmlEncode(strs[i]) + "：";
                             td.HorizontalAlign = HorizontalAlign.Right;
                             td.Font.Bold = true;
                             tr.Cells.Add(td);
@@ -151,7 +151,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(20);
-                            td.Text = strs[i];
+                            td.Text = HttpUtility.HtmlEncode(strs[i]);
                             td.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(td);
                             Table_TxtCon.Rows.Add(tr);
@@ -161,7 +161,7 @@ namespace Web.Stat
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = strs[i];
+                        td.Text = HttpUtility.HtmlEncode(strs[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         if (strs.Length % 6 != 0 && strs.Length>6)
@@ -266,12 +266,12 @@ namespace Web.Stat
 
         private void BindGroup()
         {
-            string x_Name = Request.Form["h_itemName"].ToString();
-            string y_Name = Request.Form["h_groupName"].ToString();
+            string x_Name = Request.Form["h_itemName"] ?? "";
+            string y_Name = Request.Form["h_groupName"] ?? "";
             this.h_groupName.Value = y_Name;
             this.h_ItemName.Value = x_Name;
-            string x_Value = Request.Form["Txt_Form_SItem"].ToString();
-            string y_Value = Request.Form["Txt_Form_Group"].ToString();
+            string x_Value = Request.Form["Txt_Form_SItem"] ?? "";
+            string y_Value = Request.Form["Txt_Form_Group"] ?? "";
             this.h_ItemValue.Value = x_Value;
             this.h_groupVlaue.Value = y_Value;
         }
