@@ -150,7 +150,7 @@ namespace Web.Stat
         /// <param name="stat_Item"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(
             string subSysId
             , string sStatID
@@ -162,6 +162,7 @@ namespace Web.Stat
             , string stat_Item
             , string hospitalID)
         {
+            if (!SessionOwnsHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("subSysId", subSysId);
             ht.Add("sStatID", sStatID);
@@ -187,7 +188,7 @@ namespace Web.Stat
         /// <param name="stat_Item"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(
             string subSysId
             , string sStatID
@@ -199,6 +200,7 @@ namespace Web.Stat
             , string stat_Item
             , string hospitalID)
         {
+            if (!SessionOwnsHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", sTitle);
             ht.Add("sWhere", swhere);
@@ -222,6 +224,14 @@ namespace Web.Stat
         {
             return value == null ? "" : value.Replace("'", "''");
         }
+        private static bool SessionOwnsHospital(string hospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null
+                && ctx.Session["AccountID"] != null
+                && ctx.Session["HospitalID"] != null
+                && ctx.Session["HospitalID"].ToString() == hospitalID;
+        }
         /// <summary>
         /// 根据统计模块编号、统计模板编号、选项编号、医院編號獲得G_S_Stat_User表信息
         /// </summary>
@@ -243,9 +253,10 @@ namespace Web.Stat
         /// <param name="sItemID">选项编号</param>
         /// <param name="hospitalID">医院编号</param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!SessionOwnsHospital(hospitalID)) return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
         #endregion
