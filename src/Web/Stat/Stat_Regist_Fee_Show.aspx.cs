@@ -72,10 +72,10 @@ namespace Web.Stat
             string strFrom = "";
             dt = BLL.Stat.Stat_OBill.Get_OBillInfo(Txt_Form_HospitalID, Txt_Form_Con, Txt_Form_SItem, Txt_Form_Group, Txt_Form_Method, 2, dataField, ref strFrom);
             hid_Sql.Value = strFrom;
-            Cache.Remove("dt");
-            if (Cache["dt"] == null)
+            Session.Remove("dt");
+            if (Session["dt"] == null)
             {
-                Cache.Insert("dt", dt);
+                Session["dt"] = dt;
             }
             sgv1.DataSource = dt;
             sgv1.DataBind();
@@ -253,12 +253,12 @@ namespace Web.Stat
             string Txt_Form_SItem = this.Txt_Form_SItem.Text;
             string Txt_Form_Group = this.Txt_Form_Group.Text; 
             string strFrom = "";
-            if (Cache["dt"] == null)
+            if (Session["dt"] == null)
             {
-                Cache.Insert("dt", BLL.Stat.Stat_OBill.Get_OBillInfo(Txt_Form_HospitalID, Txt_Form_Con, Txt_Form_SItem, Txt_Form_Group, Txt_Form_Method, 2,"obill_recipe_detail.Fee", ref strFrom));
+                Session["dt"] = BLL.Stat.Stat_OBill.Get_OBillInfo(Txt_Form_HospitalID, Txt_Form_Con, Txt_Form_SItem, Txt_Form_Group, Txt_Form_Method, 2,"obill_recipe_detail.Fee", ref strFrom);
             }
             hid_Sql.Value = strFrom;
-            dt = (DataTable)Cache["dt"];
+            dt = (DataTable)Session["dt"];
 
             string Rdlc = Getrdlc(Txt_Form_SItem, Txt_Form_Group, "col");
             if (Rdlc.Length > 1)
