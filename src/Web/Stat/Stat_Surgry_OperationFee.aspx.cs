@@ -222,9 +222,10 @@ namespace Web.Stat
         /// </summary>
         /// <param name="strSubSysId"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return false;
             bool blr = Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
             return blr;
 
@@ -243,9 +244,10 @@ namespace Web.Stat
         /// <param name="strStatItem"></param>
         /// <param name="strHospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return false;
             strSelect = strSelect == null ? "" : strSelect;
             string sFrom = "oDoct_Consultation";
             Hashtable h = new Hashtable();
@@ -265,9 +267,10 @@ namespace Web.Stat
 
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return false;
             Hashtable h = new Hashtable();
             h.Add("sTitle", strSTitle);
             h.Add("sSelect", strSelect);
@@ -287,6 +290,13 @@ namespace Web.Stat
             return value == null ? null : value.Replace("'", "''");
         }
 
+        private static bool IsSessionHospital(string strHospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null) return false;
+            return ctx.Session["HospitalID"].ToString() == strHospitalID;
+        }
+
         /// <summary>
         /// 查询统计任务信息
         /// </summary>
@@ -295,9 +305,10 @@ namespace Web.Stat
         /// <param name="strItemID"></param>
         /// <param name="strHospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
     }
