@@ -39,7 +39,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                 string strHospitalID = Request.Form["tb_Form_HospitalID"].ToString();
                 string strCon = Request.Form["tb_Form_Con"].ToString();
@@ -96,7 +96,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13.0);
-                            tc.Text = Temp[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(Temp[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -106,7 +106,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20.0);
-                            tc.Text = Temp[i];
+                            tc.Text = HttpUtility.HtmlEncode(Temp[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             this.Table_TxtCon.Rows.Add(tr);
@@ -116,7 +116,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20.0);
-                        tc.Text = Temp[i];
+                        tc.Text = HttpUtility.HtmlEncode(Temp[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
 
