@@ -42,7 +42,7 @@ namespace Web.Stat
                 }
                 else
                 {
-                    this.Lb_Title.Text = Request.Form["tb_Form_Stitle"].ToString();
+                    this.Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                 string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
                 string con = Request.Form["tb_Form_Con"].ToString();
@@ -97,7 +97,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(13);
-                            td.Text = strs[i] + "：";
+                            td.Text = HttpUtility.HtmlEncode(strs[i]) + "：";
                             td.HorizontalAlign = HorizontalAlign.Right;
                             td.Font.Bold = true;
                             tr.Cells.Add(td);
@@ -107,7 +107,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(20);
-                            td.Text = strs[i];
+                            td.Text = HttpUtility.HtmlEncode(strs[i]);
                             td.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(td);
                             Table_TxtCon.Rows.Add(tr);
@@ -117,7 +117,7 @@ namespace Web.Stat
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = strs[i];
+                        td.Text = HttpUtility.HtmlEncode(strs[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         if (strs.Length % 6 != 0)
