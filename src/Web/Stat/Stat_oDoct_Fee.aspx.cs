@@ -104,9 +104,10 @@ namespace Web.Stat
             }
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public    bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             sSelect += @" convert(float,sum(obill_recipe_detail.Amount)) |数量|, convert(float,sum(obill_recipe_detail.cost)) |应收费用|
                         ,convert(float,sum(obill_recipe_detail.Fee)) |实收费用| ";
             string sLink = @" inner join obill_recipe_master on obill_recipe_master.hospitalID=obill_recipe_detail.hospitalID
@@ -140,11 +141,12 @@ namespace Web.Stat
             return Stat_OBill.Insert_G_S_Stat_User(hashtable);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public    bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle,
                                                     string sSelect, string swhere, string sGroup, string stat_Item,
                                                     string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             Hashtable hash = new Hashtable();
             hash.Add("sTitle", sTitle);
             hash.Add("sSelect", sSelect);
@@ -156,16 +158,25 @@ namespace Web.Stat
             return Stat_OBill.Update_G_S_Stat_User(hash, strwhere);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public    bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             return Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID,sItemID,hospitalID);
+        }
+
+        private static bool IsSessionHospital(string hospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null) return false;
+            return ctx.Session["HospitalID"].ToString() == hospitalID;
         }
 
 
