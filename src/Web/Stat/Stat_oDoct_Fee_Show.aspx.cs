@@ -36,7 +36,7 @@ namespace Web.Stat
                 string stitle = Request.Form["tb_Form_Stitle"].ToString().Trim();
                 if (stitle != "")
                 {
-                    Lb_Title.Text = stitle;
+                    Lb_Title.Text = HttpUtility.HtmlEncode(stitle);
                 }
                 else
                 {
@@ -54,14 +54,14 @@ namespace Web.Stat
                 Txt_Form_Group.Text = Group;
                 Txt_Form_Method.Text = ListMethod;
                 Txt_Form_TxtCon.Text = Request.Form["tb_Form_StrCondition"].ToString();
-                Cache.Remove("dt");
-                if (Cache["dt"] == null)
+                Session.Remove("dt");
+                if (Session["dt"] == null)
                 {
                     string sql = "";
-                    Cache.Insert("dt", BLL.Stat.Stat_ODoct.Get_oDoctFeeInfo(HospitalID, Con, SItem, Group, ListMethod, 1, out sql));
+                    Session["dt"] = BLL.Stat.Stat_ODoct.Get_oDoctFeeInfo(HospitalID, Con, SItem, Group, ListMethod, 1, out sql);
                     hid_Sql.Value = sql;
                 }
-                dt = (DataTable)Cache["dt"];
+                dt = (DataTable)Session["dt"];
                 this.sgv1.DataSource = dt;
                 this.sgv1.DataBind();
                 GroupRows(this.sgv1, 0);
@@ -106,7 +106,7 @@ namespace Web.Stat
                         {
                             Cell = new TableCell();
                             Cell.Width = Unit.Percentage(13);
-                            Cell.Text = cons[i] + "：";
+                            Cell.Text = HttpUtility.HtmlEncode(cons[i]) + "：";
                             Cell.HorizontalAlign = HorizontalAlign.Right;
                             Cell.Font.Bold = true;
                             Row.Cells.Add(Cell);
@@ -116,7 +116,7 @@ namespace Web.Stat
                         {
                             Cell = new TableCell();
                             Cell.Width = Unit.Percentage(20);
-                            Cell.Text = cons[i];
+                            Cell.Text = HttpUtility.HtmlEncode(cons[i]);
                             Cell.HorizontalAlign = HorizontalAlign.Left;
                             Row.Cells.Add(Cell);
                             Table_TxtCon.Rows.Add(Row);
@@ -126,7 +126,7 @@ namespace Web.Stat
                     {
                         Cell = new TableCell();
                         Cell.Width = Unit.Percentage(20);
-                        Cell.Text = cons[i];
+                        Cell.Text = HttpUtility.HtmlEncode(cons[i]);
                         Cell.HorizontalAlign = HorizontalAlign.Left;
                         Row.Cells.Add(Cell);
                         if (cons.Length % 6 != 0 && cons.Length > 6)
@@ -195,13 +195,13 @@ namespace Web.Stat
             string Con = Txt_Form_Con.Text;
             string ListMethod = Txt_Form_Method.Text;
 
-            if (Cache["dt"] == null)
+            if (Session["dt"] == null)
             {
                 string sql = "";
-                Cache.Insert("dt", BLL.Stat.Stat_ODoct.Get_oDoctFeeInfo(HospitalID, Con, Txt_Form_SItem.Text, Txt_Form_Group.Text, ListMethod, 1, out sql));
+                Session["dt"] = BLL.Stat.Stat_ODoct.Get_oDoctFeeInfo(HospitalID, Con, Txt_Form_SItem.Text, Txt_Form_Group.Text, ListMethod, 1, out sql);
                 hid_Sql.Value = sql;
             }
-            dt = (DataTable)Cache["dt"];
+            dt = (DataTable)Session["dt"];
             string rdlcString = "";
             if (lb.ID.ToString() == "LbtnPrint")
             {
@@ -255,7 +255,7 @@ namespace Web.Stat
                             {
                                 string[] cons = orgiStr.Split(',');
                                 dr["医院"] = Session["HospitalName"].ToString();
-                                dr["统计标题"] = Lb_Title.Text;
+                                dr["统计标题"] = HttpUtility.HtmlDecode(Lb_Title.Text);
                                 dr["统计时间"] = "";
                                 dr["制表人"] = Session["WorkerName"].ToString();
                                 dr["开单科室"] = "";
