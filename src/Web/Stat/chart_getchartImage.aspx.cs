@@ -41,7 +41,7 @@ namespace Web.Stat
                 ViewState["itemName"] = str_ItemName;
                 ViewState["itemValue"] = str_ItemValue;
 
-                this.lb_Item.Text = this.str_ItemName;
+                this.lb_Item.Text = HttpUtility.HtmlEncode(this.str_ItemName);
 
                 this.h_groupName.Value = str_GroupName;
                 this.h_ItemName.Value = str_ItemName;
@@ -122,7 +122,7 @@ namespace Web.Stat
 
             string sItemName = this.str_ItemName + "," + GetSelectItem();
             char[] balnk = { ',' };
-            strSql = sItemName.Split(balnk);
+            strSql = sItemName.Split(balnk, StringSplitOptions.RemoveEmptyEntries);
             DataView dv = new DataView(this.Cache["dt"] as DataTable);
             dv.RowFilter = this.str_ItemName + " is not null";
             dt = dv.ToTable(false, strSql);
