@@ -92,7 +92,7 @@ namespace Stat
 
             dt = Stat_EmrQC.Get_EmrDefectsInfo(txt_HospitalID, txt_Con, txt_SItem, txt_Group, strMrType);
 
-            Cache.Insert("dt", dt);
+            Session["dt"] = dt;
             sgv1.DataSource = dt;
             sgv1.DataBind();
 

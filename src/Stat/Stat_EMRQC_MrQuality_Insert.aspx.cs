@@ -91,7 +91,7 @@ namespace Stat
             string Group = Txt_Form_Group.Text;
             this.InitTxtCon(Txt_Form_TxtCon.Text);
             dt = BLL.Stat.Stat_EmrQC.Get_EmrQCInfo(strHospitalID, Con,SItem, Group,ref strDateColumn);
-            Cache.Insert("dt", dt);
+            Session["dt"] = dt;
             sgv1.DataSource = dt;
             sgv1.DataBind();
 

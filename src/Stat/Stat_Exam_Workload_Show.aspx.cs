@@ -76,7 +76,7 @@ namespace Stat
             InitTxtCon(Txt_Form_TxtCon.Text);
 
             dt = BLL.Stat.Stat_Exam.Get_ExamWorkerloadInfo(hospitalID, con, sitem, group, out strDateColumn);
-            Cache.Insert("dt", dt);
+            Session["dt"] = dt;
 
             sgv1.DataSource = dt;
             sgv1.DataBind();

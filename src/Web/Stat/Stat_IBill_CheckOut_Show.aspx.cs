@@ -87,7 +87,7 @@ namespace Web.Stat
             hid_Sql.Value = strSqlText;
 
             //放入缓存，供保存成Excel时使用
-            Cache.Insert("dt", dt);
+            Session["dt"] = dt;
 
             sgv1.DataSource = dt;
             sgv1.DataBind();

@@ -75,7 +75,7 @@ namespace Web.Stat
                 ds = Stat_Materl.Get_Drug_Import_Master(strHosptialID, strCon, strSItem, strGroup, tt, "col", ref StrSql);
             }
             hid_Sql.Value = StrSql;
-            Cache.Insert("dt", ds);
+            Session["dt"] = ds;
             sgv1.DataSource = ds;
             sgv1.DataBind();
 

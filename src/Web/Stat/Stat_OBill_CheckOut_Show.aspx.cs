@@ -77,7 +77,7 @@ namespace Web.Stat
             }
             hid_Sql.Value = sql;
 
-            Cache.Insert("dt", dt);
+            Session["dt"] = dt;
 
             this.sgv1.DataSource = dt;
             this.sgv1.DataBind();

@@ -62,10 +62,10 @@ namespace Web.Stat
             InitTxtCon(txtCon);
             strType = getdataField();
             DataTable dt = BLL.Stat.Stat_ORegist.Get_Drug_Regist_Master(hospitalID, timeType, sItemValue, sGroupValue, strType, "col", ref Sqlstr);
-            Cache.Remove("dt");
-            if (Cache["dt"] == null)
+            Session.Remove("dt");
+            if (Session["dt"] == null)
             {
-                this.Cache.Insert("dt", dt);
+                this.Session["dt"] = dt;
             }
             sgv1.DataSource = dt;
             sgv1.DataBind();

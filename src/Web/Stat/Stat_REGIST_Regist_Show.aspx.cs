@@ -64,7 +64,7 @@ namespace Web.Stat
 
             DataTable dtDiag = Stat_ORegist.Get_Drug_Regist_Master(HospitalID, _Con, SItem, Group, dataField, "col", ref strSql);//此处所有表运用。
             hid_Sql.Value = strSql;
-            Cache.Insert("dt", dtDiag);
+            Session["dt"] = dtDiag;
             //合并table的项相同项
             sgv1.DataSource = dtDiag;
             sgv1.DataBind();

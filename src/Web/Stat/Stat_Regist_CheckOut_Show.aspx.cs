@@ -97,7 +97,7 @@ namespace Web.Stat
                     this.ck_Data.Visible = true;
                 }
                 hid_Sql.Value = strSql;
-                Cache.Insert("dt", dt_Stat);
+                Session["dt"] = dt_Stat;
                 sgv1.DataSource = dt_Stat;
 
                 sgv1.DataBind();

@@ -52,7 +52,7 @@ namespace Web.Stat
                 BindyValueByAcc();
                 BindElement();
 
-                this.Cache["chart_source"] = SetDefaultDataSourse();
+                this.Session["chart_source"] = SetDefaultDataSourse();
             }
 
             TitleTool1.Add(ViewState["titleName"] + "图表", "");
@@ -64,7 +64,7 @@ namespace Web.Stat
             DataTable dt_AccType = new DataTable();
             dt_AccType.Columns.Add("columnValue", typeof(string));
             DataRow dr = null;
-            DataTable dt = this.Cache["dt"] as DataTable;
+            DataTable dt = this.Session["dt"] as DataTable;
             int colstartIndex = dt.Columns.IndexOf(this.str_ItemName) + 1;
             int colCounts = dt.Columns.Count;
 
@@ -123,7 +123,7 @@ namespace Web.Stat
             string sItemName = this.str_ItemName + "," + GetSelectItem();
             char[] balnk = { ',' };
             strSql = sItemName.Split(balnk, StringSplitOptions.RemoveEmptyEntries);
-            DataView dv = new DataView(this.Cache["dt"] as DataTable);
+            DataView dv = new DataView(this.Session["dt"] as DataTable);
             dv.RowFilter = this.str_ItemName + " is not null";
             dt = dv.ToTable(false, strSql);
             this.h_ColumnSize.Value = dt.Columns.Count.ToString();
@@ -174,7 +174,7 @@ namespace Web.Stat
             this.str_ItemValue = this.ViewState["itemValue"].ToString();
             string str_xTitle = this.txt_xTitle.Text.ToString().Trim(); ;
             string str_yTitle = this.txt_yTitle.Text.ToString().Trim(); ;
-            this.Cache["chart_source"] = SetDefaultDataSourse();
+            this.Session["chart_source"] = SetDefaultDataSourse();
             Server.Transfer("./chart_getImage.aspx?txt_xTitle=" + str_xTitle + "&txt_yTitle=" + str_yTitle);
 
         }

@@ -44,7 +44,7 @@ namespace Web.Stat
             string str_Height = ((TextBox)c.FindControl("txt_Height")).Text.ToString().Trim();
             //创建对象
             ChartSetData cs = new ChartSetData("chartImage", str_Title, str_XTitle, str_YTitle, str_ImageName);
-            cs.DataSource = Cache["chart_source"] as DataTable;
+            cs.DataSource = Session["chart_source"] as DataTable;
             cs.PicHight = Convert.ToInt32(str_Height);
             cs.PicWidth = Convert.ToInt32(str_Width);
             //读取页面参数
@@ -108,7 +108,7 @@ namespace Web.Stat
 
             SeriesCollection sListData = new SeriesCollection();
 
-            DataTable dt = Cache["dt"] as DataTable;
+            DataTable dt = Session["dt"] as DataTable;
             for (int i = 0; i < dt.Rows.Count - 6; i++)
             {
                 //定义series(柱子)
