@@ -1,3 +1,5 @@
+using System.Web;
+
 namespace Web.HisControl
 {
     /// <summary>
@@ -18,6 +20,16 @@ namespace Web.HisControl
         public static void SetHeaderNoCache()
         {
             global::HisControl.HisLogin.SetHeaderNoCache();
+        }
+
+        /// <summary>
+        /// 会话中登录的医院是否为 strHospitalID：Ajax 方法不经过页面的 ChkSession，以此拒绝未登录或别院的调用。
+        /// </summary>
+        public static bool IsSessionHospital(string strHospitalID)
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx != null && ctx.Session != null && ctx.Session["HospitalID"] != null
+                && ctx.Session["HospitalID"].ToString() == strHospitalID;
         }
     }
 }

@@ -111,9 +111,10 @@ namespace Web.Stat
         /// <param name="stat_Item"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("subSysId", subSysId);
             ht.Add("sStatID", sStatID);
@@ -139,9 +140,10 @@ namespace Web.Stat
         /// <param name="stat_Item"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean Update_G_S_Stat_User(string subSysId, String sStatID, String sItemID, String sTitle, String sSelect, String swhere, String sGroup, String stat_Item, String hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", sTitle);
 
@@ -164,9 +166,10 @@ namespace Web.Stat
         /// <param name="sItemID"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, String sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
 
         }

@@ -42,9 +42,10 @@ namespace Web.Stat
         /// <param name="strItemID">条件Id</param>
         /// <param name="strHospitalID">医院Id</param>
         /// <returns>是否删除成功</returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
         #endregion
@@ -63,9 +64,10 @@ namespace Web.Stat
         /// <param name="strStatItem">sql Order部分</param>
         /// <param name="strHospitalID">医院ID</param>
         /// <returns>是否插入成功</returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             string strSFrom="oDoct_Consultation";
             if (strSelect == null)
             {
@@ -101,9 +103,10 @@ namespace Web.Stat
         /// <param name="strStatItem">sql Order部分</param>
         /// <param name="strHospitalID">医院ID</param>
         /// <returns>是否更新成功</returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable hsvalue = new Hashtable();
             hsvalue.Add("sTitle", strSTitle);
             hsvalue.Add("sSelect", strSelect);
@@ -139,9 +142,10 @@ namespace Web.Stat
         /// <param name="strItemID">条件Id</param>
         /// <param name="strHospitalID">医院ID</param>
         /// <returns>DataTable返回统计信息</returns>       
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
         #endregion

@@ -129,9 +129,10 @@ namespace Web.Stat
         /// <param name="strStatItem">sql Order部分</param>
         /// <param name="strHospitalID">医院ID</param>
         /// <returns>是否更新成功</returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable hsvalue = new Hashtable();
             hsvalue.Add("sTitle", strSTitle);
             hsvalue.Add("sSelect", strSelect);
@@ -167,9 +168,10 @@ namespace Web.Stat
         /// <param name="strItemID">条件Id</param>
         /// <param name="strHospitalID">医院ID</param>
         /// <returns>DataTable返回统计信息</returns>       
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
         #endregion

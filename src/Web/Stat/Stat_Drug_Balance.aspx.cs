@@ -235,15 +235,16 @@ namespace Web.Stat
         /// <summary>
         /// 删除统计项
         /// </summary>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
         /// <summary>
         /// 插入统计项
         /// </summary>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID
                                 , string strSStatID
                                 , string strSItemID
@@ -254,6 +255,7 @@ namespace Web.Stat
                                 , string strStatItem
                                 , string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             strSelect += @" count(*) |结账次数|,sum(InvoiceNum) |发票张数|,sum(RefundNum) |退费发票张数|,
                               sum(RefundFee) |退费金额|,sum(NoInvoiceNum) |未打发票张数|,sum(NoInvoiceCost) |未打票费用|,
                         sum(NoInvoiceFee) |未打票收入|,sum(Cost) |总费用|,sum(Fee) |总收入|,sum(PrnInvoiceNum) |补打发票张数|,
@@ -275,7 +277,7 @@ namespace Web.Stat
         /// <summary>
         /// 修改统计项
         /// </summary>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID
                             , string strSStatID
                             , string strSItemID
@@ -286,6 +288,7 @@ namespace Web.Stat
                             , string strGroup
                              , string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable hsUpdateOb = new Hashtable();
             hsUpdateOb.Add("sTitle", strSTitle);
             hsUpdateOb.Add("sSelect", strSelect);
@@ -308,9 +311,10 @@ namespace Web.Stat
         /// 返回DataTable包含统计项
         /// </summary>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
         /// <summary>

@@ -279,9 +279,10 @@ namespace Web.Stat
         /// <summary>
         /// 定制故事 插入
         /// </summary>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID,string strSStatID,string strSItemID,string strSTitle,string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable HashValue = new Hashtable();
             HashValue.Add("subSysId", strSubSysID);
             HashValue.Add("sStatID", strSStatID);
@@ -296,9 +297,10 @@ namespace Web.Stat
         /// <summary>
         /// 定制故事 更新
         /// </summary>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem , string strGroup, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable HashValue = new Hashtable();
             HashValue.Add("sTitle", strSTitle); 
             HashValue.Add("sWhere", strWhere);
@@ -320,9 +322,10 @@ namespace Web.Stat
         /// <param name="strItemID"></param>
         /// <param name="strHospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             //通过明细ID查服务器端G_S_Stat_User付过来的值
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }

@@ -332,9 +332,10 @@ namespace Web.Stat
         /// <param name="strItemID"></param>
         /// <param name="strHospitalID"></param>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
     }

@@ -93,7 +93,7 @@ namespace Web.Stat
         }
 
         #region "Ajax调用"
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable GetBindItemDt()
         {
             DataTable dt = null;
@@ -108,9 +108,10 @@ namespace Web.Stat
             }
             return dt;
         }
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable GetItemSQL(string ItemID, string strHosptialID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHosptialID)) return null;
             DataTable dt = BLL.Stat.Stat_ORegist.GetStatUserSQL("药品付款", ItemID,strHosptialID);
             dt.TableName = "UserSQL";
             return dt;

@@ -150,10 +150,11 @@ namespace Web.Stat
         /// <summary>
         /// 更新、保存、删除自定义报表
         /// </summary>
-        [AjaxMethod()]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect,
             string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("subSysId", subSysId);
             ht.Add("sStatID", sStatID);
@@ -166,10 +167,11 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Insert_G_S_Stat_User(ht);
         }
 
-        [AjaxMethod()]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect,
             string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", sTitle);
             ht.Add("sWhere", swhere);
@@ -185,15 +187,17 @@ namespace Web.Stat
             return value == null ? null : value.Replace("'", "''");
         }
 
-        [AjaxMethod()]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(hospitalID,subSysId,sStatID,sItemID);
         }
 
-        [AjaxMethod()]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID,hospitalID);
         }
 

@@ -74,9 +74,10 @@ namespace Web.Stat
         ///                       3-时间段严重程度手术人数 4-重点病种住院病人死亡率 5-治愈好转率</param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable hstb = new Hashtable();
             hstb.Add("subSysId", subSysId);
             hstb.Add("sStatID", sStatID);
@@ -103,9 +104,10 @@ namespace Web.Stat
         ///                        3-时间段严重程度手术人数 4-重点病种住院病人死亡率 5-治愈好转率</param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable hstb = new Hashtable();
             hstb.Add("sTitle", sTitle);
             hstb.Add("sWhere", swhere);
@@ -131,9 +133,10 @@ namespace Web.Stat
         /// <param name="sStatID"></param>
         /// <param name="sItemID"></param>
         /// <returns></returns>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
 
@@ -145,9 +148,10 @@ namespace Web.Stat
         /// <param name="sItemID"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             return Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
     }

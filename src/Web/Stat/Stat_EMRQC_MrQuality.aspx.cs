@@ -76,9 +76,10 @@ namespace Web.Stat
 
         #region 统计项配置
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             System.Collections.Hashtable ht = new System.Collections.Hashtable();
             ht.Add("subSysId", subSysId);
             ht.Add("sStatID", sStatID);
@@ -92,9 +93,10 @@ namespace Web.Stat
             return Stat_OBill.Insert_G_S_Stat_User(ht);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             System.Collections.Hashtable ht = new System.Collections.Hashtable();
             ht.Add("sTitle", sTitle);
             ht.Add("sWhere", swhere);
@@ -105,15 +107,17 @@ namespace Web.Stat
             return Stat_OBill.Update_G_S_Stat_User(ht, sWher);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
 
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             return Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
         #endregion

@@ -155,9 +155,10 @@ namespace Web.Stat
             return Stat_OBill.Update_G_S_Stat_User(ht, strwhere);
 
         }
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
         [AjaxMethod(HttpSessionStateRequirement.Read)]

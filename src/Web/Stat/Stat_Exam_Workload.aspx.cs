@@ -85,10 +85,11 @@ namespace Web.Stat
         /// <summary>
         /// 添加记录
         /// </summary>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId,string sStatID, string sItemID, string sTitle, string sSelect, string swhere,
             string sGroup, string stat_Item,string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable hash = new Hashtable();
 
             hash.Add("subSysId", subSysId);
@@ -106,10 +107,11 @@ namespace Web.Stat
         /// <summary>
         /// 修改记录
         /// </summary>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere,
             string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable hash = new Hashtable();
 
             hash.Add("sTitle", sTitle);
@@ -136,9 +138,10 @@ namespace Web.Stat
         /// <summary>
         /// 获取 G_S_Stat_User 数据
         /// </summary>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(hospitalID,subSysId,sStatID,sItemID);
         }
 

@@ -110,10 +110,11 @@ namespace Web.Stat
         /// <summary>
         /// 将收费统计项插入到G_S_Stat_User表
         /// </summary>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere,
             string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable hsAddValue = new Hashtable();
             hsAddValue.Add("subSysId", subSysId);
             hsAddValue.Add("sStatID", sStatID);
@@ -129,10 +130,11 @@ namespace Web.Stat
         /// <summary>
         /// 修改门诊收费统计项到G_S_Stat_User表
         /// </summary>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere,
             string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable updateValue = new Hashtable();
             updateValue.Add("sTitle", sTitle);
             updateValue.Add("sWhere", swhere);
@@ -152,16 +154,18 @@ namespace Web.Stat
         /// <summary>
         /// 获取指定医院的某子系统下的某项功能下的某统计项的统计项设计
         /// </summary>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public System.Data.DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             System.Data.DataTable dt = Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
             return dt;
         }
 
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
 
             return Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }

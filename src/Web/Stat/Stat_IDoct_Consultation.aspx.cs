@@ -194,9 +194,10 @@ namespace Web.Stat
         /// 增加统计项
         /// </summary>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(String strSubSysID, String strSStatID, String strSItemID, String strSTitle, String strSelect, String strWhere, String strGroup, String strStatItem, String strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             strSelect = strSelect + " count(*) |结账次数|,sum(InvoiceNum) |发票张数|,sum(RefundNum) |退费发票张数|,\r\n                              sum(RefundFee) |退费金额|,sum(NoInvoiceNum) |未打发票张数|,sum(NoInvoiceCost) |未打票费用|,\r\n                        sum(NoInvoiceFee) |未打票收入|,sum(Cost) |总费用|,sum(Fee) |总收入|,sum(PrnInvoiceNum) |补打发票张数|,\r\n                        sum(PrnInvoiceFee) |补打票收入| ";
             String sFrom = "oDoct_Consultation";
             Hashtable hashtable = new Hashtable();
@@ -217,9 +218,10 @@ namespace Web.Stat
         /// 修改统计项
         /// </summary>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(String strSubSysID, String strSStatID, String strSItemID, String strSTitle, String strSelect, String strWhere, String strStatItem, String strGroup, String strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable hashtable = new Hashtable();
             hashtable.Add("sTitle", strSTitle);
             hashtable.Add("sSelect", strSelect);
@@ -243,9 +245,10 @@ namespace Web.Stat
         /// 读取统计项
         /// </summary>
         /// <returns></returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(String strSubSysId, String strStatID, String strItemID, String strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID); ;
         }
     }

@@ -248,9 +248,10 @@ namespace Web.Stat
         #endregion
 
         #region 修改手术统计项到G_S_Stat_User表
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable updateValue = new Hashtable();
             updateValue.Add("sTitle", strSTitle);
             updateValue.Add("sSelect", strSelect);
@@ -268,9 +269,10 @@ namespace Web.Stat
         #endregion
 
         #region 获取指定医院的某子系统下的某项功能下的某统计项的统计项设计
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public System.Data.DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             System.Data.DataTable dt = Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
 
             return dt;

@@ -211,16 +211,18 @@ namespace Web.Stat
         #region 自定义统计方法
         //【Define_Stat.aspx】
         // 从设置表 G_S_Stat_User 删除一条记录
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
         //【Define_Stat.aspx】
         // 从设置表 G_S_Stat_User 插入一条记录   
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             strSelect = strSelect == null ? "" : strSelect;
             string strTable = "oDoct_Consultation";
             Hashtable nstrKeyValues = new Hashtable();
@@ -238,9 +240,10 @@ namespace Web.Stat
         }
         //【Define_Stat.aspx】
         // 从设置表 G_S_Stat_User 更新一条记录   
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable nstrKeyValues = new Hashtable();
             nstrKeyValues.Add("sTitle", strSTitle);
             nstrKeyValues.Add("sSelect", strSelect);
@@ -262,9 +265,10 @@ namespace Web.Stat
 
         //【Choose_Stat.aspx】
         // 从设置表 G_S_Stat_User 得到一条记录   
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
         #endregion

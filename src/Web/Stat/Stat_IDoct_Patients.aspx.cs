@@ -113,9 +113,10 @@ namespace Web.Stat
             ddl.Items.Insert(0, new ListItem(text, "-1"));
         }
 
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             sSelect = sSelect + @" convert(float,sum(obill_recipe_detail.Amount)) |数量|, convert(float,sum(obill_recipe_detail.cost)) |应收费用|
                         ,convert(float,sum(obill_recipe_detail.Fee)) |实收费用| ";
             string sLink = @" inner join obill_recipe_master on obill_recipe_master.hospitalID=obill_recipe_detail.hospitalID
@@ -151,9 +152,10 @@ namespace Web.Stat
 
         }
 
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             Hashtable htable = new Hashtable();
             htable.Add("sTitle", sTitle);
             htable.Add("sSelect", sSelect);

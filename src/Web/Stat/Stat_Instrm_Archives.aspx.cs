@@ -87,10 +87,11 @@ namespace Web.Stat
         /// <param name="stat_Item"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle
             , string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             sSelect += @" convert(float,sum(pat_cost_detail.Cost)) |总费用|, convert(float,sum(pat_cost_detail.Fee)) |应交费用|,
                             convert(float,sum(pat_cost_detail.Fee)) |实交费用| ";
             string sLink = @" left join Pat_Cost_Settle_Master on Pat_Cost_Settle_Master.hospitalID=pat_cost_detail.hospitalID and 
@@ -129,10 +130,11 @@ namespace Web.Stat
         /// <param name="stat_Item"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle
             , string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable hash = new Hashtable();
             hash.Add("sTitle", sTitle);
             hash.Add("sSelect", sSelect);
@@ -155,9 +157,10 @@ namespace Web.Stat
         /// <param name="sItemID"></param>
         /// <param name="hospitalID"></param>
         /// <returns></returns>
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             //调用取数据方法
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }

@@ -136,10 +136,11 @@ namespace Web.Stat
             return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, sessionHospitalID.ToString());
         }
         //添加报表
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect,
             string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             strSelect += " count(*) |结账次数|,sum(InvoiceNum) |发票张数|,sum(RefundNum) |退费发票张数|,\r\n                              sum(RefundFee) |退费金额|,sum(NoInvoiceNum) |未打发票张数|,sum(NoInvoiceCost) |未打票费用|,\r\n                        sum(NoInvoiceFee) |未打票收入|,sum(Cost) |总费用|,sum(Fee) |总收入|,sum(PrnInvoiceNum) |补打发票张数|,\r\n                        sum(PrnInvoiceFee) |补打票收入| ";
             string sFrom = "oDoct_Consultation";
             Hashtable hashtable = new Hashtable();
@@ -156,10 +157,11 @@ namespace Web.Stat
             return Stat_OBill.Insert_G_S_Stat_User(hashtable);
         }
         //修改报表
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public  bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect,
             string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable hash = new Hashtable();
             hash.Add("sTitle", strSTitle);
             hash.Add("sSelect", strSelect);
@@ -171,9 +173,10 @@ namespace Web.Stat
             return Stat_OBill.Update_G_S_Stat_User(hash, strwhere);
         }
         //获取报表
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, String strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
         /// <summary>

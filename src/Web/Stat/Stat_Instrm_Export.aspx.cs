@@ -212,10 +212,11 @@ namespace Web.Stat
 
         }
 
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect
                                       , string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return false;
             //参数将被用到
             Hashtable htable = new Hashtable();
             htable.Add("sTitle", strSTitle);
@@ -232,9 +233,10 @@ namespace Web.Stat
             return (value ?? "").Replace("'", "''");
         }
 
-        [AjaxPro.AjaxMethod()]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
     }

@@ -120,9 +120,10 @@ namespace Web.Stat
 
         //【Define_Stat.aspx】
         // 从设置表 G_S_Stat_User 插入一条记录   
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             strSelect = "";
             Hashtable nstrKeyValues = new Hashtable();
             nstrKeyValues.Add("subSysId", strSubSysID);
@@ -165,9 +166,10 @@ namespace Web.Stat
 
         //【Choose_Stat.aspx】
         // 从设置表 G_S_Stat_User 得到一条记录   
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
         #endregion

@@ -156,18 +156,20 @@ public partial class Stat_Instrm_Stock : System.Web.UI.Page
 
     }
 
-    [AjaxMethod]
+    [AjaxMethod(HttpSessionStateRequirement.Read)]
     public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID,
         string strHospitalID)
     {
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
         return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
     }
 
-    [AjaxMethod]
+    [AjaxMethod(HttpSessionStateRequirement.Read)]
     public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID,
         string strSTitle, string strSelect, string strWhere, string strGroup,
         string strStatItem, string strHospitalID)
     {
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
         Hashtable ht = new Hashtable();
         ht.Add("subSysId", strSubSysID);
         ht.Add("sStatID", strSStatID);
@@ -180,11 +182,12 @@ public partial class Stat_Instrm_Stock : System.Web.UI.Page
         return Stat_OBill.Insert_G_S_Stat_User(ht);
     }
 
-    [AjaxMethod]
+    [AjaxMethod(HttpSessionStateRequirement.Read)]
     public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID,
         string strSTitle, string strSelect, string strWhere, string strStatItem,
         string strGroup, string strHospitalID)
     {
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
         Hashtable ht = new Hashtable();
         ht.Add("sTitle", strSTitle);
         ht.Add("sSelect", strSelect);
@@ -202,10 +205,11 @@ public partial class Stat_Instrm_Stock : System.Web.UI.Page
         return value == null ? null : value.Replace("'", "''");
     }
 
-    [AjaxMethod]
+    [AjaxMethod(HttpSessionStateRequirement.Read)]
     public DataTable Get_G_S_Stat_User(string strSubSysId,
         string strStatID, string strItemID, string strHospitalID)
     {
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
         return Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
     }
 }

@@ -188,9 +188,10 @@ namespace Web.Stat
             return BLL.Stat.Stat_OBill.Update_G_S_Stat_User(SQLValues, strWhere1);
         }
         
-        [AjaxPro.AjaxMethodAttribute()]
+        [AjaxPro.AjaxMethodAttribute(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
+            if (!IsOwnHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
 

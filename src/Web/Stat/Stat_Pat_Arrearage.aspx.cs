@@ -132,9 +132,10 @@ namespace Web.Stat
 
         //插入用户分析表信息
         //以subSysId，sStatID，sItemID为主健insert
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             sSelect += @" convert(float,sum(obill_recipe_detail.Amount)) |数量|, convert(float,sum(obill_recipe_detail.cost)) |应收费用|
                         ,convert(float,sum(obill_recipe_detail.Fee)) |实收费用| ";
             string sLink = @" inner join obill_recipe_master on obill_recipe_master.hospitalID=obill_recipe_detail.hospitalID
@@ -174,9 +175,10 @@ namespace Web.Stat
         /// 更新G_S_Stat_User数据
         /// </summary>
         /// <returns>成功,失败 </returns>
-        [AjaxPro.AjaxMethod]
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
+            if (!IsSessionHospital(hospitalID)) return false;
             Hashtable hashtable = new Hashtable();
             hashtable.Add("sTitle", sTitle);
             hashtable.Add("sSelect", sSelect);

@@ -120,18 +120,20 @@ public partial class Stat_Prepay_RR : System.Web.UI.Page
     /// <summary>
     /// 删除某个人的自定义报表设置的详细参数
     /// </summary>
-    [AjaxPro.AjaxMethod]
+    [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
     public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
     {
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
         return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
     }
 
     /// <summary>
     /// 添加或增加某人自定义报表的“详细设置”中的参数到G_S_Stat_User表中
     /// </summary>
-    [AjaxPro.AjaxMethod]
+    [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
     public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
     {
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
         strSelect += " count(*) |结账次数|,sum(InvoiceNum) |发票张数|,sum(RefundNum) |退费发票张数|,\r\n                              sum(RefundFee) |退费金额|,sum(NoInvoiceNum) |未打发票张数|,sum(NoInvoiceCost) |未打票费用|,\r\n                        sum(NoInvoiceFee) |未打票收入|,sum(Cost) |总费用|,sum(Fee) |总收入|,sum(PrnInvoiceNum) |补打发票张数|,\r\n                        sum(PrnInvoiceFee) |补打票收入| ";
         StringBuilder fromtablename = new StringBuilder();
         fromtablename.Append("oDoct_Consultation");
@@ -152,9 +154,10 @@ public partial class Stat_Prepay_RR : System.Web.UI.Page
     /// <summary>
     /// 更新G_S_Stat_User表中的自定义报表参数值
     /// </summary>
-    [AjaxPro.AjaxMethod]
+    [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
     public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
     {
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
         Hashtable htColValue = new Hashtable();
         htColValue.Add("sTitle", strSTitle);
         htColValue.Add("sSelect", strSelect);
@@ -176,9 +179,10 @@ public partial class Stat_Prepay_RR : System.Web.UI.Page
     /// <summary>
     /// 查询某个人自定义报表的某个项目的详细设置中的参数
     /// </summary>
-    [AjaxPro.AjaxMethod]
+    [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
     public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
     {
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
         return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
     }
     /// <summary>
