@@ -137,7 +137,7 @@ namespace Web.Stat
             {
                 sDateName = this.ck_Data.SelectedItem.Text.ToString();
             }
-            Server.Transfer("./chart_getchartImage.aspx?titleName=" + this.Lb_Title.Text.ToString() + "&DataName=" + sDateName + "&groupName=" + this.h_groupName.Value.ToString()
+            Server.Transfer("./chart_getchartImage.aspx?titleName=" + HttpUtility.HtmlDecode(this.Lb_Title.Text) + "&DataName=" + sDateName + "&groupName=" + this.h_groupName.Value.ToString()
             + "&groupValue=" + this.h_groupVlaue.Value.ToString() + "&itemName=" + this.h_ItemName.Value.ToString() + "&itemValue=" + this.h_ItemValue.Value.ToString());
        
         } 
@@ -401,7 +401,7 @@ namespace Web.Stat
                             {
                                 string[] arr = txt_Con.Split(',');
                                 dr["医院"] = Session["HospitalName"].ToString();
-                                dr["统计标题"] = this.Lb_Title.Text;
+                                dr["统计标题"] = HttpUtility.HtmlDecode(this.Lb_Title.Text);
                                 dr["统计时间"] = "";
                                 dr["制表人"] = Session["WorkerName"].ToString();
                                 dr["开单科室"] = "";

@@ -273,7 +273,7 @@ namespace Web.Stat
             {
                 strChartName = ck_Data.SelectedItem.Text.ToString();
             }
-            Server.Transfer("./chart_getchartImage.aspx?titleName=" + Lb_Title.Text + "&DataName=" + strChartName + "&groupName=" + h_groupName.Value.ToString() + "&groupValue=" + h_groupVlaue.Value.ToString()
+            Server.Transfer("./chart_getchartImage.aspx?titleName=" + HttpUtility.HtmlDecode(Lb_Title.Text) + "&DataName=" + strChartName + "&groupName=" + h_groupName.Value.ToString() + "&groupValue=" + h_groupVlaue.Value.ToString()
                                     + "&itemName=" + h_ItemName.Value.ToString() + "&itemValue=" + h_ItemValue.Value.ToString());
         }
         protected void ck_Data_SelectedIndexChanged(object sender, EventArgs e)

@@ -68,7 +68,7 @@ namespace Web.Stat
                     string dataType = Request.Form["Txt_Form_DateType"].ToString().Trim();
                     if (titleName != "")
                     {
-                        Lb_Title.Text = titleName;
+                        Lb_Title.Text = HttpUtility.HtmlEncode(titleName);
                     }
                     else
                     {
@@ -186,7 +186,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13);
-                            tc.Text = templstTxt[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(templstTxt[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -196,7 +196,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20);
-                            tc.Text = templstTxt[i];
+                            tc.Text = HttpUtility.HtmlEncode(templstTxt[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             Table_TxtCon.Rows.Add(tr);
@@ -206,7 +206,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20);
-                        tc.Text = templstTxt[i];
+                        tc.Text = HttpUtility.HtmlEncode(templstTxt[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
                         if (templstTxt.Length % 6 != 0 && templstTxt.Length > 6)
@@ -348,7 +348,7 @@ namespace Web.Stat
                                 string[] templstTxt = txt_con.Split(',');
 
                                 dr["医院"] = Session["HospitalName"].ToString();
-                                dr["统计标题"] = Lb_Title.Text;
+                                dr["统计标题"] = HttpUtility.HtmlDecode(Lb_Title.Text);
                                 dr["统计时间"] = "";
                                 dr["制表人"] = Session["WorkerName"].ToString();
                                 dr["开单科室"] = "";
@@ -570,7 +570,7 @@ namespace Web.Stat
             {
                 filedName = "费用";
             }
-            Server.Transfer("./chart_getchartImage.aspx?titleName=" + Lb_Title.Text + "&DataName=" + filedName + "&groupName="
+            Server.Transfer("./chart_getchartImage.aspx?titleName=" + HttpUtility.HtmlDecode(Lb_Title.Text) + "&DataName=" + filedName + "&groupName="
                + h_groupName.Value.ToString() + "&groupValue=" + h_groupVlaue.Value.ToString() + "&itemName=" + h_ItemName.Value.ToString() + "&itemValue=" + h_ItemValue.Value.ToString());
         }
         /// <summary>

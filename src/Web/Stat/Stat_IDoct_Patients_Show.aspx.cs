@@ -54,7 +54,7 @@ namespace Web.Stat
                 string stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                 if (stitle != "")
                 {
-                    Lb_Title.Text = stitle;
+                    Lb_Title.Text = HttpUtility.HtmlEncode(stitle);
                 }
                 else
                 {
@@ -136,7 +136,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13);                            
-                            tc.Text = item[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(item[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -147,7 +147,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20);
-                            tc.Text = item[i];
+                            tc.Text = HttpUtility.HtmlEncode(item[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
 
@@ -158,7 +158,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20);
-                        tc.Text = item[i];
+                        tc.Text = HttpUtility.HtmlEncode(item[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
 

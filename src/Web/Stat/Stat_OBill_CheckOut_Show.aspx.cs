@@ -271,7 +271,7 @@ namespace Web.Stat
             {
                 dataName = ck_Data.SelectedItem.Text.ToString();
             }
-            Server.Transfer("./chart_getchartImage.aspx?titleName=" + Lb_Title.Text + "&DataName=" + dataName + "&groupName=" + h_groupName.Value.ToString()
+            Server.Transfer("./chart_getchartImage.aspx?titleName=" + HttpUtility.HtmlDecode(Lb_Title.Text) + "&DataName=" + dataName + "&groupName=" + h_groupName.Value.ToString()
                 + "&groupValue=" + h_groupVlaue.Value.ToString()
                 + "&itemName=" + h_ItemName.Value.ToString() + "&itemValue=" + h_ItemValue.Value.ToString());
         }

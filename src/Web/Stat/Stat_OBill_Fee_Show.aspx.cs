@@ -26,7 +26,7 @@ namespace Web.Stat
                     string tlName = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                     if (tlName != "")
                     {
-                        Lb_Title.Text = tlName;
+                        Lb_Title.Text = HttpUtility.HtmlEncode(tlName);
                     }
                     else
                     {
@@ -137,7 +137,7 @@ namespace Web.Stat
                         {
                             Tc = new TableCell();
                             Tc.Width = Unit.Percentage(13);
-                            Tc.Text = Strary[i] + "：";
+                            Tc.Text = HttpUtility.HtmlEncode(Strary[i]) + "：";
                             Tc.HorizontalAlign = HorizontalAlign.Right;
                             Tc.Font.Bold = true;
                             Tr.Cells.Add(Tc);
@@ -147,7 +147,7 @@ namespace Web.Stat
                         {
                             Tc = new TableCell();
                             Tc.Width = Unit.Percentage(20);
-                            Tc.Text = Strary[i];
+                            Tc.Text = HttpUtility.HtmlEncode(Strary[i]);
                             Tc.HorizontalAlign = HorizontalAlign.Left;
                             Tr.Cells.Add(Tc);
                             this.Table_TxtCon.Rows.Add(Tr);
@@ -157,7 +157,7 @@ namespace Web.Stat
                     {
                         Tc = new TableCell();
                         Tc.Width = Unit.Percentage(20);
-                        Tc.Text = Strary[i];
+                        Tc.Text = HttpUtility.HtmlEncode(Strary[i]);
                         Tc.HorizontalAlign = HorizontalAlign.Left;
                         Tr.Cells.Add(Tc);
                         if ((Strary.Length % 6 != 0) && (Strary.Length > 6))
@@ -273,7 +273,7 @@ namespace Web.Stat
                                 string[] Str_conArray = Str_Form_TxtCon.Split(',');
 
                                 dr["医院"] = Session["HospitalName"].ToString();
-                                dr["统计标题"] = this.Lb_Title.Text;
+                                dr["统计标题"] = HttpUtility.HtmlDecode(this.Lb_Title.Text);
                                 dr["统计时间"] = "";
                                 dr["制表人"] = Session["WorkerName"].ToString();
                                 dr["开单科室"] = "";
@@ -400,7 +400,7 @@ namespace Web.Stat
             {
                 str_data = this.ck_Data.SelectedItem.Text.ToString();
             }
-            this.Server.Transfer("./chart_getchartImage.aspx?titleName=" + this.Lb_Title.Text + "&DataName=" + str_data
+            this.Server.Transfer("./chart_getchartImage.aspx?titleName=" + HttpUtility.HtmlDecode(this.Lb_Title.Text) + "&DataName=" + str_data
                                         + "&groupName=" + this.h_groupName.Value.ToString() + "&groupValue=" + this.h_groupVlaue.Value.ToString()
                                         + "&itemName=" + this.h_ItemName.Value.ToString() + "&itemValue=" + this.h_ItemValue.Value.ToString()
                     );

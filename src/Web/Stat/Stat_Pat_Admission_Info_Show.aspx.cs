@@ -40,7 +40,7 @@ namespace Web.Stat
                 String tmp_Stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                 if (tmp_Stitle != "")
                 {
-                    Lb_Title.Text = tmp_Stitle;
+                    Lb_Title.Text = HttpUtility.HtmlEncode(tmp_Stitle);
                 }
                 else
                 {
@@ -147,7 +147,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(13);
-                            td.Text = arr_con[i] + "：";
+                            td.Text = HttpUtility.HtmlEncode(arr_con[i]) + "：";
                             td.HorizontalAlign = HorizontalAlign.Right;
                             td.Font.Bold = true;
                             tr.Cells.Add(td);
@@ -158,7 +158,7 @@ namespace Web.Stat
                         {
                             td = new TableCell();
                             td.Width = Unit.Percentage(20);
-                            td.Text = arr_con[i];
+                            td.Text = HttpUtility.HtmlEncode(arr_con[i]);
                             td.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(td);
                             Table_TxtCon.Rows.Add(tr);
@@ -168,7 +168,7 @@ namespace Web.Stat
                     {
                         td = new TableCell();
                         td.Width = Unit.Percentage(20);
-                        td.Text = arr_con[i];
+                        td.Text = HttpUtility.HtmlEncode(arr_con[i]);
                         td.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(td);
                         if (arr_con.Length % 6 != 0 && arr_con.Length > 6)

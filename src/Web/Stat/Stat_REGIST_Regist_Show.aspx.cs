@@ -250,7 +250,7 @@ namespace Web.Stat
                 dataValue = ck_Data.SelectedItem.Text.ToString();
             }
 
-            Server.Transfer("./chart_getchartImage.aspx?titleName=" + Lb_Title.Text +
+            Server.Transfer("./chart_getchartImage.aspx?titleName=" + HttpUtility.HtmlDecode(Lb_Title.Text) +
                             "&DataName=" + dataValue + "&groupName=" + h_groupName.Value.ToString() +
                             "&groupValue=" + h_groupVlaue.Value.ToString() + "&itemName=" + h_ItemName.Value.ToString() +
                             "&itemValue=" + h_ItemValue.Value.ToString());

@@ -289,7 +289,7 @@ namespace Web.Stat
                 dataName = this.ck_Data.SelectedItem.Text.ToString();
             }
             //生成图表
-            Server.Transfer("./chart_getchartImage.aspx?titleName=" + this.Lb_Title.Text + "&DataName=" + dataName + "&groupName=" + this.h_groupName.Value.ToString() + "&groupValue=" + this.h_groupVlaue.Value.ToString() + "&itemName=" + h_ItemName.Value.ToString() + "&itemValue=" + this.h_ItemValue.Value.ToString() + "");
+            Server.Transfer("./chart_getchartImage.aspx?titleName=" + HttpUtility.HtmlDecode(this.Lb_Title.Text) + "&DataName=" + dataName + "&groupName=" + this.h_groupName.Value.ToString() + "&groupValue=" + this.h_groupVlaue.Value.ToString() + "&itemName=" + h_ItemName.Value.ToString() + "&itemValue=" + this.h_ItemValue.Value.ToString() + "");
         }
         protected void ck_Data_SelectedIndexChanged(object sender, EventArgs e)
         {

@@ -32,7 +32,7 @@ namespace Web.Stat
                     string Txt_Form_Stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                     if (Txt_Form_Stitle != "")
                     {
-                        Lb_Title.Text = Txt_Form_Stitle;
+                        Lb_Title.Text = HttpUtility.HtmlEncode(Txt_Form_Stitle);
                     }
                     else
                     {
@@ -164,7 +164,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(13);
-                            tc.Text = myStr[i] + "：";
+                            tc.Text = HttpUtility.HtmlEncode(myStr[i]) + "：";
                             tc.HorizontalAlign = HorizontalAlign.Right;
                             tc.Font.Bold = true;
                             tr.Cells.Add(tc);
@@ -175,7 +175,7 @@ namespace Web.Stat
                         {
                             tc = new TableCell();
                             tc.Width = Unit.Percentage(20);
-                            tc.Text = myStr[i];
+                            tc.Text = HttpUtility.HtmlEncode(myStr[i]);
                             tc.HorizontalAlign = HorizontalAlign.Left;
                             tr.Cells.Add(tc);
                             Table_TxtCon.Rows.Add(tr);
@@ -186,7 +186,7 @@ namespace Web.Stat
                     {
                         tc = new TableCell();
                         tc.Width = Unit.Percentage(20);
-                        tc.Text = myStr[i];
+                        tc.Text = HttpUtility.HtmlEncode(myStr[i]);
                         tc.HorizontalAlign = HorizontalAlign.Left;
                         tr.Cells.Add(tc);
                         if ((myStr.Length) % 6 != 0 && myStr.Length > 6)
@@ -331,7 +331,7 @@ namespace Web.Stat
             {
                 DataName = ck_Data.SelectedItem.Text.ToString();
             }
-            Server.Transfer("./chart_getchartImage.aspx?titleName=" + Lb_Title.Text + "&DataName=" + DataName + "&groupName=" + h_groupName.Value.ToString() + "&groupValue=" + h_groupVlaue.Value.ToString() + "&itemName=" + h_ItemName.Value.ToString() + "&itemValue=" + h_ItemValue.Value.ToString());
+            Server.Transfer("./chart_getchartImage.aspx?titleName=" + HttpUtility.HtmlDecode(Lb_Title.Text) + "&DataName=" + DataName + "&groupName=" + h_groupName.Value.ToString() + "&groupValue=" + h_groupVlaue.Value.ToString() + "&itemName=" + h_ItemName.Value.ToString() + "&itemValue=" + h_ItemValue.Value.ToString());
         }
         protected void ck_Data_SelectedIndexChanged(object sender, EventArgs e)
         {
