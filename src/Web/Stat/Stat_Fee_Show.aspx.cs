@@ -121,12 +121,12 @@ namespace Web.Stat
             }
         }
         private void BindGroup(){
-            string sitemName = Request.Form["h_itemName"].ToString();
-            string sgroupName = Request.Form["h_groupName"].ToString();
+            string sitemName = Request.Form["h_itemName"] ?? "";
+            string sgroupName = Request.Form["h_groupName"] ?? "";
             this.h_groupName.Value = sgroupName;
             this.h_ItemName.Value = sitemName;
-            string sitemValue = Request.Form["Txt_Form_SItem"].ToString();
-            string sgroupValue = Request.Form["Txt_Form_Group"].ToString();
+            string sitemValue = Request.Form["Txt_Form_SItem"] ?? "";
+            string sgroupValue = Request.Form["Txt_Form_Group"] ?? "";
             this.h_ItemValue.Value = sitemValue;
             this.h_groupVlaue.Value = sgroupValue;
         }

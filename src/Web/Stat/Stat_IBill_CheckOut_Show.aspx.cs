@@ -254,13 +254,13 @@ namespace Web.Stat
 
         private void BindGroup()
         {
-            string strItemName = Request.Form["h_itemName"].ToString();
-            string strGroupName = Request.Form["h_groupName"].ToString();
+            string strItemName = Request.Form["h_itemName"] ?? "";
+            string strGroupName = Request.Form["h_groupName"] ?? "";
             h_groupName.Value = strGroupName;
             h_ItemName.Value = strItemName;
 
-            string strItemValue = Request.Form["Txt_Form_SItem"].ToString();
-            string strGroupVlaue = Request.Form["Txt_Form_Group"].ToString();
+            string strItemValue = Request.Form["Txt_Form_SItem"] ?? "";
+            string strGroupVlaue = Request.Form["Txt_Form_Group"] ?? "";
             h_ItemValue.Value = strItemValue;
             h_groupVlaue.Value = strGroupVlaue;
         }

@@ -227,12 +227,12 @@ namespace Web.Stat
         private void BindGroup()
         {
            
-            string temp1 = Request.Form["h_itemName"].ToString();
-            string temp2 = Request.Form["h_groupName"].ToString();
+            string temp1 = Request.Form["h_itemName"] ?? "";
+            string temp2 = Request.Form["h_groupName"] ?? "";
             h_groupName.Value = temp2;
             h_ItemName.Value = temp1;
-            string temp11 = Request.Form["tb_Form_SItem"].ToString();
-            string temp21 = Request.Form["tb_Form_Group"].ToString();
+            string temp11 = Request.Form["tb_Form_SItem"] ?? "";
+            string temp21 = Request.Form["tb_Form_Group"] ?? "";
             h_ItemValue.Value = temp11;
             h_groupVlaue.Value = temp21;
         }

@@ -251,13 +251,13 @@ namespace Web.Stat
         #region 组合选择项目、条件、统计方向
         private void BindGroup()
         {
-            string itemName = Request.Form["h_itemName"].ToString();
-            string groupName = Request.Form["h_groupName"].ToString();
+            string itemName = Request.Form["h_itemName"] ?? "";
+            string groupName = Request.Form["h_groupName"] ?? "";
             h_groupName.Value = groupName;
             h_ItemName.Value = itemName;
 
-            string itemValue = Request.Form["Txt_Form_SItem"].ToString();
-            string groupVlaue = Request.Form["Txt_Form_Group"].ToString();
+            string itemValue = Request.Form["Txt_Form_SItem"] ?? "";
+            string groupVlaue = Request.Form["Txt_Form_Group"] ?? "";
             h_ItemValue.Value = itemValue;
             h_groupVlaue.Value = groupVlaue;
         }

@@ -384,12 +384,12 @@ namespace Web.Stat
 
         private void BindGroup()
         {
-            string strItem = Request.Form["h_itemName"].ToString();
-            string strGroup = Request.Form["h_groupName"].ToString();
+            string strItem = Request.Form["h_itemName"] ?? "";
+            string strGroup = Request.Form["h_groupName"] ?? "";
             h_groupName.Value = strGroup;
             h_ItemName.Value = strItem;
-            string Str_Item = Request.Form["Txt_Form_SItem"].ToString();
-            string Str_Group = Request.Form["Txt_Form_Group"].ToString();
+            string Str_Item = Request.Form["Txt_Form_SItem"] ?? "";
+            string Str_Group = Request.Form["Txt_Form_Group"] ?? "";
             h_ItemValue.Value = Str_Item;
             h_groupVlaue.Value = Str_Group;
         }

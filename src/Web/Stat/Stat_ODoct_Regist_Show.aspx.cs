@@ -210,12 +210,12 @@ namespace Web.Stat
 
         private void BindGroup()
         {
-            string reqItem = Request.Form["h_itemName"].ToString();//选择的一般分析
-            string reqGrp = Request.Form["h_groupName"].ToString();//分组内容
+            string reqItem = Request.Form["h_itemName"] ?? "";//选择的一般分析
+            string reqGrp = Request.Form["h_groupName"] ?? "";//分组内容
             h_groupName.Value = reqGrp;
             h_ItemName.Value = reqItem;
-            string reqItemValue = Request.Form["tb_Form_SItem"].ToString();//选择的一般分析中的值
-            string reqGroupValue = Request.Form["tb_Form_Group"].ToString();//分组内容中的值
+            string reqItemValue = Request.Form["tb_Form_SItem"] ?? "";//选择的一般分析中的值
+            string reqGroupValue = Request.Form["tb_Form_Group"] ?? "";//分组内容中的值
             h_ItemValue.Value = reqItemValue;
             h_groupVlaue.Value = reqGroupValue;
         }

@@ -107,13 +107,13 @@ namespace Web.Stat
 
         private void BindGroup()
         {
-            string h_ItemName = Request.Form["h_itemName"].ToString();
-            string h_groupName = Request.Form["h_groupName"].ToString();
+            string h_ItemName = Request.Form["h_itemName"] ?? "";
+            string h_groupName = Request.Form["h_groupName"] ?? "";
             this.h_groupName.Value = h_groupName;
             this.h_ItemName.Value = h_ItemName;
 
-            string Txt_Form_SItem = Request.Form["Txt_Form_SItem"].ToString();
-            string Txt_Form_Group = Request.Form["Txt_Form_Group"].ToString();
+            string Txt_Form_SItem = Request.Form["Txt_Form_SItem"] ?? "";
+            string Txt_Form_Group = Request.Form["Txt_Form_Group"] ?? "";
             h_ItemValue.Value = Txt_Form_SItem;
             h_groupVlaue.Value = Txt_Form_Group;
         }
