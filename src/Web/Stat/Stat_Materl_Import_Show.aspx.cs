@@ -227,14 +227,14 @@ namespace Web.Stat
         private void BindGroup()
         {
            
-            string temp1 = Request.Form["h_itemName"] ?? "";
-            string temp2 = Request.Form["h_groupName"] ?? "";
-            h_groupName.Value = temp2;
-            h_ItemName.Value = temp1;
-            string temp11 = Request.Form["tb_Form_SItem"] ?? "";
-            string temp21 = Request.Form["tb_Form_Group"] ?? "";
-            h_ItemValue.Value = temp11;
-            h_groupVlaue.Value = temp21;
+            string itemName = Request.Form["h_itemName"] ?? "";
+            string groupName = Request.Form["h_groupName"] ?? "";
+            h_groupName.Value = groupName;
+            h_ItemName.Value = itemName;
+            string itemValue = Request.Form["tb_Form_SItem"] ?? "";
+            string groupValue = Request.Form["tb_Form_Group"] ?? "";
+            h_ItemValue.Value = itemValue;
+            h_groupVlaue.Value = groupValue;
         }
 
         /// <summary>

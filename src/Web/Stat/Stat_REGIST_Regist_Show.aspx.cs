@@ -229,14 +229,14 @@ namespace Web.Stat
 
         private void BindGroup()
         {
-            string aa = Request.Form["h_itemName"] ?? "";
-            string bb = Request.Form["h_groupName"] ?? "";
-            h_groupName.Value = bb;
-            h_ItemName.Value = aa;
-            string v1 = Request.Form["tb_Form_SItem"] ?? "";
-            string v2 = Request.Form["tb_Form_Group"] ?? "";
-            h_ItemValue.Value = v1;
-            h_groupVlaue.Value = v2;
+            string itemName = Request.Form["h_itemName"] ?? "";
+            string groupName = Request.Form["h_groupName"] ?? "";
+            h_groupName.Value = groupName;
+            h_ItemName.Value = itemName;
+            string itemValue = Request.Form["tb_Form_SItem"] ?? "";
+            string groupValue = Request.Form["tb_Form_Group"] ?? "";
+            h_ItemValue.Value = itemValue;
+            h_groupVlaue.Value = groupValue;
         }
 
         /// <summary>
