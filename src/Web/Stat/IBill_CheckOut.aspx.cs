@@ -90,8 +90,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean Delete_G_S_Stat_User(string subSysId, String sStatID, string sItemID, string hospitalID)
         {
-            object sessionHospitalID = HttpContext.Current.Session == null ? null : HttpContext.Current.Session["HospitalID"];
-            if (sessionHospitalID == null || sessionHospitalID.ToString() != hospitalID)
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }

@@ -69,7 +69,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item,string hospitalID)
         {
-            if (!ChkHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
 
             #region sSelect拼接处理费用相关字段
             #region 1、处方明细表 数量、应收费用、实收费用
@@ -117,7 +117,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-            if (!ChkHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", sTitle);
             ht.Add("sSelect", sSelect);
@@ -132,23 +132,17 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!ChkHospital(hospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
 
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!ChkHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             return Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
         #endregion
-
-        private static bool ChkHospital(string hospitalID)
-        {
-            System.Web.SessionState.HttpSessionState session = System.Web.HttpContext.Current.Session;
-            return session != null && session["HospitalID"] != null && session["HospitalID"].ToString() == hospitalID;
-        }
 
         private static string SqlText(string value)
         {

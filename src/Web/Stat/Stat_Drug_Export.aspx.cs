@@ -204,17 +204,10 @@ namespace Web.Stat
                 }
             }
         }
-        private static bool HasHospitalSession(string strHospitalID)
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["HospitalID"] != null
-                && ctx.Session["HospitalID"].ToString() == strHospitalID;
-        }
-
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!HasHospitalSession(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }
@@ -224,7 +217,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
-            if (!HasHospitalSession(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }
@@ -244,7 +237,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
-            if (!HasHospitalSession(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }
@@ -265,7 +258,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!HasHospitalSession(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return null;
             }

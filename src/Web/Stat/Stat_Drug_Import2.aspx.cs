@@ -274,7 +274,7 @@ namespace Web.Stat
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
             bool blnFlag = false;
-            if (!IsSessionHospital(strHospitalID)) { return blnFlag; }
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) { return blnFlag; }
             blnFlag = BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
             return blnFlag;
         }
@@ -283,7 +283,7 @@ namespace Web.Stat
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
             bool blnFlag = false;
-            if (!IsSessionHospital(strHospitalID)) { return blnFlag; }
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) { return blnFlag; }
             Hashtable ht = new Hashtable();
 
             ht.Add("subSysId", strSubSysID);
@@ -303,7 +303,7 @@ namespace Web.Stat
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
             bool blnFlag = false;
-            if (!IsSessionHospital(strHospitalID)) { return blnFlag; }
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) { return blnFlag; }
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", strSTitle);
             ht.Add("sWhere", strWhere);
@@ -324,16 +324,10 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
         #endregion
-
-        private static bool IsSessionHospital(string strHospitalID)
-        {
-            System.Web.SessionState.HttpSessionState session = HttpContext.Current == null ? null : HttpContext.Current.Session;
-            return session != null && session["HospitalID"] != null && session["HospitalID"].ToString() == strHospitalID;
-        }
 
         private static string EscapeSqlValue(string value)
         {

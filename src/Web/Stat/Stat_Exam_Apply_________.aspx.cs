@@ -121,7 +121,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }
@@ -149,7 +149,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }
@@ -166,29 +166,20 @@ namespace Web.Stat
         {
             return value == null ? null : value.Replace("'", "''");
         }
-        private static bool IsSessionHospital(string hospitalID)
-        {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null)
-            {
-                return false;
-            }
-            return ctx.Session["HospitalID"].ToString() == hospitalID;
-        }
         /// <summary>
         /// 获取G_S_Stat_User内容
         /// </summary>
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
 
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }

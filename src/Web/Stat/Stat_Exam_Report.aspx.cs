@@ -117,7 +117,7 @@ namespace Web.Stat
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             sSelect = "";
             string sLink = "";
             string sFrom = "";
@@ -138,7 +138,7 @@ namespace Web.Stat
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", sTitle);
             ht.Add("sSelect", sSelect);
@@ -158,13 +158,13 @@ namespace Web.Stat
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             return Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
         #endregion
@@ -174,11 +174,5 @@ namespace Web.Stat
             return value == null ? null : value.Replace("'", "''");
         }
 
-        private static bool IsSessionHospital(string hospitalID)
-        {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null) return false;
-            return ctx.Session["HospitalID"].ToString() == hospitalID;
-        }
     }
 }

@@ -230,8 +230,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null || ctx.Session["HospitalID"].ToString() != hospitalID)
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }

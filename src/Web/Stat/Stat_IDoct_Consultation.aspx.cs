@@ -183,8 +183,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(String strSubSysId, String strStatID, String strItemID, String strHospitalID)
         {
-            System.Web.SessionState.HttpSessionState session = HttpContext.Current.Session;
-            if (session == null || session["HospitalID"] == null || session["HospitalID"].ToString() != strHospitalID)
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }

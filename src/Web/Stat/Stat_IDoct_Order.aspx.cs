@@ -317,7 +317,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }
@@ -327,7 +327,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             if (strSelect == null)
             {
                 strSelect = "";
@@ -351,7 +351,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }
@@ -369,15 +369,8 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
-        }
-
-        private static bool IsSessionHospital(string strHospitalID)
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["HospitalID"] != null
-                && ctx.Session["HospitalID"].ToString() == strHospitalID;
         }
 
         private static string EscapeSql(string value)

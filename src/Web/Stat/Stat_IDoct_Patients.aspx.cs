@@ -116,7 +116,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             sSelect = sSelect + @" convert(float,sum(obill_recipe_detail.Amount)) |数量|, convert(float,sum(obill_recipe_detail.cost)) |应收费用|
                         ,convert(float,sum(obill_recipe_detail.Fee)) |实收费用| ";
             string sLink = @" inner join obill_recipe_master on obill_recipe_master.hospitalID=obill_recipe_detail.hospitalID
@@ -155,7 +155,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable htable = new Hashtable();
             htable.Add("sTitle", sTitle);
             htable.Add("sSelect", sSelect);
@@ -171,20 +171,10 @@ namespace Web.Stat
             return (value ?? "").Replace("'", "''");
         }
 
-        private static bool IsSessionHospital(string hospitalID)
-        {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null)
-            {
-                return false;
-            }
-            return ctx.Session["HospitalID"].ToString() == hospitalID;
-        }
-
         [AjaxPro.AjaxMethod(HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return null;
             }
@@ -193,7 +183,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }

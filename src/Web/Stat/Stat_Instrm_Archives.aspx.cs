@@ -175,8 +175,7 @@ namespace Web.Stat
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            var session = HttpContext.Current.Session;
-            if (session == null || session["HospitalID"] == null || session["HospitalID"].ToString() != hospitalID)
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }

@@ -76,7 +76,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
                 return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
@@ -85,7 +85,7 @@ namespace Web.Stat
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect,
                                          string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
                 return false;
             strSelect = "";
             Hashtable ht = new Hashtable();
@@ -105,7 +105,7 @@ namespace Web.Stat
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, 
                                          string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
                 return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", strSTitle);
@@ -124,15 +124,9 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
                 return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
-        }
-
-        private static bool IsSessionHospital(string hospitalID)
-        {
-            System.Web.SessionState.HttpSessionState session = HttpContext.Current == null ? null : HttpContext.Current.Session;
-            return session != null && session["HospitalID"] != null && session["HospitalID"].ToString() == hospitalID;
         }
 
         private static string EscapeSql(string value)

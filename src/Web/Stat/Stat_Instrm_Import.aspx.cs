@@ -144,9 +144,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null
-                || ctx.Session["HospitalID"].ToString() != strHospitalID)
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }

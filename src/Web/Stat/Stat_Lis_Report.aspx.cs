@@ -121,7 +121,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }
@@ -165,7 +165,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string sTitle, string sSelect, string swhere, string sGroup, string stat_Item, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }
@@ -190,15 +190,6 @@ namespace Web.Stat
             return value == null ? "" : value.Replace("'", "''");
         }
         /// <summary>
-        /// 判断当前登录用户的医院是否与传入的医院一致
-        /// </summary>
-        private static bool IsSessionHospital(string hospitalID)
-        {
-            HttpContext ctx = HttpContext.Current;
-            object sid = (ctx == null || ctx.Session == null) ? null : ctx.Session["HospitalID"];
-            return sid != null && sid.ToString() == hospitalID;
-        }
-        /// <summary>
         /// 查询条件列表SQL语句
         /// </summary>
         /// <param name="subSysId"></param>
@@ -208,7 +199,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
 
@@ -222,7 +213,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!IsSessionHospital(hospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID))
             {
                 return false;
             }

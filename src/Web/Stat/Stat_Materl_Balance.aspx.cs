@@ -121,20 +121,10 @@ namespace Web.Stat
             }
         }
 
-        private static bool IsOwnHospital(string strHospitalID)
-        {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null)
-            {
-                return false;
-            }
-            return ctx.Session["HospitalID"].ToString() == strHospitalID;
-        }
-
         [AjaxPro.AjaxMethodAttribute(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean  Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsOwnHospital(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }
@@ -145,7 +135,7 @@ namespace Web.Stat
         public Boolean Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere,
                                             string strGroup, string strStatItem, string strHospitalID)
         {
-            if (!IsOwnHospital(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }
@@ -169,7 +159,7 @@ namespace Web.Stat
         public Boolean Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, 
                                             string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
-            if (!IsOwnHospital(strHospitalID))
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID))
             {
                 return false;
             }
@@ -191,7 +181,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethodAttribute(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsOwnHospital(strHospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
 

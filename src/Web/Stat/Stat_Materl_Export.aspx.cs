@@ -185,7 +185,7 @@ public partial class Stat_Materl_Export : System.Web.UI.Page
     public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID,
         string strHospitalID)
     {
-        if (!IsSessionHospital(strHospitalID)) return false;
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
         return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
     }
 
@@ -194,7 +194,7 @@ public partial class Stat_Materl_Export : System.Web.UI.Page
         string strSTitle, string strSelect, string strWhere, string strGroup,
         string strStatItem, string strHospitalID)
     {
-        if (!IsSessionHospital(strHospitalID)) return false;
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
         strSelect = strSelect + " count(*) |结账次数|,sum(InvoiceNum) |发票张数|,sum(RefundNum) |退费发票张数|,\r\n                              sum(RefundFee) |退费金额|,sum(NoInvoiceNum) |未打发票张数|,sum(NoInvoiceCost) |未打票费用|,\r\n                        sum(NoInvoiceFee) |未打票收入|,sum(Cost) |总费用|,sum(Fee) |总收入|,sum(PrnInvoiceNum) |补打发票张数|,\r\n                        sum(PrnInvoiceFee) |补打票收入| ";
         string strFrom = "oDoct_Consultation";
         Hashtable ht = new Hashtable();
@@ -216,7 +216,7 @@ public partial class Stat_Materl_Export : System.Web.UI.Page
         string strSTitle, string strSelect, string strWhere, string strStatItem,
         string strGroup, string strHospitalID)
     {
-        if (!IsSessionHospital(strHospitalID)) return false;
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
         Hashtable ht = new Hashtable();
         ht.Add("sTitle", strSTitle);
         ht.Add("sSelect", strSelect);
@@ -229,13 +229,6 @@ public partial class Stat_Materl_Export : System.Web.UI.Page
         return Stat_OBill.Update_G_S_Stat_User(ht, strSqlKey);
     }
 
-    private static bool IsSessionHospital(string strHospitalID)
-    {
-        HttpContext ctx = HttpContext.Current;
-        return ctx != null && ctx.Session != null && ctx.Session["HospitalID"] != null
-            && ctx.Session["HospitalID"].ToString() == strHospitalID;
-    }
-
     private static string EscapeSql(string value)
     {
         return value == null ? null : value.Replace("'", "''");
@@ -245,7 +238,7 @@ public partial class Stat_Materl_Export : System.Web.UI.Page
     public DataTable Get_G_S_Stat_User(string strSubSysId,
         string strStatID, string strItemID, string strHospitalID)
     {
-        if (!IsSessionHospital(strHospitalID)) return null;
+        if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
         return Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
     }
 }

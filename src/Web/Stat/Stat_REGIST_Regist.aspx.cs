@@ -134,14 +134,14 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
 
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable _hashtable = new Hashtable();
             _hashtable.Add("subSysId", strSubSysID);
             _hashtable.Add("sStatID", strSStatID);
@@ -157,7 +157,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable _hashtable = new Hashtable();
             _hashtable.Add("sTitle", strSTitle);
             _hashtable.Add("sWhere", strWhere);
@@ -172,17 +172,10 @@ namespace Web.Stat
             return value == null ? value : value.Replace("'", "''");
         }
 
-        private static bool IsSessionHospital(string strHospitalID)
-        {
-            HttpContext context = HttpContext.Current;
-            if (context == null || context.Session == null || context.Session["HospitalID"] == null) return false;
-            return context.Session["HospitalID"].ToString() == strHospitalID;
-        }
-
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
     }

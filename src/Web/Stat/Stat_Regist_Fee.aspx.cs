@@ -162,7 +162,7 @@ namespace Web.Stat
             , string stat_Item
             , string hospitalID)
         {
-            if (!SessionOwnsHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("subSysId", subSysId);
             ht.Add("sStatID", sStatID);
@@ -200,7 +200,7 @@ namespace Web.Stat
             , string stat_Item
             , string hospitalID)
         {
-            if (!SessionOwnsHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", sTitle);
             ht.Add("sWhere", swhere);
@@ -224,14 +224,6 @@ namespace Web.Stat
         {
             return value == null ? "" : value.Replace("'", "''");
         }
-        private static bool SessionOwnsHospital(string hospitalID)
-        {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null
-                && ctx.Session["AccountID"] != null
-                && ctx.Session["HospitalID"] != null
-                && ctx.Session["HospitalID"].ToString() == hospitalID;
-        }
         /// <summary>
         /// 根据统计模块编号、统计模板编号、选项编号、医院編號獲得G_S_Stat_User表信息
         /// </summary>
@@ -243,7 +235,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!SessionOwnsHospital(hospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return null;
             return BLL.Stat.Stat_OBill.Get_G_S_Stat_User(hospitalID, subSysId, sStatID, sItemID);
         }
         /// <summary>
@@ -257,7 +249,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (!SessionOwnsHospital(hospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(hospitalID)) return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
         #endregion

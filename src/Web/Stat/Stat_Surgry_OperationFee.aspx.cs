@@ -225,7 +225,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             bool blr = Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
             return blr;
 
@@ -247,7 +247,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             strSelect = strSelect == null ? "" : strSelect;
             string sFrom = "oDoct_Consultation";
             Hashtable h = new Hashtable();
@@ -270,7 +270,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return false;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return false;
             Hashtable h = new Hashtable();
             h.Add("sTitle", strSTitle);
             h.Add("sSelect", strSelect);
@@ -290,13 +290,6 @@ namespace Web.Stat
             return value == null ? null : value.Replace("'", "''");
         }
 
-        private static bool IsSessionHospital(string strHospitalID)
-        {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null) return false;
-            return ctx.Session["HospitalID"].ToString() == strHospitalID;
-        }
-
         /// <summary>
         /// 查询统计任务信息
         /// </summary>
@@ -308,7 +301,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public DataTable Get_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            if (!IsSessionHospital(strHospitalID)) return null;
+            if (!HisControl.HisLogin.IsSessionHospital(strHospitalID)) return null;
             return Stat_OBill.Get_G_S_Stat_User(strHospitalID, strSubSysId, strStatID, strItemID);
         }
     }
