@@ -23,13 +23,21 @@ namespace Web.HisControl
         }
 
         /// <summary>
-        /// 会话中登录的医院是否为 strHospitalID：Ajax 方法不经过页面的 ChkSession，以此拒绝未登录或别院的调用。
+        /// 会话中登录的医院编号，未登录时为 null：Ajax 方法不经过页面的 ChkSession。
+        /// </summary>
+        public static string SessionHospitalID()
+        {
+            HttpContext ctx = HttpContext.Current;
+            return ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null ? null : ctx.Session["HospitalID"].ToString();
+        }
+
+        /// <summary>
+        /// 会话中登录的医院是否为 strHospitalID，以此拒绝未登录或别院的 Ajax 调用。
         /// </summary>
         public static bool IsSessionHospital(string strHospitalID)
         {
-            HttpContext ctx = HttpContext.Current;
-            return ctx != null && ctx.Session != null && ctx.Session["HospitalID"] != null
-                && ctx.Session["HospitalID"].ToString() == strHospitalID;
+            string sessionHospitalID = SessionHospitalID();
+            return sessionHospitalID != null && sessionHospitalID == strHospitalID;
         }
     }
 }

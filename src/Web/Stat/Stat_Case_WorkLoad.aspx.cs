@@ -49,26 +49,12 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            strHospitalID = GetSessionHospitalID();
+            strHospitalID = HisControl.HisLogin.SessionHospitalID();
             if (strHospitalID == null)
             {
                 return false;
             }
             return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
-        }
-
-        /// <summary>
-        /// 获取当前会话的医院ID
-        /// </summary>
-        /// <returns>医院ID，无会话时为null</returns>
-        private static string GetSessionHospitalID()
-        {
-            HttpContext context = HttpContext.Current;
-            if (context == null || context.Session == null || context.Session["HospitalID"] == null)
-            {
-                return null;
-            }
-            return context.Session["HospitalID"].ToString();
         }
         #endregion
 
@@ -89,7 +75,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
-            strHospitalID = GetSessionHospitalID();
+            strHospitalID = HisControl.HisLogin.SessionHospitalID();
             if (strHospitalID == null)
             {
                 return false;

@@ -240,7 +240,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            strHospitalID = SessionHospitalID();
+            strHospitalID = HisControl.HisLogin.SessionHospitalID();
             if (strHospitalID == null) return false;
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
@@ -260,7 +260,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Insert_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strGroup, string strStatItem, string strHospitalID)
         {
-            strHospitalID = SessionHospitalID();
+            strHospitalID = HisControl.HisLogin.SessionHospitalID();
             if (strHospitalID == null) return false;
             Hashtable ht = new Hashtable();
             ht.Add("subSysId", strSubSysID);
@@ -289,7 +289,7 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Update_G_S_Stat_User(string strSubSysID, string strSStatID, string strSItemID, string strSTitle, string strSelect, string strWhere, string strStatItem, string strGroup, string strHospitalID)
         {
-            strHospitalID = SessionHospitalID();
+            strHospitalID = HisControl.HisLogin.SessionHospitalID();
             if (strHospitalID == null) return false;
             Hashtable ht = new Hashtable();
             ht.Add("sTitle", strSTitle);
@@ -313,16 +313,6 @@ namespace Web.Stat
         private static string SqlQuote(string value)
         {
             return value == null ? "" : value.Replace("'", "''");
-        }
-        /// <summary>
-        /// 获取当前会话的医院编号，无会话时返回null
-        /// </summary>
-        /// <returns></returns>
-        private static string SessionHospitalID()
-        {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null) return null;
-            return ctx.Session["HospitalID"].ToString();
         }
         /// <summary>
         /// 根据统计模块编号、统计模板编号、选项编号、医院編號獲得G_S_Stat_User表信息

@@ -212,12 +212,11 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public Boolean Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx == null || ctx.Session == null || ctx.Session["HospitalID"] == null)
+            strHospitalID = HisControl.HisLogin.SessionHospitalID();
+            if (strHospitalID == null)
             {
                 return false;
             }
-            strHospitalID = ctx.Session["HospitalID"].ToString();
             return BLL.Stat.Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID,strHospitalID);
         }
 

@@ -152,11 +152,11 @@ namespace Web.Stat
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string subSysId, string sStatID, string sItemID, string hospitalID)
         {
-            if (HttpContext.Current.Session == null || HttpContext.Current.Session["HospitalID"] == null)
+            hospitalID = HisControl.HisLogin.SessionHospitalID();
+            if (hospitalID == null)
             {
                 return false;
             }
-            hospitalID = HttpContext.Current.Session["HospitalID"].ToString();
             return Stat_OBill.Delete_G_S_Stat_User(subSysId, sStatID, sItemID, hospitalID);
         }
     }

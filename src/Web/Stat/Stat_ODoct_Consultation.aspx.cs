@@ -133,12 +133,11 @@ namespace Web.Stat
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public bool Delete_G_S_Stat_User(string strSubSysId, string strStatID, string strItemID, string strHospitalID)
         {
-            object sessionHospitalID = HttpContext.Current.Session == null ? null : HttpContext.Current.Session["HospitalID"];
-            if (sessionHospitalID == null)
+            strHospitalID = HisControl.HisLogin.SessionHospitalID();
+            if (strHospitalID == null)
             {
                 return false;
             }
-            strHospitalID = sessionHospitalID.ToString();
             return Stat_OBill.Delete_G_S_Stat_User(strSubSysId, strStatID, strItemID, strHospitalID);
         }
         /// <summary>
