@@ -47,7 +47,7 @@ namespace Stat
                     txt_Title = Request.Form["Txt_Form_Stitle"].ToString().Trim();
 
 
-                    Txt_Form_HospitalID.Text = Request.Form["Txt_Form_HospitalID"].ToString();
+                    Txt_Form_HospitalID.Text = Web.HisControl.HisLogin.SessionHospitalID();
                     Txt_Form_Con.Text = Request.Form["Txt_Form_Con"].ToString();
                     Txt_Form_SItem.Text = Request.Form["Txt_Form_SItem"].ToString();
                     Txt_Form_Group.Text = Request.Form["Txt_Form_Group"].ToString();
@@ -62,7 +62,7 @@ namespace Stat
                     h_groupVlaue.Value = Request.QueryString["Group"].ToString();
                     txt_Title = Request.QueryString["Stitle"].ToString();
 
-                    Txt_Form_HospitalID.Text = Request.QueryString["HospitalID"].ToString();
+                    Txt_Form_HospitalID.Text = Web.HisControl.HisLogin.SessionHospitalID();
                     Txt_Form_Con.Text = Request.QueryString["Con"].ToString();
                     Txt_Form_SItem.Text = Request.QueryString["SItem"].ToString();
                     Txt_Form_Group.Text = Request.QueryString["Group"].ToString();
@@ -84,7 +84,7 @@ namespace Stat
 
         public void BindData()
         {
-            string txt_HospitalID = Txt_Form_HospitalID.Text;
+            string txt_HospitalID = Web.HisControl.HisLogin.SessionHospitalID();
             string txt_Con = Txt_Form_Con.Text;
             string txt_SItem = Txt_Form_SItem.Text;
             string txt_Group = Txt_Form_Group.Text;

@@ -52,7 +52,7 @@ namespace Stat
                     h_ItemValue.Value = Request.Form["Txt_Form_SItem"].ToString();
                     h_groupVlaue.Value = Request.Form["Txt_Form_Group"].ToString();
                     Stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
-                    Txt_Form_HospitalID.Text = Request.Form["Txt_Form_HospitalID"].ToString();
+                    Txt_Form_HospitalID.Text = Web.HisControl.HisLogin.SessionHospitalID();
                     Txt_Form_Con.Text = Request.Form["Txt_Form_Con"].ToString();
                     Txt_Form_SItem.Text = Request.Form["Txt_Form_SItem"].ToString();
                     Txt_Form_Group.Text = Request.Form["Txt_Form_Group"].ToString();
@@ -65,7 +65,7 @@ namespace Stat
                     h_ItemValue.Value = Request.QueryString["SItem"].ToString();
                     h_groupVlaue.Value = Request.QueryString["Group"].ToString();
                     Stitle = Request.QueryString["Stitle"].ToString();
-                    Txt_Form_HospitalID.Text = Request.QueryString["HospitalID"].ToString();
+                    Txt_Form_HospitalID.Text = Web.HisControl.HisLogin.SessionHospitalID();
                     Txt_Form_Con.Text = Request.QueryString["Con"].ToString();
                     Txt_Form_SItem.Text = Request.QueryString["SItem"].ToString();
                     Txt_Form_Group.Text = Request.QueryString["Group"].ToString();
@@ -85,7 +85,7 @@ namespace Stat
         }
         public void BindData()
         {
-            string strHospitalID = Txt_Form_HospitalID.Text;
+            string strHospitalID = Web.HisControl.HisLogin.SessionHospitalID();
             string Con = Txt_Form_Con.Text;
             string SItem = Txt_Form_SItem.Text;
             string Group = Txt_Form_Group.Text;

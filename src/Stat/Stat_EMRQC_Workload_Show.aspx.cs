@@ -30,7 +30,7 @@ namespace Stat
                 QcType = Request.QueryString["QcType"].ToString();
                 StartDate = Request.QueryString["StartDate"].ToString();
                 EndDate = Request.QueryString["EndDate"].ToString();
-                HospitalID = Request.QueryString["HospitalID"].ToString();
+                HospitalID = Web.HisControl.HisLogin.SessionHospitalID();
                 if (QcType == "1")
                 {
                     Lb_Title.Text = "环节质控工作量统计报表";

@@ -33,7 +33,7 @@ namespace Stat
 
                     title = Request.Form["Txt_Form_Stitle"].ToString().Trim();
 
-                    Txt_Form_HospitalID.Text = Request.Form["Txt_Form_HospitalID"].ToString();
+                    Txt_Form_HospitalID.Text = Web.HisControl.HisLogin.SessionHospitalID();
                     Txt_Form_Con.Text = Request.Form["Txt_Form_Con"].ToString();
                     Txt_Form_SItem.Text = Request.Form["Txt_Form_SItem"].ToString();
                     Txt_Form_Group.Text = Request.Form["Txt_Form_Group"].ToString();
@@ -48,7 +48,7 @@ namespace Stat
                     h_groupVlaue.Value = Request.QueryString["Group"].ToString();
                     title = Request.QueryString["Stitle"].ToString();
 
-                    Txt_Form_HospitalID.Text = Request.QueryString["HospitalID"].ToString();
+                    Txt_Form_HospitalID.Text = Web.HisControl.HisLogin.SessionHospitalID();
                     Txt_Form_Con.Text = Request.QueryString["Con"].ToString();
                     Txt_Form_SItem.Text = Request.QueryString["SItem"].ToString();
                     Txt_Form_Group.Text = Request.QueryString["Group"].ToString();
@@ -69,7 +69,7 @@ namespace Stat
 
         public void BindData()
         {
-            string hospitalID = Txt_Form_HospitalID.Text;
+            string hospitalID = Web.HisControl.HisLogin.SessionHospitalID();
             string con = Txt_Form_Con.Text;
             string sitem = Txt_Form_SItem.Text;
             string group = Txt_Form_Group.Text;

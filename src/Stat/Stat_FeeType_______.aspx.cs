@@ -27,7 +27,7 @@ namespace Stat
             HospitalID = Session["HospitalID"].ToString();
             if (Request.QueryString["HospitalID"] != null)
             {
-                HospitalID = Request.QueryString["HospitalID"].ToString();
+                HospitalID = Web.HisControl.HisLogin.SessionHospitalID();
             }
             if (Request.QueryString["FeeType"] != null)
             {

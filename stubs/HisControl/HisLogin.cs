@@ -1,5 +1,7 @@
 // Stand-in for the hospital information system's sign-in (HisControl.HisLogin), which is not rebuilt here:
-// ChkSession signs the stand-in user named in Web.config's appSettings (HisLogin.*) into an empty session.
+// ChkSession signs the stand-in user named in Web.config's appSettings (HisLogin.*) into an empty session,
+// of the hospital that the request header named by HISLOGIN_HOSPITAL_HEADER gives, where that is set (the tests only).
+using System;
 using System.Configuration;
 using System.Web;
 
@@ -18,9 +20,11 @@ namespace HisControl
         {
             var session = HttpContext.Current.Session;
             if (session["HospitalID"] != null) return;
+            string header = Environment.GetEnvironmentVariable("HISLOGIN_HOSPITAL_HEADER");
+            string hospital = string.IsNullOrEmpty(header) ? null : HttpContext.Current.Request.Headers[header];
             foreach (string key in keys)
             {
-                session[key] = ConfigurationManager.AppSettings["HisLogin." + key] ?? "";
+                session[key] = key == "HospitalID" && !string.IsNullOrEmpty(hospital) ? hospital : ConfigurationManager.AppSettings["HisLogin." + key] ?? "";
             }
         }
 

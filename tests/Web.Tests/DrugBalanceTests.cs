@@ -26,7 +26,7 @@ namespace Web.Tests
                 (@h, 'W1', '2024-01-31 18:00:00', @h || 'B', '10g', 4, 16, 2, 8, 1, 4, 5, 20),
                 (@h, 'W2', '2024-01-31 18:00:00', @h || 'A', '0.25g', 1, 2, 0, 0, 1, 2, 0, 0),
                 (@h, 'W1', '2024-02-29 18:00:00', @h || 'A', '0.25g', 12, 24, 1, 2, 1, 2, 12, 24)", "@h", h);
-            using (var b = site.Open())
+            using (var b = site.Open(h))
             {
                 Assert.Contains("Stat_Drug_Balance_Show.aspx", b.Get("Stat/Stat_Drug_Balance.aspx"));
                 var rows = Site.Rows(Post(b, "Stat_Drug_Balance_Show.aspx", h,
@@ -62,7 +62,7 @@ namespace Web.Tests
         public void DispenseByDrugAndPurchasePriceHasPurchaseAmountsAndOnlyATotal()
         {
             SeedDispense("DP1");
-            using (var b = site.Open())
+            using (var b = site.Open("DP1"))
             {
                 Assert.Contains("Stat_Drug_DispenseMaster_Show.aspx", b.Get("Stat/Stat_Drug_Dispense.aspx"));
                 var rows = Site.Rows(Post(b, "Stat_Drug_DispenseMaster_Show.aspx", "DP1", March, "DRUGNAME", "WholesalePrice"));
@@ -82,7 +82,7 @@ namespace Web.Tests
         public void DispenseByClassGroupedByDeptHasSubtotalsAndNoTotalAmount()
         {
             SeedDispense("DP2");
-            using (var b = site.Open())
+            using (var b = site.Open("DP2"))
             {
                 var rows = Site.Rows(Post(b, "Stat_Drug_DispenseMaster_Show.aspx", "DP2", March, "DRUGCLASS", "STOCKDEPT"));
                 Assert.Equal(new[]

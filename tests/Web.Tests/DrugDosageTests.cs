@@ -124,7 +124,7 @@ namespace Web.Tests
         public void OutpatientDrugShareByDoctorFromTheQueryString()
         {
             SeedFees("AS1");
-            using (var b = site.Open())
+            using (var b = site.Open("AS1"))
             {
                 Assert.Contains("Stat_DrugsASTotal_ByDoctor_Bottom.aspx", b.Get("Stat/Stat_DrugsASTotal_ByDoctor.aspx"));
                 Assert.Equal(new[]

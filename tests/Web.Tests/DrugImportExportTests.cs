@@ -37,22 +37,26 @@ namespace Web.Tests
                 "tb_Form_SItem", item, "tb_Form_Group", group, "tb_Form_StrCondition", "开始日期,2024-03-01", "h_itemName", "", "h_groupName", "");
         }
 
-        /// <summary>A statistic saved through the page (保存) is listed when the page is opened again, and so are the store houses of drug_Stock.</summary>
-        private static void PresetAndStoreHouseAreListed(Site.Browser b, string page, string statId, string name, string storeHouse)
+        /// <summary>A statistic saved through the page (保存) by a user of hospital 1 is listed when the page is opened again, and so are the store houses of drug_Stock.</summary>
+        private void PresetAndStoreHouseAreListed(string page, string statId, string name, string storeHouse)
         {
-            TestDb.Exec("insert into drug_Stock(HospitalID, StockDept, StoreHouse, DrugCode, DrugSpec, Amount) values('1', 'W1', @s, 'IEX', '1s', 1)", "@s", storeHouse);
-            Assert.Equal("{\"value\":true,\"error\":null}", b.Ajax("Web.Stat." + page, "Insert_G_S_Stat_User", "{\"strSubSysID\":\"DRUG\",\"strSStatID\":\"" + statId
-                + "\",\"strSItemID\":\"" + name + "\",\"strSTitle\":\"\",\"strSelect\":\"\",\"strWhere\":\"\",\"strGroup\":\"no\",\"strStatItem\":\"\",\"strHospitalID\":\"1\"}"));
-            string html = b.Get("Stat/" + page + ".aspx");
-            Assert.Contains("<option value=\"" + name + "\">" + name + "</option>", html);
-            Assert.Contains("<option value=\"" + storeHouse + "\">" + storeHouse + "</option>", html);
+            using (var b = site.Open())
+            {
+                b.Get("Stat/" + page + ".aspx");
+                TestDb.Exec("insert into drug_Stock(HospitalID, StockDept, StoreHouse, DrugCode, DrugSpec, Amount) values('1', 'W1', @s, 'IEX', '1s', 1)", "@s", storeHouse);
+                Assert.Equal("{\"value\":true,\"error\":null}", b.Ajax("Web.Stat." + page, "Insert_G_S_Stat_User", "{\"strSubSysID\":\"DRUG\",\"strSStatID\":\"" + statId
+                    + "\",\"strSItemID\":\"" + name + "\",\"strSTitle\":\"\",\"strSelect\":\"\",\"strWhere\":\"\",\"strGroup\":\"no\",\"strStatItem\":\"\",\"strHospitalID\":\"1\"}"));
+                string html = b.Get("Stat/" + page + ".aspx");
+                Assert.Contains("<option value=\"" + name + "\">" + name + "</option>", html);
+                Assert.Contains("<option value=\"" + storeHouse + "\">" + storeHouse + "</option>", html);
+            }
         }
 
         [Fact]
         public void ImportByClassCountsDeptReturnsButNotFactoryReturns()
         {
             Seed("IE1");
-            using (var b = site.Open())
+            using (var b = site.Open("IE1"))
             {
                 Assert.Contains("Stat_Drug_Import_Show.aspx", b.Get("Stat/Stat_Drug_Import.aspx"));
                 Assert.Equal(new[]
@@ -69,7 +73,7 @@ namespace Web.Tests
         public void ImportWithReturnsSubtractsFactoryReturnsAndLeavesOutDeptReturns()
         {
             Seed("IE2");
-            using (var b = site.Open())
+            using (var b = site.Open("IE2"))
             {
                 Assert.Contains("Stat_Drug_Import_Show2.aspx", b.Get("Stat/Stat_Drug_Import2.aspx"));
                 Assert.Equal(new[]
@@ -79,7 +83,7 @@ namespace Web.Tests
                     "采购入库|14|27|36|9",
                     "合计|13|25.5|34|8.5",
                 }, Site.Rows(Post(b, "Stat_Drug_Import_Show2.aspx", "IE2", ImportMarch, "IMPORTCLASS", "no")));
-                PresetAndStoreHouseAreListed(b, "Stat_Drug_Import2", "药品入库", "入库含返厂", "入库药库");
+                PresetAndStoreHouseAreListed("Stat_Drug_Import2", "药品入库", "入库含返厂", "入库药库");
             }
         }
 
@@ -87,7 +91,7 @@ namespace Web.Tests
         public void ExportByReceiverGroupedByClass()
         {
             Seed("IE3");
-            using (var b = site.Open())
+            using (var b = site.Open("IE3"))
             {
                 Assert.Contains("Stat_Drug_Export_Show.aspx", b.Get("Stat/Stat_Drug_Export.aspx"));
                 Assert.Equal(new[]
@@ -107,7 +111,7 @@ namespace Web.Tests
         public void ExportWithReturnsSubtractsDeptReturnsAndLeavesOutFactoryReturns()
         {
             Seed("IE4");
-            using (var b = site.Open())
+            using (var b = site.Open("IE4"))
             {
                 Assert.Contains("Stat_Drug_Export_2_Show.aspx", b.Get("Stat/Stat_Drug_Export2.aspx"));
                 Assert.Equal(new[]
@@ -118,7 +122,7 @@ namespace Web.Tests
                     "合计|6|12|16|4",
                 }, Site.Rows(Post(b, "Stat_Drug_Export_2_Show.aspx", "IE4",
                     ExportMarch, "EXPORTCLASS", "no")));
-                PresetAndStoreHouseAreListed(b, "Stat_Drug_Export2", "药品出库", "出库含返库", "出库药库");
+                PresetAndStoreHouseAreListed("Stat_Drug_Export2", "药品出库", "出库含返库", "出库药库");
             }
         }
 
@@ -126,7 +130,7 @@ namespace Web.Tests
         public void ExportByDrugIsASortableListThatGoesToASpreadsheet()
         {
             Seed("IE5");
-            using (var b = site.Open())
+            using (var b = site.Open("IE5"))
             {
                 var html = Post(b, "Stat_Drug_Export_Show.aspx", "IE5", ExportMarch, "DRUGNAME", "no");
                 Assert.Equal(new[]

@@ -36,7 +36,7 @@ namespace Web.Tests
         public void RecipesByDrugAndPurchasePriceWithDispensedReturnedAndTotalBlocks()
         {
             SeedRecipes("RC1");
-            using (var b = site.Open())
+            using (var b = site.Open("RC1"))
             {
                 Assert.Contains("Stat_Drug_Recipe_Show.aspx", b.Get("Stat/Stat_Drug_Recipe.aspx"));
                 Assert.Equal(new[]
@@ -57,7 +57,7 @@ namespace Web.Tests
         public void RecipesByOrderDeptHaveNoUnitOrPurchaseAmounts()
         {
             SeedRecipes("RC2");
-            using (var b = site.Open())
+            using (var b = site.Open("RC2"))
             {
                 Assert.Equal(new[]
                 {

@@ -33,7 +33,7 @@ namespace Web.Tests
         public void StockByStoreHouseGroupedByClassWithSubtotalsAndTotal()
         {
             Seed("DS1");
-            using (var b = site.Open())
+            using (var b = site.Open("DS1"))
             {
                 Assert.Contains("Stat_Drug_Stock_Show.aspx", b.Get("Stat/Stat_Drug_Stock.aspx"));
                 var rows = Show(b, "DS1", " and s.StockDept = 'D1'", "STOREHOUSE", "DRUGCLASS");
@@ -54,7 +54,7 @@ namespace Web.Tests
         public void ClassBreakdownHasNoSubtotalsAndShares()
         {
             Seed("DS2");
-            using (var b = site.Open())
+            using (var b = site.Open("DS2"))
             {
                 var rows = Show(b, "DS2", "", "DRUGCLASS", "STOREHOUSE");
                 Assert.Equal(new[] { "药品类别|数量|进价金额|零售金额|所占百分比", "中成药|9|27|36|38.00%", "西药|15|22.5|30|62.00%", "合计|24|49.5|66|100%" }, rows);
@@ -65,7 +65,7 @@ namespace Web.Tests
         public void DrugPickedByAutocompleteNarrowsTheStock()
         {
             Seed("1");
-            using (var b = site.Open())
+            using (var b = site.Open("1"))
             {
                 b.Get("Stat/Stat_Drug_Stock.aspx");
                 var found = b.Get("AutoComplete.axd?page=%7e%2fStat%2fStat_Drug_Stock.aspx&id=ACT_DrugName&q=BLG");
@@ -78,7 +78,7 @@ namespace Web.Tests
         [Fact]
         public void NoMatchingStockShowsTheEmptyTotal()
         {
-            using (var b = site.Open())
+            using (var b = site.Open("DS-none"))
             {
                 var rows = Show(b, "DS-none", "", "STOREHOUSE", "DRUGCLASS");
                 Assert.Equal(new[] { "药品类别|药库/药房|数量|进价金额|零售金额", "|合计|||" }, rows);

@@ -34,7 +34,7 @@ namespace Web.Tests
         {
             Seed("EQ1");
             TestDb.Exec("insert into EmrQC_ThemeClass(HospitalID, MrClass, ThemeClass, ThemeClassName) values('1', '门诊病历EQ', 'EQT', '门诊EQ')");
-            using (var b = site.Open())
+            using (var b = site.Open("EQ1"))
             {
                 Assert.Contains("Stat_EMRQC_MrDefects_Show.aspx", b.Get("Stat/Stat_EMRQC_MrDefects.aspx"));
                 Assert.Contains("\"ThemeClass\":\"EQT\",\"ThemeClassName\":\"门诊EQ\"",
@@ -62,7 +62,7 @@ namespace Web.Tests
         public void QualityGradesPerMonthForEachDoctor()
         {
             Seed("EQ2");
-            using (var b = site.Open())
+            using (var b = site.Open("EQ2"))
             {
                 Assert.Contains("Stat_EMRQC_MrQuality_Insert.aspx", b.Get("Stat/Stat_EMRQC_MrQuality.aspx"));
                 var html = b.Post("Stat/Stat_EMRQC_MrQuality_Insert.aspx", Form("EQ2", "DOCTOR", "MONTH"));
@@ -77,7 +77,7 @@ namespace Web.Tests
         public void WorkloadOfEachCheckerForTheChosenControlType()
         {
             Seed("EQ3");
-            using (var b = site.Open())
+            using (var b = site.Open("EQ3"))
             {
                 Assert.Contains("Stat_EMRQC_Workload_Show.aspx", b.Get("Stat/Stat_EMRQC_Workload.aspx"));
                 string url = "Stat/Stat_EMRQC_Workload_Show.aspx?StartDate=2024-03-01&EndDate=2024-04-30&HospitalID=EQ3&QcType=";
@@ -90,6 +90,10 @@ namespace Web.Tests
                 var all = b.Get(url);
                 Assert.Contains("<span id=\"Lb_Title\">质控工作量统计报表</span>", all);
                 Assert.Equal(new[] { "检查人|检查例次|问题条目数", "检查乙|2|1", "检查甲|2|3", "合计|4|4" }, ExamTests.Rows(all));
+            }
+            using (var other = site.Open())
+            {
+                Assert.Equal(new[] { "检查人|检查例次|问题条目数", "合计|0|0" }, ExamTests.Rows(other.Get("Stat/Stat_EMRQC_Workload_Show.aspx?StartDate=2024-03-01&EndDate=2024-04-30&HospitalID=EQ3&QcType=")));
             }
         }
     }

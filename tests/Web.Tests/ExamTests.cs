@@ -61,7 +61,7 @@ namespace Web.Tests
             Item("EX1", "A5", "LAB1", 1, 100, 90);
             Apply("EX1", "A6", "0", "CT", "S", "D1", "R", "3", "0", "2024-02-05 09:00:00");
             Item("EX1", "A6", "CT1", 1, 200, 180);
-            using (var b = site.Open())
+            using (var b = site.Open("EX1"))
             {
                 Assert.Contains("Stat_Exam_Apply_Show___________.aspx", b.Get("Stat/Stat_Exam_Apply_________.aspx"));
                 var html = b.Post("Stat/Stat_Exam_Apply_Show___________.aspx", Form("EX1", " and a.ReqDate >= '2024-03-01'", "PERFORMDEPT", "EXAMCLASS",
@@ -91,7 +91,7 @@ namespace Web.Tests
             Item("EX2", "A3", "US1", 1, 80, 80);
             Apply("EX2", "A4", "0", "超声", "G", "D2", "U", "1", "1", "2024-03-05 09:00:00");
             Item("EX2", "A4", "US1", 1, 80, 80);
-            using (var b = site.Open())
+            using (var b = site.Open("EX2"))
             {
                 Assert.Contains("Stat_Exam_Report_Show.aspx", b.Get("Stat/Stat_Exam_Report.aspx"));
                 var rows = Rows(b.Post("Stat/Stat_Exam_Report_Show.aspx", Form("EX2", "", "PERFORMDEPT", "no")));
@@ -121,7 +121,7 @@ namespace Web.Tests
         public void WorkloadPerMonthWithTotalsItsChartAndTheItemDrillDown()
         {
             Workload("EX3");
-            using (var b = site.Open())
+            using (var b = site.Open("EX3"))
             {
                 var query = b.Get("Stat/Stat_Exam_Workload.aspx");
                 Assert.Contains("Stat_Exam_Workload_Show.aspx", query);

@@ -28,7 +28,7 @@ namespace Web.Tests
         public void WholeHospitalFeesInOutpatientInpatientAndSubtotalColumns()
         {
             SeedBoth("WF1");
-            using (var b = site.Open())
+            using (var b = site.Open("WF1"))
             {
                 Assert.Contains("Stat_Fee_Show.aspx", b.Get("Stat/Stat_Fee.aspx"));
                 string con = " and f.FeeDate >= '2024-05-01 00:00:00'";
@@ -48,7 +48,7 @@ namespace Web.Tests
         public void OutpatientOrInpatientOnlyByWhichConditionsArePosted()
         {
             SeedBoth("WF2");
-            using (var b = site.Open())
+            using (var b = site.Open("WF2"))
             {
                 b.Get("Stat/Stat_Fee.aspx");
                 Assert.Equal(new[] { "开单科室|实收费用", "内科|77", "外科|125", "合计|202" }, Site.Rows(Show(b, "WF2", " and 1=1", "", "ORDERDEPT", "开单科室", "no", "不分组", "BillDate")));
@@ -60,7 +60,7 @@ namespace Web.Tests
         public void WholeHospitalFeePrintAndChart()
         {
             SeedBoth("WF3");
-            using (var b = site.Open())
+            using (var b = site.Open("WF3"))
             {
                 b.Get("Stat/Stat_Fee.aspx");
                 var print = PostBack.Click(b, Show(b, "WF3", " and f.OrderDept = 'D2'", " and f.OrderDept = 'D2'", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别", "BillDate"), "LbtnPrint");
@@ -83,7 +83,7 @@ namespace Web.Tests
             IBillTests.SeedInpatients(h);
             TestDb.Exec("insert into Pat_Cost_Settle_Master(hospitalID, InvoiceNo, PatientID, SettleDate) values(@h, 'S2', 'P2', '2024-05-07 10:00:00')", "@h", h);
             TestDb.Exec("insert into PatCost_Vs_SettleMaster(hospitalID, InvoiceNo, PatientID, PriceClass, PriceCode, Pricespec, unit, amount, Cost, Fee) values(@h, 'S2', 'P2', @h || '02', 'B', 's', 'u', 3, 150, 120)", "@h", h);
-            using (var b = site.Open())
+            using (var b = site.Open(h))
             {
                 Assert.Contains("Stat_Cost_Settle_Show.aspx", b.Get("Stat/Stat_Cost_Settle.aspx"));
                 var html = b.Post("Stat/Stat_Cost_Settle_Show.aspx", "Txt_Form_Stitle", "", "Txt_Form_HospitalID", h, "Txt_Form_Con", " and s.SettleDate >= '2024-05-01 00:00:00'",
@@ -114,7 +114,7 @@ namespace Web.Tests
         public void PrepaymentsAndOutpatientDeductionsWithTheBalance()
         {
             SeedPrepayments("PP1");
-            using (var b = site.Open())
+            using (var b = site.Open("PP1"))
             {
                 Assert.Contains("Stat_Prepay_RR_Show.aspx", b.Get("Stat/Stat_Prepay_RR.aspx"));
                 var html = b.Post("Stat/Stat_Prepay_RR_Show.aspx", "tb_Form_Stitle", "", "tb_Form_HospitalID", "PP1", "tb_Form_Con", " and p.FeeDate >= '2024-05-01 00:00:00'",

@@ -65,7 +65,7 @@ namespace Web.Tests
                 NoInvoiceFee, Cost, Fee, PrnInvoiceNum, PrnInvoiceFee, CheckoutType) values
                 (@h, 'K1', 'C1', '2024-05-02 18:00:00', 10, 1, 5, 2, 20, 18, 300, 280, 1, 10, 2), (@h, 'K2', 'C2', '2024-05-03 18:00:00', 5, 0, 0, 0, 0, 0, 50, 50, 0, 0, 2),
                 (@h, 'K3', 'C2', '2024-05-03 18:00:00', 7, 0, 0, 1, 8, 8, 70, 70, 0, 0, 1)", "@h", h);
-            using (var b = site.Open())
+            using (var b = site.Open(h))
             {
                 Assert.Contains("Stat_Regist_CheckOut_Show.aspx", b.Get("Stat/Stat_Regist_CheckOut.aspx"));
                 var html = Show(b, "Stat_Regist_CheckOut_Show.aspx", h, " and c.CheckoutDate <= '2024-05-31 23:59:59'", "OPERATOR", "收款员", "no", "不分组");
@@ -83,7 +83,7 @@ namespace Web.Tests
         public void RegistrationFeesByDeptGroupedByFeeTypeAndTheMeasureChoice()
         {
             SeedRegistrations("RF1");
-            using (var b = site.Open())
+            using (var b = site.Open("RF1"))
             {
                 Assert.Contains("Stat_Regist_Fee_Show.aspx", b.Get("Stat/Stat_Regist_Fee.aspx"));
                 var html = Show(b, "Stat_Regist_Fee_Show.aspx", "RF1", "", "ORDERDEPT", "开单科室", "FEETYPE", "费别");
@@ -99,7 +99,7 @@ namespace Web.Tests
         public void RegistrationFeePrintAndChart()
         {
             SeedRegistrations("RF2");
-            using (var b = site.Open())
+            using (var b = site.Open("RF2"))
             {
                 b.Get("Stat/Stat_Regist_Fee.aspx");
                 var print = PostBack.Click(b, Show(b, "Stat_Regist_Fee_Show.aspx", "RF2", "", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别"), "LbtnPrint");
@@ -117,7 +117,7 @@ namespace Web.Tests
             TestDb.Exec(@"insert into Pat_Checkout_Master(hospitalID, CheckoutID, OperatorNo, CheckoutDate, TallyOperator, InvoiceNum, RefundNum, RefundFee, NoInvoiceNum,
                 NoInvoiceCost, NoInvoiceFee, Cost, Fee, PrnInvoiceNum, PrnInvoiceFee) values
                 (@h, 'K1', 'C1', '2024-05-06 18:00:00', 'T1', 3, 0, 0, 0, 0, 0, 68, 68, 0, 0), (@h, 'K2', 'C1', '2024-05-07 18:00:00', 'T1', 1, 1, -10, 0, 0, 0, 20, 20, 1, 5)", "@h", h);
-            using (var b = site.Open())
+            using (var b = site.Open(h))
             {
                 Assert.Contains("Stat_IBill_CheckOut_Show.aspx", b.Get("Stat/IBill_CheckOut.aspx"));
                 var html = Show(b, "Stat_IBill_CheckOut_Show.aspx", h, "", "CHECKOUTDATE", "结账日期", "TALLYOPERATOR", "记账员");
@@ -138,7 +138,7 @@ namespace Web.Tests
         public void InpatientFeesByBillDateDoctorsAcrossReckonClasses()
         {
             SeedInpatients("IF1");
-            using (var b = site.Open())
+            using (var b = site.Open("IF1"))
             {
                 Assert.Contains("Stat_IBill_Fee_Show.aspx", b.Get("Stat/Stat_IBill_Fee.aspx"));
                 Assert.Equal(HttpStatusCode.OK, site.Get("Stat/Stat_IBill_Fee_Show.aspx").StatusCode);
@@ -155,7 +155,7 @@ namespace Web.Tests
                 }, Site.Rows(html));
                 var byDept = Show(b, "Stat_IBill_Fee_Show.aspx", "IF1", "", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别", "Txt_Form_DateType", "BillDate");
                 // another user's statistic in between does not change this user's print
-                using (var other = site.Open()) Show(other, "Stat_IBill_Fee_Show.aspx", "IF1", "", "ORDERDOCTOR", "开单医生", "RECKONCLASS", "核算类别", "Txt_Form_DateType", "BillDate");
+                using (var other = site.Open("IF1")) Show(other, "Stat_IBill_Fee_Show.aspx", "IF1", "", "ORDERDOCTOR", "开单医生", "RECKONCLASS", "核算类别", "Txt_Form_DateType", "BillDate");
                 var print = PostBack.Click(b, byDept, "LbtnPrint");
                 Assert.Equal(new[] { "开单科室|检查费|药费|合计", "内科|50|18|68", "外科|120|0|120", "|170|18|188" }, PostBack.Report(print, "门诊开单科室_数据表"));
             }
@@ -165,7 +165,7 @@ namespace Web.Tests
         public void InpatientUnsettledFeesPerWardExportedToASpreadsheet()
         {
             SeedInpatients("IF2");
-            using (var b = site.Open())
+            using (var b = site.Open("IF2"))
             {
                 b.Get("Stat/Stat_IBill_Fee.aspx");
                 var html = Show(b, "Stat_IBill_Fee_Show.aspx", "IF2", "", "WARD", "病区", "FEETYPE", "费别", "Txt_Form_DateType", "BillDate");

@@ -26,7 +26,7 @@ namespace Web.Tests
         {
             Stays("IA1");
             Dict("G_S_AdmissionAim", "AdmissionAimName", "IA1治疗");
-            using (var b = site.Open())
+            using (var b = site.Open("IA1"))
             {
                 Assert.Contains("<option value=\"IA1治疗\">IA1治疗</option>", b.Get("Stat/Stat_Pat_Admission_Info.aspx"));
                 var rows = Show(b, "Stat_Pat_Admission_Info_Show.aspx", "Txt_Form_", "IA1", " and a.AdmissionDate >= '2024-02-01 00:00:00'", "ADMISSIONDEPT", "SEX");
@@ -55,7 +55,7 @@ namespace Web.Tests
         public void ArrearsByPatientGroupedByDepartment()
         {
             Debts("IB1");
-            using (var b = site.Open())
+            using (var b = site.Open("IB1"))
             {
                 Assert.Contains("Stat_Pat_Arrearage_Show.aspx", b.Get("Stat/Stat_Pat_Arrearage.aspx"));
                 var rows = Show(b, "Stat_Pat_Arrearage_Show.aspx", "Txt_Form_", "IB1", "", "PATIENT", "ADMISSIONDEPT");
@@ -95,7 +95,7 @@ namespace Web.Tests
         public void RecipesByPriceItemGroupedByPerformingDepartment()
         {
             Recipes("IP1");
-            using (var b = site.Open())
+            using (var b = site.Open("IP1"))
             {
                 Assert.Contains("Stat_Pat_Recipe_Show.aspx", b.Get("Stat/Stat_Pat_Recipe.aspx"));
                 var rows = Show(b, "Stat_Pat_Recipe_Show.aspx", "Txt_Form_", "IP1",

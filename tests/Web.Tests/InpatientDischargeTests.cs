@@ -35,7 +35,7 @@ namespace Web.Tests
         public void DischargesWithOneDiagnosisByDepartment()
         {
             Discharges("IX1");
-            using (var b = site.Open())
+            using (var b = site.Open("IX1"))
             {
                 Assert.Contains("Stat_Case_OutHosPersion_Show.aspx", b.Get("Stat/Stat_Case_OutHosPersion.aspx"));
                 var found = b.Get("AutoComplete.axd?page=%7e%2fStat%2fStat_Case_OutHosPersion.aspx&id=acName_Diag&q=%E9%AB%98%E8%A1%80");
@@ -60,7 +60,7 @@ namespace Web.Tests
         public void ArchivingByArchivistGroupedByDepartment()
         {
             Discharges("IW1");
-            using (var b = site.Open())
+            using (var b = site.Open("IW1"))
             {
                 Assert.Contains("Stat_Case_WorkLoad_Show.aspx", b.Get("Stat/Stat_Case_WorkLoad.aspx"));
                 var rows = Show(b, "Stat_Case_WorkLoad_Show.aspx", "tb_Form_", "IW1", " and a.CatalogDate >= '2024-03-01 00:00:00'", "CATALOGER", "DISCHARGEDEPT");
@@ -113,7 +113,7 @@ namespace Web.Tests
         [Fact]
         public void ReportsWithoutRowsShowTheirTotalRow()
         {
-            using (var b = site.Open())
+            using (var b = site.Open("IZ1"))
             {
                 b.Get("Stat/Stat_Case_WorkLoad.aspx");
                 Assert.Equal(new[] { "归档人|归档份数", "合计|0" }, Show(b, "Stat_Case_WorkLoad_Show.aspx", "tb_Form_", "IZ1", "", "CATALOGER", "no"));

@@ -25,7 +25,7 @@ namespace Web.Tests
         public void ConsultationsByDoctorGroupedByDepartment()
         {
             Consultations("IC1");
-            using (var b = site.Open())
+            using (var b = site.Open("IC1"))
             {
                 var page = b.Get("Stat/Stat_IDoct_Consultation.aspx");
                 Assert.Contains("Stat_IDoct_Consultation_Show.aspx", page);
@@ -63,7 +63,7 @@ namespace Web.Tests
             Insert("Pat_Operation", "hospitalID,VisitID,OperationNo,OperationName,OperationDate,IncisionGrade,AnaesthesiaMethod,Operator",
                 R("IO1", "V1", 1, "阑尾切除术", "2024-03-03 10:00:00", "Ⅰ", "全麻", "W2"), R("IO1", "V1", 2, "清创术", "2024-03-04 10:00:00", "Ⅱ", "局麻", "W2"),
                 R("IO1", "V2", 1, "清创术", "2024-03-05 10:00:00", "Ⅱ", "局麻", "W1"), R("IO1", "V2", 2, "清创术", "2024-02-05 10:00:00", "Ⅱ", "局麻", "W1"));
-            using (var b = site.Open())
+            using (var b = site.Open("IO1"))
             {
                 Assert.Contains("<option value=\"IO1切口Ⅰ\">IO1切口Ⅰ</option>", b.Get("Stat/Stat_IDoct_Operation.aspx"));
                 var rows = Show(b, "Stat_IDoct_Operation_Show.aspx", "tb_Form_", "IO1", string.Format(March, "o.OperationDate"), "INCISIONGRADE", "no");
@@ -93,7 +93,7 @@ namespace Web.Tests
             Insert("Pat_Transfusion", "hospitalID,VisitID,TransfusionDate,TransfusionType,Amount",
                 R("IT1", "V1", "2024-03-03 10:00:00", "红细胞", 2), R("IT1", "V1", "2024-03-04 10:00:00", "血浆", 200),
                 R("IT1", "V2", "2024-03-05 10:00:00", "红细胞", 1.5), R("IT1", "V2", "2024-03-06 10:00:00", "红细胞", 1));
-            using (var b = site.Open())
+            using (var b = site.Open("IT1"))
             {
                 Assert.Contains("<option value=\"IT1红细胞\">IT1红细胞</option>", b.Get("Stat/Stat_IDoct_Pat_Transfusion.aspx"));
                 var rows = Show(b, "Stat_IDoct_Pat_Transfusion_Show.aspx", "tb_Form_", "IT1", string.Format(March, "t.TransfusionDate") + " and a.DischargeDept = 'D2'", "TRANSFUSIONTYPE", "FEETYPE");

@@ -26,7 +26,7 @@ namespace Web.Tests
         {
             Orders("IR1");
             Dict("G_S_Administration", "Administration", "IR1口服");
-            using (var b = site.Open())
+            using (var b = site.Open("IR1"))
             {
                 var page = b.Get("Stat/Stat_IDoct_Order.aspx");
                 Assert.Contains("<option value=\"IR1口服\">IR1口服</option>", page);
@@ -68,7 +68,7 @@ namespace Web.Tests
         {
             Costs("IH1");
             Dict("G_S_MRQuality", "MRQualityName", "IH1甲级");
-            using (var b = site.Open())
+            using (var b = site.Open("IH1"))
             {
                 Assert.Contains("<option value=\"IH1甲级\">IH1甲级</option>", b.Get("Stat/Stat_IDoct_Patients.aspx"));
                 var rows = Show(b, "Stat_IDoct_Patients_Show.aspx", "Txt_Form_", "IH1", " and a.AdmissionDate >= '2024-02-01 00:00:00'", "ORDERDEPT", "FEETYPE");
@@ -88,7 +88,7 @@ namespace Web.Tests
         public void HistoryCrossTabByReckonClassAndItsPrint()
         {
             Costs("IH2");
-            using (var b = site.Open())
+            using (var b = site.Open("IH2"))
             {
                 b.Get("Stat/Stat_IDoct_Patients.aspx");
                 var html = b.Post("Stat/Stat_IDoct_Patients_Show.aspx", "Txt_Form_Stitle", "", "Txt_Form_HospitalID", "IH2", "Txt_Form_Con", "",

@@ -43,7 +43,7 @@ namespace Web.Tests
         public void ArchivesByDeptGroupedByClass()
         {
             Seed("IA1");
-            using (var b = site.Open())
+            using (var b = site.Open("IA1"))
             {
                 Assert.Contains("data-form=\"Txt_Form_ArchivesFlag\"", b.Get("Stat/Stat_Instrm_Archives.aspx"));
                 Assert.Equal(new[]
@@ -63,7 +63,7 @@ namespace Web.Tests
         public void ArchivesDateFlagSetsThePeriodAndArchivesFlagKeepsInstrumentsOrAccessories()
         {
             Seed("IA2");
-            using (var b = site.Open())
+            using (var b = site.Open("IA2"))
             {
                 Assert.Equal(new[] { "启用日期|台数|原值", "2023|1|5000", "2024|2|8400", "合计|3|13400" }, Archives(b, "IA2", "STARTDATE", "no", "year", ""));
                 Assert.Equal(new[] { "启用日期|台数|原值", "2023-05|1|5000", "2024-03|1|8000", "合计|2|13000" }, Archives(b, "IA2", "STARTDATE", "no", "month", "1"));
@@ -75,10 +75,15 @@ namespace Web.Tests
         public void DepreciationByClass()
         {
             Seed("ID1");
-            using (var b = site.Open())
+            using (var b = site.Open("ID1"))
             {
                 var rows = Log(b, "Depreciation", "ID1", " and l.DepreciationDate >= '2024-03-01 00:00:00'", "INSTRMCLASS", "no", "month", "");
                 Assert.Equal(new[] { "设备类别|折旧次数|折旧金额", "办公设备|1|20", "医疗设备|2|250", "合计|3|270" }, rows);
+            }
+            using (var other = site.Open())
+            {
+                Assert.Equal(new[] { "设备类别|折旧次数|折旧金额", "合计|0|" },
+                    Log(other, "Depreciation", "ID1", " and l.DepreciationDate >= '2024-03-01 00:00:00'", "INSTRMCLASS", "no", "month", ""));
             }
         }
 
@@ -86,7 +91,7 @@ namespace Web.Tests
         public void LogsStatByDateSetsThePeriodAndInstrmFlagKeepsInstrumentsOrAccessories()
         {
             Seed("ID2");
-            using (var b = site.Open())
+            using (var b = site.Open("ID2"))
             {
                 Assert.Equal(new[] { "折旧日期|折旧次数|折旧金额", "2024|3|350", "合计|3|350" }, Log(b, "Depreciation", "ID2", "", "DATE", "no", "year", "1"));
                 Assert.Equal(new[] { "折旧日期|折旧次数|折旧金额", "2024-02|1|100", "2024-03|3|270", "合计|4|370" }, Log(b, "Depreciation", "ID2", "", "DATE", "no", "month", ""));
@@ -97,7 +102,7 @@ namespace Web.Tests
         public void RepairByMaintainerGroupedByDept()
         {
             Seed("IR1");
-            using (var b = site.Open())
+            using (var b = site.Open("IR1"))
             {
                 Assert.Equal(new[]
                 {
@@ -116,7 +121,7 @@ namespace Web.Tests
         public void RetirementByName()
         {
             Seed("IT1");
-            using (var b = site.Open())
+            using (var b = site.Open("IT1"))
             {
                 Assert.Equal(new[] { "设备名称|规格|单位|停用台数|原值", "电脑|PC|台|1|400", "|合计||1|400" },
                     Log(b, "Retirement", "IT1", " and l.RetireDate >= '2024-01-01 00:00:00'", "INSTRMNAME", "no", "month", ""));

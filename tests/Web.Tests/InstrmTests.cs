@@ -31,7 +31,7 @@ namespace Web.Tests
             TestDb.Exec(@"insert into instrm_Stock(HospitalID, StockDept, StoreHouse, InstrmCode, ValidDate, Amount, Price) values
                 ('IS1', 'K1', '一库', 'IS1A', '2030-01-01 00:00:00', 2, 5000), ('IS1', 'K1', '二库', 'IS1A', '2030-01-01 00:00:00', 1, 5000),
                 ('IS1', 'K1', '一库', 'IS1B', '2030-01-01 00:00:00', 3, 4000), ('IS1', 'K1', '一库', 'IS1B', '2020-01-01 00:00:00', 9, 4000)");
-            using (var b = site.Open())
+            using (var b = site.Open("IS1"))
             {
                 var rows = Show(b, "Stock", "IS1", " and b.ValidDate >= '2024-01-01 00:00:00'", "DRUGNAME", "no");
                 Assert.Equal(new[] { "设备名称|规格|单位|数量|金额", "电脑|PC|台|3|12000", "监护仪|M100|台|3|15000", "|合计||6|27000" }, rows);
@@ -46,7 +46,7 @@ namespace Web.Tests
                 ('IB1', '2024-03-31 23:00:00', 'K1', 'IB1A', 1, 5000, 2, 10000, 1, 5000, 2, 10000),
                 ('IB1', '2024-03-31 23:00:00', 'K1', 'IB1B', 0, 0, 3, 12000, 0, 0, 3, 12000),
                 ('IB1', '2024-02-29 23:00:00', 'K1', 'IB1B', 5, 5, 5, 5, 5, 5, 5, 5)");
-            using (var b = site.Open())
+            using (var b = site.Open("IB1"))
             {
                 var rows = Show(b, "Balance", "IB1", " and b.BalanceDate >= '2024-03-01 00:00:00' and b.StockDept = 'K1'", "DRUGCLASS", "no");
                 Assert.Equal(new[]
@@ -66,7 +66,7 @@ namespace Web.Tests
             TestDb.Exec(@"insert into instrm_Export(HospitalID, ExportNo, ExportClass, StockDept, ReceiverDept, ExportDate, InstrmCode, ExportAmount, Price) values
                 ('INE1', 'E1', '科室领用', 'K1', 'K2', '2024-03-03 10:00:00', 'INE1A', 1, 5000), ('INE1', 'E2', '科室领用', 'K1', 'K3', '2024-03-04 10:00:00', 'INE1A', 2, 5000),
                 ('INE1', 'E3', '科室领用', 'K1', 'K2', '2024-03-05 10:00:00', 'INE1B', 1, 4000), ('INE1', 'E4', '科室领用', 'K1', 'K2', '2024-04-05 10:00:00', 'INE1B', 1, 4000)");
-            using (var b = site.Open())
+            using (var b = site.Open("INE1"))
             {
                 var rows = Show(b, "Export", "INE1", " and b.ExportDate <= '2024-03-31 23:59:59'", "RECEIVERDEPT", "DRUGCLASS");
                 Assert.Equal(new[]
@@ -89,7 +89,7 @@ namespace Web.Tests
             TestDb.Exec(@"insert into instrm_Import(HospitalID, ImportNo, ImportClass, StockDept, SupplyID, ImportDate, InstrmCode, ImportAmount, Price) values
                 ('II1', 'I1', '采购入库', 'K1', 'S1', '2024-03-03 10:00:00', 'II1A', 2, 5000), ('II1', 'I2', '采购入库', 'K1', 'S2', '2024-03-04 10:00:00', 'II1B', 3, 4000),
                 ('II1', 'I3', '采购入库', 'K1', 'S1', '2024-03-05 10:00:00', 'II1B', 1, 4000)");
-            using (var b = site.Open())
+            using (var b = site.Open("II1"))
             {
                 var rows = Show(b, "Import", "II1", " and b.ImportClass = '采购入库'", "SUPPLY", "no");
                 Assert.Equal(new[] { "供货单位|数量|金额", "供应商一|3|14000", "供应商二|3|12000", "合计|6|26000" }, rows);

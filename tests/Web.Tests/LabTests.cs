@@ -32,7 +32,7 @@ namespace Web.Tests
         public void LabAppliesByRequestingDeptGroupedByClass()
         {
             Seed("LB1");
-            using (var b = site.Open())
+            using (var b = site.Open("LB1"))
             {
                 Assert.Contains("Stat_Lis_Apply_Show.aspx", b.Get("Stat/Stat_Lis_Apply.aspx"));
                 var html = b.Post("Stat/Stat_Lis_Apply_Show.aspx", Form("LB1", " and a.ReqDate >= '2024-03-01'", "REQDEPT", "EXAMCLASS",
@@ -54,7 +54,7 @@ namespace Web.Tests
         public void LabReportsSplitIntoInitialConfirmedAndTotal()
         {
             Seed("LB2");
-            using (var b = site.Open())
+            using (var b = site.Open("LB2"))
             {
                 Assert.Contains("Stat_Lis_Report_Show.aspx", b.Get("Stat/Stat_Lis_Report.aspx"));
                 var rows = ExamTests.Rows(b.Post("Stat/Stat_Lis_Report_Show.aspx", Form("LB2", "", "EXAMCLASS", "no")));

@@ -51,7 +51,7 @@ namespace Web.Tests
         public void StockByStoreHouseGroupedByClassWithinTheValidDates()
         {
             Seed("MS1");
-            using (var b = site.Open())
+            using (var b = site.Open("MS1"))
             {
                 Assert.Contains("Stat_Materl_Stock_Show.aspx", b.Get("Stat/Stat_Materl_Stock.aspx"));
                 var rows = Site.Rows(StockPages.Show(b, "Stat_Materl_Stock_Show.aspx", "tb_Form_", "StrCondition", "MS1",
@@ -77,7 +77,7 @@ namespace Web.Tests
                 ('MB1', '2024-03-31 23:00:00', 'K1', 'MB1A', 10, 20, 100, 200, 30, 60, 80, 160),
                 ('MB1', '2024-03-31 23:00:00', 'K1', 'MB1B', 0, 0, 5, 250, 2, 100, 3, 150),
                 ('MB1', '2024-04-30 23:00:00', 'K1', 'MB1A', 80, 160, 9, 18, 0, 0, 89, 178)");
-            using (var b = site.Open())
+            using (var b = site.Open("MB1"))
             {
                 Assert.Contains("Stat_Materl_Balance_Show.aspx", b.Get("Stat/Stat_Materl_Balance.aspx"));
                 var rows = Site.Rows(StockPages.Show(b, "Stat_Materl_Balance_Show.aspx", "tb_Form_", "StrCondition", "MB1",
@@ -90,13 +90,19 @@ namespace Web.Tests
                     "|合计||10|20|105|450|32|160|83|310",
                 }, rows);
             }
+            using (var other = site.Open())
+            {
+                Assert.Equal(new[] { "物资名称|规格|单位|期初数量|期初金额|入库数量|入库金额|出库数量|出库金额|期末数量|期末金额", "|合计|||||||||" },
+                    Site.Rows(StockPages.Show(other, "Stat_Materl_Balance_Show.aspx", "tb_Form_", "StrCondition", "MB1",
+                    " and b.BalanceDate >= '2024-03-01 00:00:00' and b.BalanceDate <= '2024-03-31 23:59:59'", "DRUGNAME", "no")));
+            }
         }
 
         [Fact]
         public void ExportByReceiverDeptCountsEveryExport()
         {
             Seed("ME1");
-            using (var b = site.Open())
+            using (var b = site.Open("ME1"))
             {
                 Assert.Contains("Stat_Materl_Export_Show.aspx", b.Get("Stat/Stat_Materl_Export.aspx"));
                 var rows = Site.Rows(StockPages.Show(b, "Stat_Materl_Export_Show.aspx", "tb_Form_", "StrCondition", "ME1",
@@ -109,7 +115,7 @@ namespace Web.Tests
         public void ExportWithReturnsSubtractsDepartmentReturnsAndLeavesOutFactoryReturns()
         {
             Seed("ME2");
-            using (var b = site.Open())
+            using (var b = site.Open("ME2"))
             {
                 var query = b.Get("Stat/Stat_Materl_Export.aspx?Flag=INSTRM2");
                 Assert.Contains("物资出库统计【返库】", query);
@@ -130,7 +136,7 @@ namespace Web.Tests
         public void ImportPivotsTheStoreHousesIntoColumns()
         {
             Seed("MI1");
-            using (var b = site.Open())
+            using (var b = site.Open("MI1"))
             {
                 Assert.Contains("Stat_Materl_Import_Show.aspx", b.Get("Stat/Stat_Materl_Import.aspx"));
                 var rows = Site.Rows(Import(b, "MI1", ""));
@@ -142,7 +148,7 @@ namespace Web.Tests
         public void ImportWithReturnsKeepsItsBranchWhenCountingAndCharts()
         {
             Seed("MI2");
-            using (var b = site.Open())
+            using (var b = site.Open("MI2"))
             {
                 Assert.Contains("物资入库统计【返厂】", b.Get("Stat/Stat_Materl_Import.aspx?Flag=INSTRM2"));
                 var html = Import(b, "MI2", "INSTRM2");

@@ -48,7 +48,7 @@ namespace Web.Tests
                 (@h, 'K2', 'C1', '2024-05-03 18:00:00', 5, 0, 0, 0, 0, 0, 100, 90, 1, 10, 1, 'T1'),
                 (@h, 'K3', 'C2', '2024-05-03 18:00:00', 7, 0, 0, 1, 8, 8, 70, 70, null, null, 1, null),
                 (@h, 'K4', 'C2', '2024-05-03 18:00:00', 3, 0, 0, 0, 0, 0, 30, 30, null, null, 2, null)", "@h", h);
-            using (var b = site.Open())
+            using (var b = site.Open(h))
             {
                 Assert.Contains("Stat_OBill_CheckOut_Show.aspx", b.Get("Stat/Stat_OBill_CheckOut.aspx"));
                 var html = b.Post("Stat/Stat_OBill_CheckOut_Show.aspx", "Txt_Form_Stitle", "", "Txt_Form_HospitalID", h,
@@ -74,7 +74,7 @@ namespace Web.Tests
         public void FeeByDoctorAcrossReckonClassesWithDeptSubtotals()
         {
             SeedBills("OF1");
-            using (var b = site.Open())
+            using (var b = site.Open("OF1"))
             {
                 Assert.Contains("Stat_OBill_Fee_Show.aspx", b.Get("Stat/Stat_OBill_Fee.aspx"));
                 var html = FeeShow(b, "OF1", " and f.FeeDate >= '2024-05-01 00:00:00'", "ORDERDOCTOR", "开单医生", "RECKONCLASS", "核算类别");
@@ -95,12 +95,12 @@ namespace Web.Tests
         public void FeeChartShowsTheMeasurePerDept()
         {
             SeedBills("OF2");
-            using (var b = site.Open())
+            using (var b = site.Open("OF2"))
             {
                 b.Get("Stat/Stat_OBill_Fee.aspx");
                 var show = FeeShow(b, "OF2", "", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别");
                 // another user's statistic in between does not change this user's chart
-                using (var other = site.Open()) FeeShow(other, "OF2", " and f.OrderDept = 'D1'", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别");
+                using (var other = site.Open("OF2")) FeeShow(other, "OF2", " and f.OrderDept = 'D1'", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别");
                 var options = PostBack.Click(b, show, "lb_Chart");
                 Assert.Contains("实收费用", options);
                 var chart = PostBack.Click(b, options, "lb_Chart");
@@ -113,7 +113,7 @@ namespace Web.Tests
         public void PrintViewListsTheReportRows()
         {
             SeedBills("OF3");
-            using (var b = site.Open())
+            using (var b = site.Open("OF3"))
             {
                 b.Get("Stat/Stat_OBill_Fee.aspx");
                 var print = PostBack.Click(b, FeeShow(b, "OF3", " and f.OrderDept = 'D1'", "ORDERDEPT", "开单科室", "RECKONCLASS", "核算类别"), "LbtnPrint");

@@ -47,7 +47,7 @@ namespace Web.Tests
                 (@h, 'C2', '女', 40, '医保', 'K1', 'W1', 'K2', 'W2', '2024-05-02 09:00:00', '2024-05-02 10:00:00', 30),
                 (@h, 'C3', '女', 50, '医保', 'K2', 'W2', 'K1', 'W1', '2024-05-03 09:00:00', '2024-05-03 10:00:00', 50),
                 (@h, 'C4', '女', 50, '医保', 'K2', 'W2', 'K1', 'W1', '2024-04-03 09:00:00', '2024-04-03 10:00:00', 70)", "@h", "OC1");
-            using (var b = site.Open())
+            using (var b = site.Open("OC1"))
             {
                 Assert.Contains("<option value=\"T1\">主任医师</option>", b.Get("Stat/Stat_ODoct_Consultation.aspx"));
                 var rows = Site.Rows(Show(b, "Stat_ODoct_Consultation_Show.aspx", "OC1", " and c.C_FeeDate >= '2024-05-01 00:00:00'", "CONSULTATIONDEPT", "FEETYPE"));
@@ -65,7 +65,7 @@ namespace Web.Tests
         public void ReceptionsPivotByTimeSliceSwitchesMeasureAndCharts()
         {
             SeedRegist("OR1");
-            using (var b = site.Open())
+            using (var b = site.Open("OR1"))
             {
                 Assert.Contains("Stat_ODoct_Regist_Show.aspx", b.Get("Stat/Stat_oDoct_Regist.aspx"));
                 var html = Show(b, "Stat_ODoct_Regist_Show.aspx", "OR1", " and r.RegistDate <= '2024-05-31 23:59:59'", "ONDUTYDOCTOR", "TIMESLICE", "医生", "时段");
@@ -110,7 +110,7 @@ namespace Web.Tests
             TestDb.Exec(@"insert into obill_recipe_detail(hospitalID, VisitNo, RecipeNo, oBillID, PriceClass, PriceCode, PriceSpec, Unit, Amount, Cost, Fee) values
                 (@h, 'V1', 'P1', 'F1', '西药', 'A1', '0.25g', '盒', 2, 20, 20), (@h, 'V1', 'P1', 'F1', '检查', 'B1', '', '次', 1, 50, 45),
                 (@h, 'V2', 'P2', 'F2', '西药', 'A1', '0.25g', '盒', 1, 10, 8), (@h, 'V2', 'P2', 'F2', '西药', 'A1', '0.25g', '盒', -1, -10, -8)", "@h", "ODF1");
-            using (var b = site.Open())
+            using (var b = site.Open("ODF1"))
             {
                 Assert.Contains("Stat_oDoct_Fee_Show.aspx", b.Get("Stat/Stat_oDoct_Fee.aspx"));
                 var html = Show(b, "Stat_oDoct_Fee_Show.aspx", "ODF1", " and case when obill_recipe_detail.Amount<0 then '退费' else '收费' end = '收费'", "ORDERDEPT", "RECKONCLASS");

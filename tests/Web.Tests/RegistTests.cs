@@ -20,11 +20,11 @@ namespace Web.Tests
         [Fact]
         public void RegistrationsBySexPivotByFeeTypeWithLookupsMeasuresAndChart()
         {
-            TestDb.Exec("insert into Regist_TimeSlice(HospitalID, TimeName, StartTime) values('1', 'RG夜诊', '18:00'), ('1', 'RG早诊', '06:00')");
-            TestDb.Exec("insert into Regist_Type(HospitalID, RegistType) values('1', 'RG急诊')");
-            TestDb.Exec("insert into Regist_Master(HospitalID, RegistNo, RegistID) values('1', 'RG1', 'RG号')");
+            TestDb.Exec("insert into Regist_TimeSlice(HospitalID, TimeName, StartTime) values('RG1', 'RG夜诊', '18:00'), ('RG1', 'RG早诊', '06:00')");
+            TestDb.Exec("insert into Regist_Type(HospitalID, RegistType) values('RG1', 'RG急诊')");
+            TestDb.Exec("insert into Regist_Master(HospitalID, RegistNo, RegistID) values('RG1', 'RG1', 'RG号')");
             ODoctTests.SeedRegist("RG1");
-            using (var b = site.Open())
+            using (var b = site.Open("RG1"))
             {
                 var query = b.Get("Stat/Stat_REGIST_Regist.aspx");
                 Assert.Matches("<option value=\"RG早诊\">RG早诊</option>\\s*(<option[^>]*>[^<]*</option>\\s*)*<option value=\"RG夜诊\">", query);
@@ -53,7 +53,7 @@ namespace Web.Tests
                 (@h, 'A3', '女', '医保', '专家号', '上午', 'K2', 'W2', 'W1', '2024-05-02 08:00:00', '2024-05-04 08:00:00', '1'),
                 (@h, 'A4', '女', '医保', '专家号', '上午', 'K2', 'W2', 'W1', '2024-05-02 08:00:00', '2024-05-04 08:00:00', null),
                 (@h, 'A5', '女', '医保', '专家号', '上午', 'K2', 'W2', 'W1', '2024-04-02 08:00:00', '2024-04-04 08:00:00', '1')", "@h", "RA1");
-            using (var b = site.Open())
+            using (var b = site.Open("RA1"))
             {
                 Assert.Contains("Stat_REGIST_RegistAppoint_Show.aspx", b.Get("Stat/Stat_REGIST_RegistAppoint.aspx"));
                 var rows = Site.Rows(Show(b, "Stat_REGIST_RegistAppoint_Show.aspx", "RA1", " and a.VisitDate >= '2024-05-01 00:00:00'", "DEPT", "TIMESLICE"));

@@ -18,6 +18,7 @@ namespace Web.Tests
         public static readonly string Root = FindRoot();
         public readonly string Url;
         public readonly string DbFile;
+        private const string HospitalHeader = "X-HisLogin-HospitalID";
         private readonly Process server;
 
         public Site()
@@ -32,6 +33,7 @@ namespace Web.Tests
                 RedirectStandardError = true,
             };
             psi.EnvironmentVariables["HIS_DB"] = DbFile;
+            psi.EnvironmentVariables["HISLOGIN_HOSPITAL_HEADER"] = HospitalHeader;
             server = Process.Start(psi);
             server.OutputDataReceived += (s, e) => { };
             server.ErrorDataReceived += (s, e) => { };
@@ -61,11 +63,15 @@ namespace Web.Tests
             using (var c = Client()) return c.GetAsync(path).Result;
         }
 
-        /// <summary>A user's browser: one session (cookies) across requests.</summary>
+        /// <summary>A user's browser: one session (cookies) across requests, signed in to the given hospital (else Web.config's).</summary>
         public class Browser : IDisposable
         {
             private readonly HttpClient client;
-            public Browser(Site site) { client = site.Client(); }
+            public Browser(Site site, string hospital = null)
+            {
+                client = site.Client();
+                if (hospital != null) client.DefaultRequestHeaders.Add(HospitalHeader, hospital);
+            }
 
             public string Get(string path)
             {
@@ -96,7 +102,7 @@ namespace Web.Tests
             public void Dispose() { client.Dispose(); }
         }
 
-        public Browser Open() { return new Browser(this); }
+        public Browser Open(string hospital = null) { return new Browser(this, hospital); }
 
         /// <summary>The rows of the HTML table with the given id (or class), as "a|b|c" lines.</summary>
         public static string[] Rows(string html, string id = "sgv1")

@@ -39,9 +39,9 @@ namespace Web.Tests
         public void OperationsByDoctorGroupedByOrderDeptWithSubtotals()
         {
             Operations("SU1");
-            TestDb.Exec("insert into G_B_Worker(HospitalID, WorkerID, Name) values('1', 'SUW1', '麻醉SU')");
-            TestDb.Exec("insert into Surgry_Operation(HospitalID, OperationNo, AnesthesiaDoctor, AnesthesiaMethod) values('1', 'SUO1', 'SUW1', '针麻SU')");
-            using (var b = site.Open())
+            TestDb.Exec("insert into G_B_Worker(HospitalID, WorkerID, Name) values('SU1', 'SUW1', '麻醉SU')");
+            TestDb.Exec("insert into Surgry_Operation(HospitalID, OperationNo, AnesthesiaDoctor, AnesthesiaMethod) values('SU1', 'SUO1', 'SUW1', '针麻SU')");
+            using (var b = site.Open("SU1"))
             {
                 var page = b.Get("Stat/Stat_Surgry_Operation.aspx");
                 Assert.Contains("Stat_Surgry_Operation_Show.aspx", page);
@@ -67,7 +67,7 @@ namespace Web.Tests
             TestDb.Exec(@"insert into Surgry_OperationApply(HospitalID, ApplyNo, PatientID, AnesthesiaMethod, EmergencyFlag, CancelFlag, ApplyDate) values
                 ('SU2', 'A1', 'P1', '全麻', '1', '0', '2024-05-02 08:00:00'), ('SU2', 'A2', 'P2', '全麻', '0', '1', '2024-05-03 08:00:00'),
                 ('SU2', 'A3', 'P1', '局麻', '0', '0', '2024-05-04 08:00:00'), ('SU2', 'A4', 'P1', '局麻', '0', '0', '2024-04-04 08:00:00')");
-            using (var b = site.Open())
+            using (var b = site.Open("SU2"))
             {
                 Assert.Contains("Stat_Surgry_OperationApply_Show.aspx", b.Get("Stat/Stat_Surgry_OperationApply.aspx"));
                 Assert.Equal(new[] { "麻醉方法|申请例数|急诊例数|取消例数", "全麻|2|1|1", "局麻|1|0|0", "合计|3|1|1" },
@@ -84,7 +84,7 @@ namespace Web.Tests
                 ('SU3', 'O1', 'S', 'SU3B', 1, 50, 50, '2024-06-01 10:00:00')");
             TestDb.Exec(@"insert into price_list(class, code, Name, StartDate, StopDate) values ('S', 'SU3A', '手术费(旧)', '2000-01-01 00:00:00', '2024-06-15 00:00:00'),
                 ('S', 'SU3A', '手术费', '2024-06-15 00:00:00', null), ('S', 'SU3B', '麻醉费', '2000-01-01 00:00:00', null)");
-            using (var b = site.Open())
+            using (var b = site.Open("SU3"))
             {
                 Assert.Contains("Stat_Surgry_OperationFee_Show.aspx", b.Get("Stat/Stat_Surgry_OperationFee.aspx"));
                 Assert.Equal(new[] { "收费项目|数量|应收费用|实收费用", "手术费|2|200|160", "手术费(旧)|1|100|80", "麻醉费|1|50|50", "合计|4|350|290" },

@@ -42,7 +42,7 @@ namespace Web.Stat
                 {
                     Lb_Title.Text = "住院病人费用结算统计";
                 }
-                string strHospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                string strHospitalID = HisControl.HisLogin.SessionHospitalID();
                 string strCon = Request.Form["Txt_Form_Con"].ToString();
                 string txt_ststItem = Request.Form["Txt_Form_SItem"].ToString();           //项目
                 string txt_StatGroup = Request.Form["Txt_Form_Group"].ToString();           //分组

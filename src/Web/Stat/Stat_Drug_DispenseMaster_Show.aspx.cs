@@ -31,7 +31,7 @@ namespace Web.Stat
             {
                 Lb_Title.Text = Server.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
             }
-            string hospitalId = Request.Form["tb_Form_HospitalID"].ToString();
+            string hospitalId = HisControl.HisLogin.SessionHospitalID();
             string con = Request.Form["tb_Form_Con"].ToString();
             string item = Request.Form["tb_Form_SItem"].ToString();
             string group = Request.Form["tb_Form_Group"].ToString();

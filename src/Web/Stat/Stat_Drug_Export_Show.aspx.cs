@@ -62,7 +62,7 @@ namespace Web.Stat
         {
             if (Request.Form["tb_Form_Stitle"] != null && Request.Form["tb_Form_HospitalID"] != null && Request.Form["tb_Form_Con"] != null && Request.Form["tb_Form_SItem"] != null && Request.Form["tb_Form_Group"] != null && Request.Form["tb_Form_StrCondition"] != null)
             {
-                Hidden_Form_HospitalID.Value = Request.Form["tb_Form_HospitalID"].ToString();
+                Hidden_Form_HospitalID.Value = HisControl.HisLogin.SessionHospitalID();
                 Hidden_Form_Con.Value = Request.Form["tb_Form_Con"].ToString();
                 Hidden_Form_SItem.Value = Request.Form["tb_Form_SItem"].ToString();
                 Hidden_Form_Group.Value = Request.Form["tb_Form_Group"].ToString();
@@ -78,7 +78,7 @@ namespace Web.Stat
             {
                 Lb_Title.Text = HttpUtility.HtmlEncode(Hidden_Form_Stitle.Value);
             }
-            string str_HospitalID = Hidden_Form_HospitalID.Value;
+            string str_HospitalID = HisControl.HisLogin.SessionHospitalID();
             string str_CON = Hidden_Form_Con.Value;
             string str_ITEM = Hidden_Form_SItem.Value;
             string str_GROUP = Hidden_Form_Group.Value;

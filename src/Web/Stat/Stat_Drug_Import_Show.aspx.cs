@@ -38,7 +38,7 @@ namespace Web.Stat
                 && Request.Form["tb_Form_Group"] != null 
                 && Request.Form["tb_Form_StrCondition"] != null)
             {
-                Hidden_Form_HospitalID.Value = Request.Form["tb_Form_HospitalID"].ToString();
+                Hidden_Form_HospitalID.Value = HisControl.HisLogin.SessionHospitalID();
                 Hidden_Form_Con.Value = Request.Form["tb_Form_Con"].ToString();
                 Hidden_Form_SItem.Value = Request.Form["tb_Form_SItem"].ToString();
                 Hidden_Form_Group.Value = Request.Form["tb_Form_Group"].ToString();
@@ -53,7 +53,7 @@ namespace Web.Stat
             {
                 Lb_Title.Text = HttpUtility.HtmlEncode(Hidden_Form_Stitle.Value);
             }
-            string txt_HospitalID = Hidden_Form_HospitalID.Value;
+            string txt_HospitalID = HisControl.HisLogin.SessionHospitalID();
             string txt_Con = Hidden_Form_Con.Value;
             string txt_SItem = Hidden_Form_SItem.Value;
             string txt_Group = Hidden_Form_Group.Value;

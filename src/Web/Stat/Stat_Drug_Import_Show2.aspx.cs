@@ -35,7 +35,7 @@ namespace Web.Stat
                && Request.Form["tb_Form_Group"] != null
                && Request.Form["tb_Form_StrCondition"] != null)
             {
-                Hidden_Form_HospitalID.Value = Request.Form["tb_Form_HospitalID"].ToString();
+                Hidden_Form_HospitalID.Value = HisControl.HisLogin.SessionHospitalID();
                 Hidden_Form_Con.Value = Request.Form["tb_Form_Con"].ToString();
                 Hidden_Form_SItem.Value = Request.Form["tb_Form_SItem"].ToString();
                 Hidden_Form_Group.Value = Request.Form["tb_Form_Group"].ToString();
@@ -51,7 +51,7 @@ namespace Web.Stat
                 Lb_Title.Text = HttpUtility.HtmlEncode(Hidden_Form_Stitle.Value);
             }
            
-            string strHospitalID =Hidden_Form_HospitalID.Value;
+            string strHospitalID = HisControl.HisLogin.SessionHospitalID();
             string strCon = Hidden_Form_Con.Value;
             string strItem = Hidden_Form_SItem.Value;
             string strGroup = Hidden_Form_Group.Value;

@@ -55,7 +55,7 @@ namespace Web.Stat
                     Lb_Title.Text = HttpUtility.HtmlEncode(stitle);
                 else
                     Lb_Title.Text = "药品处方发药统计";
-                string hospitalId = Request.Form["Txt_Form_HospitalID"].ToString();
+                string hospitalId = HisControl.HisLogin.SessionHospitalID();
                 string con_where = Request.Form["Txt_Form_Con"].ToString();
                 sItem = Request.Form["Txt_Form_SItem"].ToString();
                 sGroup = Request.Form["Txt_Form_Group"].ToString();

@@ -40,7 +40,7 @@ namespace Web.Stat
                     Request.Form["tb_Form_StrCondition"] != null)
                 {
                     strFormStitle = Request.Form["tb_Form_Stitle"].ToString();
-                    strFormHospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                    strFormHospitalID = HisControl.HisLogin.SessionHospitalID();
                     strFormCon = Request.Form["tb_Form_Con"].ToString();
                     strFormSItem = Request.Form["tb_Form_SItem"].ToString();
                     strFormGroup = Request.Form["tb_Form_Group"].ToString();

@@ -59,7 +59,7 @@ namespace Web.Stat
 
             if (Request.QueryString["HospitalID"] != null)
             {
-                hospitalID = Request.QueryString["HospitalID"].ToString();
+                hospitalID = HisControl.HisLogin.SessionHospitalID();
             }
             if (Request.QueryString["InOutFlag"] != null && Request.QueryString["InOutFlag"].ToString() == "true")
             {

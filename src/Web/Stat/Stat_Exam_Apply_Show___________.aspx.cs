@@ -49,7 +49,7 @@ namespace Web.Stat
                     this.Lb_Title.Text = "检查统计";
                 }
 
-                string strHospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                string strHospitalID = HisControl.HisLogin.SessionHospitalID();
                 string strCon = Request.Form["Txt_Form_Con"].ToString();
                 string strConItem = Request.Form["Txt_Form_ConItem"].ToString();
                 string strConApply = Request.Form["Txt_Form_ConApply"].ToString();

@@ -40,7 +40,7 @@ namespace Web.Stat
                     Lb_Title.Text = "检查报告统计";
                 }
 
-                string hospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                string hospitalID = HisControl.HisLogin.SessionHospitalID();
                 string con = Request.Form["Txt_Form_Con"].ToString();
                 string sitem = Request.Form["Txt_Form_SItem"].ToString();
                 Txt_Form_HospitalID.Text = hospitalID;

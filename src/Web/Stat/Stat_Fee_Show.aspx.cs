@@ -40,7 +40,7 @@ namespace Web.Stat
                     {
                         this.Lb_Title.Text = "全院费用统计报表";
                     }
-                    string sHospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                    string sHospitalID = HisControl.HisLogin.SessionHospitalID();
                     string sIBillCon = Request.Form["Txt_Form_IBillCon"].ToString();
                     string sOBillCon = Request.Form["Txt_Form_OBillCon"].ToString();
                     string sSItem = Request.Form["Txt_Form_SItem"].ToString();
@@ -61,7 +61,7 @@ namespace Web.Stat
             }
         }
         public void BindData(){
-            string sHospitalID = this.Txt_Form_HospitalID.Text;
+            string sHospitalID = HisControl.HisLogin.SessionHospitalID();
             string sListMethod = this.Txt_Form_Method.Text;
             string sSItem = this.Txt_Form_SItem.Text;
             string sGroup = this.Txt_Form_Group.Text;
@@ -326,7 +326,7 @@ namespace Web.Stat
         {
             LinkButton btn = (LinkButton)(sender);
             this.ReportViewer1.LocalReport.DataSources.Clear();//加载数据源
-            string sHospitalID = this.Txt_Form_HospitalID.Text;
+            string sHospitalID = HisControl.HisLogin.SessionHospitalID();
             string sOBillCon = this.Txt_Form_ObillCon.Text;
             string sIBillCon = this.Txt_Form_IbillCon.Text;
             string sListMethod = this.Txt_Form_Method.Text;

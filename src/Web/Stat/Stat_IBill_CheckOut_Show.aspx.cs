@@ -40,7 +40,7 @@ namespace Web.Stat
                         Lb_Title.Text = "住院收费结账统计";
                     }
 
-                    tb_Form_HospitalID.Text = Request.Form["Txt_Form_HospitalID"].ToString();
+                    tb_Form_HospitalID.Text = HisControl.HisLogin.SessionHospitalID();
                     tb_Form_Con.Text = Request.Form["Txt_Form_Con"].ToString();
                     tb_Form_SItem.Text = Request.Form["Txt_Form_SItem"].ToString();
                     tb_Form_Group.Text = Request.Form["Txt_Form_Group"].ToString();
@@ -53,7 +53,7 @@ namespace Web.Stat
         public void BindData()
         {
 
-            string strHospitalID = tb_Form_HospitalID.Text;
+            string strHospitalID = HisControl.HisLogin.SessionHospitalID();
             string strCon = tb_Form_Con.Text;
             string strSItem = tb_Form_SItem.Text;
             string strGroup = tb_Form_Group.Text;

@@ -59,7 +59,7 @@ namespace Web.Stat
                 BindGroup();
                 if (Request.Form["Txt_Form_Stitle"] != null && Request.Form["Txt_Form_HospitalID"] != null && Request.Form["Txt_Form_Con"] != null && Request.Form["Txt_Form_SItem"] != null && Request.Form["Txt_Form_Group"] != null && Request.Form["Txt_Form_TxtCon"] != null && Request.Form["Txt_Form_TxtCon"] != null)
                 {
-                    string HospitalID = Request.Form["Txt_Form_HospitalID"].ToString();//医院
+                    string HospitalID = HisControl.HisLogin.SessionHospitalID();//医院
                     string Con = Request.Form["Txt_Form_Con"].ToString();
                     string SItem = Request.Form["Txt_Form_SItem"].ToString();
                     string Group = Request.Form["Txt_Form_Group"].ToString();
@@ -93,7 +93,7 @@ namespace Web.Stat
         public void BindData()
         {
             #region 参数
-            string HospitalID = Txt_Form_HospitalID.Text;
+            string HospitalID = HisControl.HisLogin.SessionHospitalID();
             string Con = Txt_Form_Con.Text;
             string rowcol = Txt_Form_Method.Text;
             string SItem = Txt_Form_SItem.Text;
@@ -284,7 +284,7 @@ namespace Web.Stat
             #region 区域设置参数HospitalID, DateType, Con, Method, SItem, Group
             ReportViewer1.LocalReport.DataSources.Clear();
 
-            string HospitalID = Txt_Form_HospitalID.Text;//医院
+            string HospitalID = HisControl.HisLogin.SessionHospitalID();//医院
             string Con = Txt_Form_Con.Text;
             string rowcol = Txt_Form_Method.Text;
             string SItem = Txt_Form_SItem.Text;

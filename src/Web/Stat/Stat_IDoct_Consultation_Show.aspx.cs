@@ -40,7 +40,7 @@ namespace Web.Stat
                 {
                     Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
-                string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string hospitalID = HisControl.HisLogin.SessionHospitalID();
                 string conSql = Request.Form["tb_Form_Con"].ToString();
                 string sItemSql = Request.Form["tb_Form_SItem"].ToString();
                 string groupSql = Request.Form["tb_Form_Group"].ToString();

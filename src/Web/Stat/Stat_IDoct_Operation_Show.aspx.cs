@@ -38,7 +38,7 @@ public partial class Stat_IDoct_Operation_Show : System.Web.UI.Page
             }
             else
             { this.Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString()); }
-            string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+            string hospitalID = HisControl.HisLogin.SessionHospitalID();
             string strCon = Request.Form["tb_Form_Con"].ToString();
             string strItem = Request.Form["tb_Form_SItem"].ToString();
             string strGroup = Request.Form["tb_Form_Group"].ToString();

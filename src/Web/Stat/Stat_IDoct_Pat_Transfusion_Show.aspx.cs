@@ -34,7 +34,7 @@ namespace Web.Stat
                     Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
 
                 }
-                string HospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string HospitalID = HisControl.HisLogin.SessionHospitalID();
                 string str_StatType = Request.Form["tb_Form_Con"].ToString();
                 string Str_Item = Request.Form["tb_Form_SItem"].ToString();
                 string Str_Group = Request.Form["tb_Form_Group"].ToString();

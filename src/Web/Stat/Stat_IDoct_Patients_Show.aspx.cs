@@ -60,7 +60,7 @@ namespace Web.Stat
                 {
                     Lb_Title.Text = "住院史统计";
                 }
-                string HospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                string HospitalID = HisControl.HisLogin.SessionHospitalID();
                 string sCon = Request.Form["Txt_Form_Con"].ToString();
                 string sItem = Request.Form["Txt_Form_SItem"].ToString();
                 string sGroup = Request.Form["Txt_Form_Group"].ToString();
@@ -216,7 +216,7 @@ namespace Web.Stat
         protected void LbtnPrint_Click(object sender, EventArgs e)
         {
             ReportViewer1.LocalReport.DataSources.Clear();
-            string HospitalID = Txt_Form_HospitalID.Text;
+            string HospitalID = HisControl.HisLogin.SessionHospitalID();
             string sCon = Txt_Form_Con.Text;
             string sMethod = Txt_Form_Method.Text;
             string sItem = Txt_Form_SItem.Text;

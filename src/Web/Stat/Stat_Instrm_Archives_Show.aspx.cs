@@ -59,7 +59,7 @@ namespace Web.Stat
                 }
 
 
-                string HospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                string HospitalID = HisControl.HisLogin.SessionHospitalID();
                 string sCon = Request.Form["Txt_Form_Con"].ToString();
                 string sItem = Request.Form["Txt_Form_SItem"].ToString();
                 string sGroup = Request.Form["Txt_Form_Group"].ToString();

@@ -54,7 +54,7 @@ namespace Web.Stat
                 {
                     Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 } 
-                string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string hospitalID = HisControl.HisLogin.SessionHospitalID();
                 string p_Select = Request.Form["tb_Form_Con"].ToString();
                 string p_SItem = Request.Form["tb_Form_SItem"].ToString();
                 string p_group = Request.Form["tb_Form_Group"].ToString();

@@ -56,7 +56,7 @@ namespace Web.Stat
                     Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
 
-                string tb_Form_HospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string tb_Form_HospitalID = HisControl.HisLogin.SessionHospitalID();
                 string tb_Form_Con = Request.Form["tb_Form_Con"].ToString();
                 string tb_Form_SItem = Request.Form["tb_Form_SItem"].ToString();
                 string tb_Form_Group = Request.Form["tb_Form_Group"].ToString();

@@ -40,7 +40,7 @@ namespace Web.Stat
                     Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
             
-            string strHosptialID = Request.Form["tb_Form_HospitalID"].ToString();
+            string strHosptialID = HisControl.HisLogin.SessionHospitalID();
             string strCon = Request.Form["tb_Form_Con"].ToString();
             string strSItem = Request.Form["tb_Form_SItem"].ToString();
             string strGroup = Request.Form["tb_Form_Group"].ToString();

@@ -55,7 +55,7 @@ namespace Web.Stat
 
                 //变量赋值
 
-                strHospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                strHospitalID = HisControl.HisLogin.SessionHospitalID();
                 strSPara = Request.Form["tb_Form_Con"].ToString();
                 strSItemGroup = Request.Form["tb_Form_SItem"].ToString();
                 strGroup = Request.Form["tb_Form_Group"].ToString();

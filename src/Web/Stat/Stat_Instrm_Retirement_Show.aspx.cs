@@ -45,7 +45,7 @@ namespace Web.Stat
                     Lb_Title.Text = Server.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
 
-                string Tb_Form_HospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string Tb_Form_HospitalID = HisControl.HisLogin.SessionHospitalID();
                 string Tb_Form_Con = Request.Form["tb_Form_Con"].ToString();
                 string Tb_Form_SItem = Request.Form["tb_Form_SItem"].ToString();
                 string Tb_Form_Group = Request.Form["tb_Form_Group"].ToString();

@@ -46,7 +46,7 @@ namespace Web.Stat
                 }
 
 
-                String tmp_HospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                String tmp_HospitalID = HisControl.HisLogin.SessionHospitalID();
                 String tmp_Con = Request.Form["tb_Form_Con"].ToString();
                 String tmp_SItem = Request.Form["tb_Form_SItem"].ToString();
 

@@ -55,7 +55,7 @@ namespace Web.Stat
                 string stitle = Request.Form["Txt_Form_Stitle"].ToString().Trim();
                 if (stitle != "") { Lb_Title.Text = HttpUtility.HtmlEncode(stitle); }
                 else { Lb_Title.Text = "检验统计"; }
-                string strHospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                string strHospitalID = HisControl.HisLogin.SessionHospitalID();
                 string strCon = Request.Form["Txt_Form_Con"].ToString();
                 string strSItem = Request.Form["Txt_Form_SItem"].ToString();
                 string strGroup = Request.Form["Txt_Form_Group"].ToString();

@@ -39,7 +39,7 @@ namespace Web.Stat
                 {
                     Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
-                string strHospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string strHospitalID = HisControl.HisLogin.SessionHospitalID();
                 string strSelect = Request.Form["tb_Form_Con"].ToString();
                 string strSItem = Request.Form["tb_Form_SItem"].ToString();
                 string strGroup = Request.Form["tb_Form_Group"].ToString();

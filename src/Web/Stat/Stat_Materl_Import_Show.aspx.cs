@@ -38,7 +38,7 @@ namespace Web.Stat
                     {
                         Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                     }
-                    tb_Form_HospitalID.Text = Request.Form["tb_Form_HospitalID"].ToString();
+                    tb_Form_HospitalID.Text = HisControl.HisLogin.SessionHospitalID();
                     tb_Form_Con.Text = Request.Form["tb_Form_Con"].ToString();
                     tb_Form_SItem.Text = Request.Form["tb_Form_SItem"].ToString();
                     tb_Form_Group.Text = Request.Form["tb_Form_Group"].ToString();
@@ -52,7 +52,7 @@ namespace Web.Stat
         /// </summary>
         private void BindData()
         {
-            string strHosptialID = tb_Form_HospitalID.Text;
+            string strHosptialID = HisControl.HisLogin.SessionHospitalID();
             string strCon = tb_Form_Con.Text;
             string strSItem = tb_Form_SItem.Text;
             string strGroup = tb_Form_Group.Text;

@@ -39,7 +39,7 @@ namespace Web.Stat
                     Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
 
-                string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string hospitalID = HisControl.HisLogin.SessionHospitalID();
                 string strCon = Request.Form["tb_Form_Con"].ToString();
                 string sItem = Request.Form["tb_Form_SItem"].ToString();
                 string sGroup = Request.Form["tb_Form_Group"].ToString();

@@ -38,7 +38,7 @@ namespace Web.Stat
                     {
                         Lb_Title.Text = "门诊收费结账统计";
                     }
-                    tb_Form_HospitalID.Text = Request.Form["Txt_Form_HospitalID"].ToString();
+                    tb_Form_HospitalID.Text = HisControl.HisLogin.SessionHospitalID();
                     tb_Form_Con.Text = Request.Form["Txt_Form_Con"].ToString();
                     tb_Form_SItem.Text = Request.Form["Txt_Form_SItem"].ToString();
                     tb_Form_Group.Text = Request.Form["Txt_Form_Group"].ToString();
@@ -50,7 +50,7 @@ namespace Web.Stat
 
         public void BindData()
         {
-            string hospitalID = tb_Form_HospitalID.Text;
+            string hospitalID = HisControl.HisLogin.SessionHospitalID();
             string con = tb_Form_Con.Text;
             string sItem = tb_Form_SItem.Text;
             string sGroup = tb_Form_Group.Text;

@@ -32,7 +32,7 @@ namespace Web.Stat
                     {
                         Lb_Title.Text = "门诊收费统计";
                     }
-                    string HospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                    string HospitalID = HisControl.HisLogin.SessionHospitalID();
                     string str_StatType = Request.Form["Txt_Form_Con"].ToString();
                     string Str_Item = Request.Form["Txt_Form_SItem"].ToString();
                     string Str_Group = Request.Form["Txt_Form_Group"].ToString();
@@ -51,7 +51,7 @@ namespace Web.Stat
 
         public void BindData()
         {
-            string HospitalID = Txt_Form_HospitalID.Text;
+            string HospitalID = HisControl.HisLogin.SessionHospitalID();
             string str_StatType = Txt_Form_Con.Text;
             string ListMethod = Txt_Form_Method.Text;
             string Str_Item = Txt_Form_SItem.Text;
@@ -218,7 +218,7 @@ namespace Web.Stat
             ReportViewer1.LocalReport.DataSources.Clear();
 
             //添加数据源 
-            string HospitalID = Txt_Form_HospitalID.Text;
+            string HospitalID = HisControl.HisLogin.SessionHospitalID();
             string str_StatType = Txt_Form_Con.Text;
             string ListMethod = Txt_Form_Method.Text;
             string Str_Item = Txt_Form_SItem.Text;

@@ -38,7 +38,7 @@ namespace Web.Stat
                     Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
                
-                string hospitalID =Request.Form["tb_Form_HospitalID"].ToString();
+                string hospitalID =HisControl.HisLogin.SessionHospitalID();
                 string timeType = Request.Form["tb_Form_Con"].ToString();
                 string sItemValue = Request.Form["tb_Form_SItem"].ToString();
                 string sGroupValue = Request.Form["tb_Form_Group"].ToString();

@@ -35,7 +35,7 @@ namespace Web.Stat
                     {
                         Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                     }
-                    tb_Form_HospitalID.Text = Request.Form["tb_Form_HospitalID"].ToString();
+                    tb_Form_HospitalID.Text = HisControl.HisLogin.SessionHospitalID();
                     tb_Form_Con.Text = Request.Form["tb_Form_Con"].ToString();
                     tb_Form_SItem.Text = Request.Form["tb_Form_SItem"].ToString();
                     tb_Form_Group.Text = Request.Form["tb_Form_Group"].ToString();
@@ -47,7 +47,7 @@ namespace Web.Stat
 
         private void BindData()
         {
-            string hospitalID = tb_Form_HospitalID.Text;
+            string hospitalID = HisControl.HisLogin.SessionHospitalID();
             string timeType = tb_Form_Con.Text;
             string sItemValue = tb_Form_SItem.Text;
             string sGroupValue = tb_Form_Group.Text;

@@ -46,7 +46,7 @@ namespace Web.Stat
                     this.Lb_Title.Text = "住院欠费统计";
                 }
 
-                string strSTitle = Request.Form["Txt_Form_HospitalID"].ToString();
+                string strSTitle = HisControl.HisLogin.SessionHospitalID();
                 string strCon = Request.Form["Txt_Form_Con"].ToString();
                 string strSItem = Request.Form["Txt_Form_SItem"].ToString();
                 string strGroup = Request.Form["Txt_Form_Group"].ToString();

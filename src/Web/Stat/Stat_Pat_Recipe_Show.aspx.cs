@@ -48,7 +48,7 @@ namespace Web.Stat
                     Lb_Title.Text = "住院处方统计";
                 }
 
-                string strHospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                string strHospitalID = HisControl.HisLogin.SessionHospitalID();
                 string strCon = Request.Form["Txt_Form_Con"].ToString();
                 string strSItem = Request.Form["Txt_Form_SItem"].ToString();
                 string strGroup = Request.Form["Txt_Form_Group"].ToString();

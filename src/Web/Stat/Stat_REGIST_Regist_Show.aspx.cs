@@ -33,7 +33,7 @@ namespace Web.Stat
                     {
                         Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                     }
-                    tb_Form_HospitalID.Text = Request.Form["tb_Form_HospitalID"].ToString();
+                    tb_Form_HospitalID.Text = HisControl.HisLogin.SessionHospitalID();
                     tb_Form_Con.Text = Request.Form["tb_Form_Con"].ToString();
                     tb_Form_SItem.Text = Request.Form["tb_Form_SItem"].ToString();
                     tb_Form_Group.Text = Request.Form["tb_Form_Group"].ToString();
@@ -45,7 +45,7 @@ namespace Web.Stat
 
         private void BindData()
         {
-            string HospitalID = tb_Form_HospitalID.Text;
+            string HospitalID = HisControl.HisLogin.SessionHospitalID();
             string _Con = tb_Form_Con.Text;
             string SItem = tb_Form_SItem.Text;
             string Group = tb_Form_Group.Text;

@@ -55,7 +55,7 @@ namespace Web.Stat
                     {
                         this.Lb_Title.Text = "门诊挂号结账统计";
                     }
-                    this.tb_Form_HospitalID.Text = Request.Form["Txt_Form_HospitalID"].ToString();
+                    this.tb_Form_HospitalID.Text = HisControl.HisLogin.SessionHospitalID();
                     this.tb_Form_Con.Text = Request.Form["Txt_Form_Con"].ToString();
                     this.tb_Form_SItem.Text = Request.Form["Txt_Form_SItem"].ToString();
                     this.tb_Form_Group.Text = Request.Form["Txt_Form_Group"].ToString();
@@ -68,7 +68,7 @@ namespace Web.Stat
 
         public void BindData()
         {            
-                string hospitalID = this.tb_Form_HospitalID.Text;
+                string hospitalID = HisControl.HisLogin.SessionHospitalID();
                 string con = this.tb_Form_Con.Text;
                 string sitem = this.tb_Form_SItem.Text;
                 string group = this.tb_Form_Group.Text;

@@ -38,7 +38,7 @@ namespace Web.Stat
                     {
                         Lb_Title.Text = "门诊挂号收费统计";
                     }
-                    string Txt_Form_HospitalID = Request.Form["Txt_Form_HospitalID"].ToString();
+                    string Txt_Form_HospitalID = HisControl.HisLogin.SessionHospitalID();
                     string Txt_Form_Con = Request.Form["Txt_Form_Con"].ToString();
                     string Txt_Form_SItem = Request.Form["Txt_Form_SItem"].ToString();
                     string Txt_Form_Group = Request.Form["Txt_Form_Group"].ToString();
@@ -57,7 +57,7 @@ namespace Web.Stat
         }
         public void BindData()
         {
-            string Txt_Form_HospitalID = this.Txt_Form_HospitalID.Text;
+            string Txt_Form_HospitalID = HisControl.HisLogin.SessionHospitalID();
             string Txt_Form_Con = this.Txt_Form_Con.Text;
             string Txt_Form_Method = this.Txt_Form_Method.Text;
             string Txt_Form_SItem = this.Txt_Form_SItem.Text;
@@ -247,7 +247,7 @@ namespace Web.Stat
         protected void LbtnPrint_Click(object sender, EventArgs e)
         {
             ReportViewer1.LocalReport.DataSources.Clear();
-            string Txt_Form_HospitalID = this.Txt_Form_HospitalID.Text;
+            string Txt_Form_HospitalID = HisControl.HisLogin.SessionHospitalID();
             string Txt_Form_Con = this.Txt_Form_Con.Text;
             string Txt_Form_Method = this.Txt_Form_Method.Text;
             string Txt_Form_SItem = this.Txt_Form_SItem.Text;

@@ -41,7 +41,7 @@ namespace Web.Stat
                 {
                     Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
-                string strHospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string strHospitalID = HisControl.HisLogin.SessionHospitalID();
                 string strCon = Request.Form["tb_Form_Con"].ToString();
                 string strItem = Request.Form["tb_Form_SItem"].ToString();
                 string strGroup = Request.Form["tb_Form_Group"].ToString();

@@ -44,7 +44,7 @@ namespace Web.Stat
                 {
                     this.Lb_Title.Text = HttpUtility.HtmlEncode(Request.Form["tb_Form_Stitle"].ToString());
                 }
-                string hospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string hospitalID = HisControl.HisLogin.SessionHospitalID();
                 string con = Request.Form["tb_Form_Con"].ToString();
                 string sitem = Request.Form["tb_Form_SItem"].ToString();
                 string group = Request.Form["tb_Form_Group"].ToString();

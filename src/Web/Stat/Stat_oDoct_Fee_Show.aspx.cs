@@ -42,7 +42,7 @@ namespace Web.Stat
                 {
                     Lb_Title.Text = "开方费用统计";
                 }
-                string HospitalID = Request.Form["tb_Form_HospitalID"].ToString();
+                string HospitalID = HisControl.HisLogin.SessionHospitalID();
                 
                 string Con = Request.Form["tb_Form_Con"].ToString();
                 string SItem = Request.Form["tb_Form_SItem"].ToString();
@@ -191,7 +191,7 @@ namespace Web.Stat
         {
             LinkButton lb = (LinkButton)sender;
             ReportViewer1.LocalReport.DataSources.Clear();
-            string HospitalID = Txt_Form_HospitalID.Text;
+            string HospitalID = HisControl.HisLogin.SessionHospitalID();
             string Con = Txt_Form_Con.Text;
             string ListMethod = Txt_Form_Method.Text;
 
