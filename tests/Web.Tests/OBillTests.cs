@@ -126,11 +126,13 @@ namespace Web.Tests
         [Fact]
         public void HandlerListsTheDoctorsOfOneDepartment()
         {
-            TestDb.Exec("insert into G_B_Worker(HospitalID, WorkerID, Name, DeptIDBelongTo, job) values('1', 'OHW1', '赵医生', 'OHD1', 'ys'), ('1', 'OHW2', '钱护士', 'OHD1', 'hs'), ('1', 'OHW3', '孙医生', 'OHD2', 'ys')");
+            TestDb.Exec("insert into G_B_Worker(HospitalID, WorkerID, Name, DeptIDBelongTo, job) values('1', 'OHW1', '赵医生', 'OHD1', 'ys'), ('1', 'OHW2', '钱护士', 'OHD1', 'hs'), ('1', 'OHW3', '孙医生', 'OHD2', 'ys'), ('1', 'OHW4', '李医生', 'OHD1', 'ys')");
             using (var b = site.Open())
             {
                 b.Get("Stat/Stat_OBill_Fee.aspx");
-                Assert.Equal("[{\"WorkerID\":\"OHW1\",\"Name\":\"赵医生\"}]", b.Get("Stat/Stat_OBill_Fee1.ashx?OrderDept=OHD1"));
+                Assert.Equal("[{\"WorkerID\":\"OHW1\",\"Name\":\"赵医生\"},{\"WorkerID\":\"OHW4\",\"Name\":\"李医生\"}]", b.Get("Stat/Stat_OBill_Fee1.ashx?OrderDept=OHD1"));
+                Assert.Equal("<?xml version=\"1.0\" encoding=\"utf-8\" ?><documentElement><Doctor><WorkerID>OHW1</WorkerID><Name>赵医生</Name></Doctor>"
+                    + "<Doctor><WorkerID>OHW4</WorkerID><Name>李医生</Name></Doctor></documentElement>", b.Get("Stat/Stat_OBill_Fee1.ashx?OrderDept=OHD1&type=xml"));
             }
         }
 

@@ -62,17 +62,17 @@ public class Stat_OBill_Fee1 : System.Web.IHttpHandler, System.Web.SessionState.
         System.Text.StringBuilder returnStr = new StringBuilder();
         returnStr.Append("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
         returnStr.Append("<documentElement>");
-        returnStr.Append("<" + dt.TableName + ">");
         for (int i = 0; i < dt.Rows.Count; i++)
         {
+            returnStr.Append("<" + dt.TableName + ">");
             for (int j = 0; j < dt.Columns.Count; j++)
             {
                 returnStr.Append("<" + dt.Columns[j].ColumnName + ">");
                 returnStr.Append(dt.Rows[i][j].ToString());
                 returnStr.Append("</" + dt.Columns[j].ColumnName + ">");
             }            
+            returnStr.Append("</" + dt.TableName + ">");
         }
-        returnStr.Append("</" + dt.TableName + ">");
         returnStr.Append("</documentElement>");
         return returnStr.ToString();
     }
